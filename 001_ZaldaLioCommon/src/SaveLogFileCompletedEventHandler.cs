@@ -1,0 +1,8 @@
+namespace ZaldaLio.Common {
+    using System.Web.Services;
+    using System.Web.Services.Protocols;
+    using System.Xml.Serialization;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "2.0.50727.1432")]
+    public delegate void SaveLogFileCompletedEventHandler(object sender, SaveLogFileCompletedEventArgs e);
+}
