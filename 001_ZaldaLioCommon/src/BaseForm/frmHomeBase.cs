@@ -21,7 +21,6 @@ using ZaldaLio.Common.Interfaces;
 using System.Text.RegularExpressions;
 using ZaldaLio.Common.SysForms;
 using System.Drawing.Imaging;
-using ZaldaLio.Common.ThreadVar;
 using Microsoft.Win32;
 using CCWin.SkinControl;
 using CCWin;
