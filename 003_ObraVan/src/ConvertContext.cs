@@ -24,6 +24,17 @@ namespace ObraVan
     /// </summary>
     public class ConvertContext : GalneNix.Bizlogic.ConvertContext
     {
+        public ConvertContext()
+        {
+        }
+
+        /// <summary>
+        /// 切换到地区 diqu（CreateInstance(diqu) 以此构造）
+        /// </summary>
+        public ConvertContext(string diqu) : base(diqu)
+        {
+        }
+
         //记录标段用
         private string bt1 = "";
         //记录单位工程(单项工程)用
@@ -56,7 +67,7 @@ namespace ObraVan
             int iError = 0;
             // One connection to the current project's Access file is opened per call and closed at
             // the end of the method.
-            GalneNix.Bizlogic.DB db = new GalneNix.Bizlogic.DB(GalneNix.Bizlogic.Common.GetConnStr(GalneNix.Bizlogic.ConvertContext.Instance.CurrentProjectFilePath, ""), GalneNix.Bizlogic.DB.ProviderType.PT_ACCESS);
+            GalneNix.Bizlogic.DB db = new GalneNix.Bizlogic.DB(GalneNix.Bizlogic.Common.GetConnStr(GalneNix.Bizlogic.ConvertContext.Instance.CurrentProjectFilePath, ""), GalneNix.Bizlogic.DB.ProviderType.Access2007);
             // TableName is a comma-separated list of targets. Index is the position in that list,
             // and it also selects the matching entry of every header row's comma-separated
             // FieldName. Example: TableName "T1,T2" with FieldName "Code,Code2" sends the column
@@ -528,7 +539,7 @@ namespace ObraVan
             j = 0;
             int iError = 0;
             // One connection per call, closed at the end of the method.
-            GalneNix.Bizlogic.DB db = new GalneNix.Bizlogic.DB(GalneNix.Bizlogic.Common.GetConnStr(GalneNix.Bizlogic.ConvertContext.Instance.CurrentProjectFilePath, ""), GalneNix.Bizlogic.DB.ProviderType.PT_ACCESS);
+            GalneNix.Bizlogic.DB db = new GalneNix.Bizlogic.DB(GalneNix.Bizlogic.Common.GetConnStr(GalneNix.Bizlogic.ConvertContext.Instance.CurrentProjectFilePath, ""), GalneNix.Bizlogic.DB.ProviderType.Access2007);
             // Target list handling, including type:table entries, works as in the first overload.
             for (int Index = 0; Index < TableName.Split(',').Length; Index++)
             {

@@ -45,7 +45,7 @@ namespace ObraVan
             try
             {
                 DotZLib.Decompress(FileQDName, Application.StartupPath + @"\清单");
-                DB db = new DB(Common.GetConnStr(ProjectFilePath), DB.ProviderType.access);
+                DB db = new DB(Common.GetConnStr(ProjectFilePath), DB.ProviderType.Access2007);
 
                 string NewSql = "insert into Frame_AttachStorage(AttachGuid,AttachFileName,Content,CliengTag)values(@AttachGuid,@AttachFileName,@Content,@CliengTag)";
 

@@ -369,7 +369,7 @@ namespace ObraVan
                 strpath = fbd.SelectedPath;
                 string path = "";
                 string strExcelPath = "";
-                DB db = new DB(GalneNix.Bizlogic.Common.GetConnStr(ConvertContext.Instance.CurrentProjectFilePath, ""), DB.ProviderType.OleDb);
+                DB db = new DB(GalneNix.Bizlogic.Common.GetConnStr(ConvertContext.Instance.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
                 // Only unit projects of GCType '2' that carry data in YearFlag can be exported;
                 // without one the export stops with a warning.
                 DataView dv = db.ExecuteDataView("Select * from  PingBiao_ZB_DanWeiGc where GCType='2' and YearFlag is not NULL");             
@@ -966,7 +966,7 @@ namespace ObraVan
                         MsgBox.ShowInformation("导入成功！");
                     }
 
-                    DB db = new DB(GalneNix.Bizlogic.Common.GetConnStr(ConvertContext.Instance.CurrentProjectFilePath, ""), DB.ProviderType.OleDb);
+                    DB db = new DB(GalneNix.Bizlogic.Common.GetConnStr(ConvertContext.Instance.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
                     // OLE DB parameters are positional, so the values must be added in the order
                     // of the ? marks, and the names given are ignored. A null BiaoDuanGuid is
                     // stored as an empty string.
@@ -1624,7 +1624,7 @@ namespace ObraVan
         /// </summary>
         public override void GenBtn_Click(object sender, EventArgs e)
         {
-            DB db = new DB(GalneNix.Bizlogic.Common.GetConnStr(ConvertContext.Instance.CurrentProjectFilePath, ""), DB.ProviderType.OleDb);
+            DB db = new DB(GalneNix.Bizlogic.Common.GetConnStr(ConvertContext.Instance.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
             DataView datas = db.ExecuteDataView("Select * from  Frame_AttachStorage where ContentType IS Null");
             if (datas.Count == 0)
             {

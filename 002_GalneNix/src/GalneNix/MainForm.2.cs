@@ -14,10 +14,6 @@ using GalneNix.Bizlogic;
 using GalneNix.Component;
 using System.Collections.Generic;
 using WeifenLuo.WinFormsUI.Docking;
-using SharpCompress.Archive;
-using SharpCompress.Archive.Zip;
-using SharpCompress.Common;
-using SharpCompress.Writer;
 /*
 * 文件名：    MainForm.cs
 * 程序摘要：   数据格式转换(EPEC文件转换)

@@ -3,11 +3,9 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using Org.Mentalis.Files;
 using System.Data.OleDb;
 
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
-using ICSharpCode.SharpZipLib.Checksums;
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Tar;
 
@@ -16,8 +14,6 @@ using NPOI.HSSF.UserModel;
 using NPOI.XSSF.UserModel;
 using NPOI.HSSF.Util;
 using System.Data.SqlClient;
-using Alvorio.XSDCheck.Bizlogic;
-using GalneNix.DBUtility;
 using System.Linq;
 using System.Data.OracleClient;
 using System.Collections;

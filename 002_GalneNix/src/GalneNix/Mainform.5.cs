@@ -12,11 +12,6 @@ namespace GalneNix
 
     public partial class MainForm : PopupBaseForm
     {
-        protected Alvorio.CtlSkin.EpTabControl tabControl1;
-        protected System.Windows.Forms.TreeView treeView1;
-        public Infoshow dockPanelSideBottom;
-        public Infoshow2 dockPanelSideBottom2;
-        protected ImportExcelData imExcel;
 
         public virtual void Pldrbtn_Click(object sender, EventArgs e)
         {
