@@ -13,9 +13,10 @@ static class Program
 {
     const string Usage = "GalneNixStart zb <project file> <bill file> [project type] [section no] [section name] [owner]\n" +
         "GalneNixStart tb <tender bill> <project file> <bill file> [project type] [bill type 1|2] [region]\n" +
-        "GalneNixStart open <project file>\n" +
+        "GalneNixStart open <project file> [1 tender|2 bid, by default from the extension .ezcp/.etcp]\n" +
         "GalneNixStart form <name> [args...] [region=<region>]\n" +
-        "  ... -- <MainForm method> [args...]";
+        "  ... -- <MainForm method> [args...]\n" +
+        "IsYc anywhere before -- marks a budget project (ConvertContext.IsYc), as the host does.";
 
     [STAThread]
     static int Main(string[] args)
@@ -23,6 +24,11 @@ static class Program
         int dashes = Array.IndexOf(args, "--");
         string[] call = dashes < 0 ? new string[0] : args.Skip(dashes + 1).ToArray();
         if (dashes >= 0) args = args.Take(dashes).ToArray();
+        if (args.Contains("IsYc"))
+        {
+            ConvertContext.Instance.IsYc = true;
+            args = args.Where(a => a != "IsYc").ToArray();
+        }
         if (args.Length < 2)
         {
             Console.Error.WriteLine(Usage);
@@ -48,6 +54,7 @@ static class Program
                 return Run(main, call);
             }
             case "open":
+                ConvertContext.Instance.SysType = Arg(2, args[1].EndsWith(".ezcp") ? "1" : "2");
                 return Run((MainForm)common.GetFrm("MainForm", new[] { args[1] }), call);
             case "form":
             {

@@ -16,7 +16,7 @@ namespace ZaldaLio.Common
 	/// </summary>
 	public class ErrorSender : EpBaseFrom
 	{
-		private static string Url = "http://errorreport.example/";
+		private static string Url = AppSetting.ConfigGetValue("ErrorReportUrl");
 
 		private IContainer components = null;
 
@@ -130,14 +130,14 @@ namespace ZaldaLio.Common
 					if (empty2 == "系统BUG" && File.Exists(ProjectFilePath))
 					{
 						FileStream fileStream = new FileStream(ProjectFilePath, FileMode.Open, FileAccess.Read);
-						UploadStepPrjFile(guid, ProjectFilePath.Substring(ProjectFilePath.LastIndexOf('\\') + 1), fileStream, zTBTools_ErrorInfo);
-						zTBTools_ErrorInfo.InsertPrjFile2Storage(guid, ProjectFilePath.Substring(ProjectFilePath.LastIndexOf('\\') + 1));
+						UploadStepPrjFile(guid, Path.GetFileName(ProjectFilePath), fileStream, zTBTools_ErrorInfo);
+						zTBTools_ErrorInfo.InsertPrjFile2Storage(guid, Path.GetFileName(ProjectFilePath));
 					}
 					if (File.Exists(LogFile))
 					{
 						// The log is read through a copy, so a log still held open by the writer
 						// can be read.
-						string text2 = LogFile.Substring(0, LogFile.LastIndexOf("\\")) + "\\pretemp";
+						string text2 = Path.Combine(Path.GetDirectoryName(LogFile), "pretemp");
 						File.Copy(LogFile, text2, overwrite: true);
 						byte[] bytes = File.ReadAllBytes(text2);
 						File.Delete(text2);

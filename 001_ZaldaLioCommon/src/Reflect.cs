@@ -13,9 +13,9 @@ namespace ZaldaLio.Common
 
             try
             {
-                // Program folder, without a trailing backslash.
+                // Program folder, without a trailing separator.
                 string startup_path = Application.ExecutablePath;
-                startup_path = startup_path.Substring(0, startup_path.LastIndexOf('\\'));
+                startup_path = Path.GetDirectoryName(startup_path);
                 //类库路径
                 if (AssemblyName.Contains("ZaldaLio.Common"))
                 {

@@ -47,6 +47,11 @@ namespace Alvorio.CtlSkin
     /// <summary>A horizontal rule of LineHeight pixels in LineColor.</summary>
     public class EpLine : Control
     {
+        public EpLine()
+        {
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+        }
+
         public Color LineColor { get; set; } = Color.Gray;
 
         public int LineHeight { get; set; } = 1;

@@ -255,7 +255,7 @@ namespace ZaldaLio.Common.BaseForm
                 // before the items the designer already added.
                 this.ucMainMenu.Items.Insert(iMenu++, mnu);
                 //循环加载子菜单
-                XmlNodeList childNodes = node.SelectNodes("//Menu/Module");
+                XmlNodeList childNodes = node.SelectNodes("Module");
                 // Only the first entry per ModuleCode is stored. A later duplicate still gets a
                 // menu item but can't be reached through OpenFormByModuleCode.
                 if (!htAllMenuItems.ContainsKey(mine.ModuleCode))
@@ -301,7 +301,7 @@ namespace ZaldaLio.Common.BaseForm
                 {
                     this.htAllMenuItems.Add(refEpModule.ModuleCode, refEpModule);
                 }
-                XmlNodeList listSubMenu = oChildNode.SelectNodes("//Module");
+                XmlNodeList listSubMenu = oChildNode.SelectNodes("Module");
                 foreach (XmlNode oSubNode in listSubMenu)
                 {
                     this.LoadSubACM(mnu, oSubNode);

@@ -206,7 +206,7 @@ namespace GalneNix
             // timer1: the untested-software notice
             // 
             this.timer1.Enabled = true;
-            this.timer1.Interval = 30000;
+            this.timer1.Interval = 300000;
             this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
             // 
             // MainForm

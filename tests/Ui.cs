@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Tests
+{
+    /// <summary>
+    /// Plays the user in a test's child process: records and answers the message boxes the code
+    /// shows, and hands each other modal dialog to OnDialog, from a timer that ticks inside the
+    /// dialogs' own message loops.
+    /// </summary>
+    public static class Ui
+    {
+        public static readonly List<string> Messages = new List<string>();
+
+        /// <summary>The button pressed on message boxes: OK also answers Yes, Cancel also No.</summary>
+        public static DialogResult Answer = DialogResult.OK;
+
+        /// <summary>Called once for each modal dialog other than a message box.</summary>
+        public static Action<Form> OnDialog;
+
+        static Timer timer;
+        static readonly HashSet<Form> seen = new HashSet<Form>();
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        public static void Watch()
+        {
+            if (timer != null) return;
+            timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) => Tick();
+            timer.Start();
+        }
+
+        static void Tick()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+            {
+                if (f.GetType().Name == "MessageBoxForm")
+                {
+                    if (!seen.Add(f)) continue;
+                    Messages.Add((string)f.GetType().GetField("msgbox_text", Any).GetValue(f));
+                    var buttons = (MessageBoxButtons)f.GetType().GetField("msgbox_buttons", Any).GetValue(f);
+                    bool yesNo = buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel;
+                    f.DialogResult = Answer == DialogResult.OK ? (yesNo ? DialogResult.Yes : DialogResult.OK) : (yesNo ? DialogResult.No : DialogResult.Cancel);
+                }
+                else if (f.Modal && seen.Add(f))
+                {
+                    OnDialog?.Invoke(f);
+                }
+            }
+        }
+
+        /// <summary>The field or property name of o (any access, declared anywhere up its types).</summary>
+        public static T Get<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+                if (f != null) return (T)f.GetValue(o);
+                PropertyInfo p = t.GetProperty(name, Any | BindingFlags.DeclaredOnly);
+                if (p != null) return (T)p.GetValue(o);
+            }
+            throw new MissingMemberException(o.GetType().Name, name);
+        }
+
+        /// <summary>Shows the form and lets its pending work run.</summary>
+        public static void Show(Form form)
+        {
+            Watch();
+            form.Show();
+            Pump();
+        }
+
+        public static void Pump()
+        {
+            for (int i = 0; i < 5; i++) Application.DoEvents();
+        }
+    }
+}
