@@ -15,8 +15,11 @@ static class Program
         "GalneNixStart tb <tender bill> <project file> <bill file> [project type] [bill type 1|2] [region]\n" +
         "GalneNixStart open <project file> [1 tender|2 bid, by default from the extension .ezcp/.etcp]\n" +
         "GalneNixStart form <name> [args...] [region=<region>]\n" +
+        "GalneNixStart update <region>\n" +
         "  ... -- <MainForm method> [args...]\n" +
-        "IsYc anywhere before -- marks a budget project (ConvertContext.IsYc), as the host does.";
+        "IsYc anywhere before -- marks a budget project (ConvertContext.IsYc), as the host does.\n" +
+        "Name=value before -- sets that text property of ConvertContext, as the host does before its call:\n" +
+        "  BFCurrentProjectFilePath=<supplementary file>, CurrentProjectFilePath=<project file>, SysType=2, DanWeiGuid=<bidder>.";
 
     [STAThread]
     static int Main(string[] args)
@@ -28,6 +31,11 @@ static class Program
         {
             ConvertContext.Instance.IsYc = true;
             args = args.Where(a => a != "IsYc").ToArray();
+        }
+        foreach (string word in args.Where(a => a.IndexOf('=') > 0 && typeof(ConvertContext).GetProperty(a.Remove(a.IndexOf('=')))?.PropertyType == typeof(string)).ToArray())
+        {
+            typeof(ConvertContext).GetProperty(word.Remove(word.IndexOf('='))).SetValue(ConvertContext.Instance, word.Substring(word.IndexOf('=') + 1));
+            args = args.Where(a => a != word).ToArray();
         }
         if (args.Length < 2)
         {
@@ -63,6 +71,14 @@ static class Program
                 Form form = common.GetFrm(args[1], formArgs.Length > 0 ? formArgs : null, region) as Form;
                 if (form == null) return 2;
                 Application.Run(form);
+                return 0;
+            }
+            case "update":
+            {
+                // The host's software update, from its window once shown.
+                Form host = new Form { Text = "GalneNixStart" };
+                host.Shown += (s, e) => { new UpdateThread().SoftUpdate(true, args[1], host); host.Close(); };
+                Application.Run(host);
                 return 0;
             }
         }

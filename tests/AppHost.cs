@@ -55,6 +55,7 @@ namespace Tests
                 RedirectStandardError = true
             };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            psi.EnvironmentVariables["PATH"] = Folder + ":" + Environment.GetEnvironmentVariable("PATH");
             using (Process p = Process.Start(psi))
             {
                 string output = p.StandardOutput.ReadToEndAsync().Result;

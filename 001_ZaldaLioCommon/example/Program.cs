@@ -25,8 +25,10 @@ namespace ZaldaLioExample
         public HomeForm()
         {
             Text = "ZaldaLio 示例";
-            TabControl tabs = new TabControl();
-            tabs.SetBounds(0, 119, ClientSize.Width, ucStatus.Top - 119);
+            navToolLeft.BackColor = navToolRight.BackColor = Color.FromArgb(39, 82, 123);
+            TabControl tabs = new TabControl { ForeColor = Color.Black };
+            int top = Controls["epLine1"].Bottom;
+            tabs.SetBounds(0, top, ClientSize.Width, ucStatus.Top - top);
             tabs.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             Controls.Add(tabs);
             Parent_TabControl = tabs;
@@ -57,7 +59,7 @@ namespace ZaldaLioExample
                 ProjectFilePath = txtFile.Text,
                 SysNameAndVersion = "ZaldaLioExample " + AppSetting.SysOption.Version,
                 LogFile = Error.LogFile
-            }.Show();
+            }.ShowDialog();
         }
 
         public string DisplayInfo { get; set; } = "";
@@ -79,6 +81,9 @@ namespace ZaldaLioExample
                 Text = "版本：" + AppSetting.SysOption.Version + "\r\n更新日期：" + AppSetting.SysOption.LastUpdateTime +
                     "\r\n错误报告服务：" + AppSetting.ConfigGetValue("ErrorReportUrl")
             });
+            Button close = new Button { Text = "关闭", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+            Controls.Add(close);
+            CancelButton = close;
         }
 
         public string DisplayInfo { get; set; } = "";

@@ -578,15 +578,15 @@ namespace ZaldaLio.Common.BaseForm
                     {
                         ExitApplication();
                     }
-                    break;
+                    return;
                 case "error":
                     frmError errorForm = new frmError();
                     errorForm.Text = menuTag.ModuleName;
                     errorForm.ShowDialog();
-                    break;
+                    return;
                 case "softupdate":
                     this.SoftUpdate(true);
-                    break;
+                    return;
                 case "teambuilding":
                     if (string.IsNullOrEmpty(menuTag.FullClassName_Form))
                     {
@@ -597,7 +597,7 @@ namespace ZaldaLio.Common.BaseForm
                         Form frm = (Form)Reflect.GetFormObject(menuTag.AssemblyName_Form, menuTag.FullClassName_Form);
                         frm.ShowDialog();
                     }
-                    // Returning here skips the substring dispatch below.
+                    // Returning here, as the cases above do, skips the substring dispatch below.
                     return;
                 default:
                     break;
@@ -768,7 +768,7 @@ namespace ZaldaLio.Common.BaseForm
             }
             // File names have one-second resolution, so two captures in the same second write to
             // the same file.
-            myImage.Save(path + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpeg", ImageFormat.Jpeg);
+            myImage.Save(Path.Combine(path, DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpeg"), ImageFormat.Jpeg);
         }
 
         /// <summary>
@@ -926,9 +926,9 @@ namespace ZaldaLio.Common.BaseForm
 
             // The updater starts only when both the executable and the flag file are present next
             // to the program. In silent mode, nothing is shown when either one is missing.
-            string StrExe_Loader = Application.StartupPath + "\\EpUpdate.exe";
+            string StrExe_Loader = Path.Combine(Application.StartupPath, "EpUpdate.exe");
             //检查升级程序是否存在标志文件
-            string flgExistsUpdateFile = Application.StartupPath + "\\Exp_lo_ad_.edf";
+            string flgExistsUpdateFile = Path.Combine(Application.StartupPath, "Exp_lo_ad_.edf");
             if (!File.Exists(StrExe_Loader))
             {
                 if (ShowDialog)

@@ -209,7 +209,7 @@ namespace GalneNix
                 // Opening the folder comes after the success message, so the user dismisses the
                 // message before the folder appears.
                 string directorypath = Path.GetDirectoryName(filepath);
-                Process.Start(directorypath);
+                try { Process.Start(directorypath); } catch (System.ComponentModel.Win32Exception) { } // no file manager (Mono without one): the file is written
             }
             catch (Exception) { MessageBox.Show("清标结果导出失败"); }
         }

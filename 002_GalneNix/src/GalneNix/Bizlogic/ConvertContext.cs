@@ -4240,7 +4240,7 @@ namespace GalneNix.Bizlogic
 
             string sql = "insert into Frame_AttachStorage(AttachGuid,AttachFileName,Content,CliengTag)" +
               "values(@AttachGuid,@AttachFileName,@Content,@CliengTag)";
-            string tmpstring = FilePath.Substring(FilePath.LastIndexOf("\\"));
+            string tmpstring = FilePath.Substring(FilePath.LastIndexOfAny(new[] { '\\', '/' }));
             //没有带后缀的文件
             tmpstring = tmpstring.Substring(0, tmpstring.LastIndexOf("."));
             System.Data.OleDb.OleDbCommand oleDbCommand = new System.Data.OleDb.OleDbCommand(sql, db.connection_oledb);
@@ -4264,7 +4264,7 @@ namespace GalneNix.Bizlogic
 
             string sql1 = "insert into QingDan_ZTB_Pdffile(TableGuid,DanWeiGuid,BinFile,PdfPath)" +
                           "values(@TableGuid,@DanWeiGuid,@BinFile,@PdfPath)";
-            string tmpstring1 = FilePath.Substring(FilePath.LastIndexOf("\\"));
+            string tmpstring1 = FilePath.Substring(FilePath.LastIndexOfAny(new[] { '\\', '/' }));
             //没有带后缀的文件
             tmpstring = tmpstring.Substring(0, tmpstring1.LastIndexOf("."));
             System.Data.OleDb.OleDbCommand oleDbCommand1 = new System.Data.OleDb.OleDbCommand(sql1, dbTest.connection_oledb);

@@ -81,6 +81,7 @@ namespace GalneNix.Bizlogic
             }
 
             //执行更新程序
+            updateclient = updateclient.Replace('\\', Path.DirectorySeparatorChar); updateconfigfile = updateconfigfile.Replace('\\', Path.DirectorySeparatorChar); // off Windows: Mono takes a backslash in the arguments for an escape
             Process p = null;
             if(ShowDialog)
             {
@@ -115,7 +116,7 @@ namespace GalneNix.Bizlogic
             {
                 int CONNECT_ANY = 0;
 
-                if (InternetGetConnectedState(ref CONNECT_ANY, 0))
+                if (Environment.OSVersion.Platform == PlatformID.Unix ? new UpdateThread().NetWorkStatus() : InternetGetConnectedState(ref CONNECT_ANY, 0))
                 {
                     return true;
                 }
@@ -145,7 +146,7 @@ namespace GalneNix.Bizlogic
             int timeout = 1000;
             // Times out after 1000 ms with an empty payload. Only Success returns true, and
             // exceptions from Send reach the caller.
-            PingReply reply = ping.Send("203.0.113.10", timeout, buffer, options);
+            PingReply reply = ping.Send(ConfigurationManager.AppSettings["UpdateServer"], timeout, buffer, options);
 
             if (reply.Status == IPStatus.Success)
             {
