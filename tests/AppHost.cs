@@ -58,10 +58,14 @@ namespace Tests
             psi.EnvironmentVariables["PATH"] = Folder + ":" + Environment.GetEnvironmentVariable("PATH");
             using (Process p = Process.Start(psi))
             {
-                string output = p.StandardOutput.ReadToEndAsync().Result;
-                string error = p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                Assert.True(p.ExitCode == 0, type.Name + "." + method + " failed:\n" + error + output);
+                var output = p.StandardOutput.ReadToEndAsync();
+                var error = p.StandardError.ReadToEndAsync();
+                if (!p.WaitForExit(180000))
+                {
+                    p.Kill();
+                    Assert.True(false, type.Name + "." + method + " did not end within 3 minutes");
+                }
+                Assert.True(p.ExitCode == 0, type.Name + "." + method + " failed:\n" + error.Result + output.Result);
             }
         }
     }

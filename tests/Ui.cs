@@ -25,6 +25,11 @@ namespace Tests
         static readonly HashSet<Form> seen = new HashSet<Form>();
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
+        static Ui()
+        {
+            Watch();
+        }
+
         public static void Watch()
         {
             if (timer != null) return;
@@ -45,9 +50,11 @@ namespace Tests
                     bool yesNo = buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel;
                     f.DialogResult = Answer == DialogResult.OK ? (yesNo ? DialogResult.Yes : DialogResult.OK) : (yesNo ? DialogResult.No : DialogResult.Cancel);
                 }
-                else if (f.Modal && seen.Add(f))
+                else if (f.Modal && seen.Add(f) && OnDialog != null)
                 {
-                    OnDialog?.Invoke(f);
+                    // Run from the dialog's message loop, not inside this tick, so that the timer
+                    // still answers the message boxes the handler's actions show.
+                    f.BeginInvoke(new Action(() => OnDialog(f)));
                 }
             }
         }
@@ -64,6 +71,42 @@ namespace Tests
             }
             throw new MissingMemberException(o.GetType().Name, name);
         }
+
+        /// <summary>
+        /// Answers Mono's file dialog form (OpenFileDialog, SaveFileDialog: the name typed and the accept
+        /// button pressed; FolderBrowserDialog: the folder set and OK) with path.
+        /// </summary>
+        public static void ChooseFile(Form dialog, string path)
+        {
+            object owner = dialog.GetType().GetField("owner", Any).GetValue(dialog);
+            if (owner is FolderBrowserDialog)
+            {
+                owner.GetType().GetField("selectedPath", Any).SetValue(owner, path);
+                dialog.DialogResult = DialogResult.OK;
+                return;
+            }
+            Descendants(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            ((Button)dialog.AcceptButton).PerformClick();
+        }
+
+        /// <summary>
+        /// Runs act once the dialog has loaded and shows with no message box over it (for dialogs that
+        /// ask for a file or show messages while they load).
+        /// </summary>
+        public static void WhenShown(Form dialog, Action act)
+        {
+            var wait = new Timer { Interval = 100 };
+            wait.Tick += (s, e) =>
+            {
+                if (!dialog.Visible || Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm" || f.GetType().Name == "DialogForm")) return;
+                wait.Stop();
+                act();
+            };
+            wait.Start();
+        }
+
+        static IEnumerable<Control> Descendants(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 
         /// <summary>Shows the form and lets its pending work run.</summary>
         public static void Show(Form form)

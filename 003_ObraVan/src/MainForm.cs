@@ -659,11 +659,12 @@ namespace ObraVan
             }
             else
             {
-                // On the summary tab the save button becomes the import action; the other buttons
+                // On the summary tab the save button shows as the import action; the other buttons
                 // keep their current state.
                 if (tabControl1.SelectedTab.Text == "单项工程汇总表")
                 {
                     btnSave.Text = "导入";
+                    btnSave.Visible = true;
                 }
                 else if (tabControl1.SelectedTab.Text == "单位信息")
                 {
@@ -681,6 +682,7 @@ namespace ObraVan
                     string danweinName = node.Text.Split(new char[] { '(' })[0];
 
                     btnSave.Text = "保存";
+                    btnSave.Visible = false;
 
                     // A stored row with a QuFeiLB value hides clear and import. A stored row
                     // without one leaves both buttons as they were, and no row at all shows both.
@@ -954,12 +956,12 @@ namespace ObraVan
                             // number and name.
                             ConvertContext.Instance.ImportTable(dtContent, hdr.Table, saveTable, ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, strPath, danweinName, out errmeg, out RHnm);
                         }
-                        // After each file, every tab's grid is refreshed and SaveBinFile gets the
-                        // tab's GUID, the last matched file path and the node tag; the success
-                        // message also appears once per file.
+                        // After each file, every tab's grid (a PDF tab has none) is refreshed and
+                        // SaveBinFile gets the tab's GUID, the last matched file path and the node
+                        // tag; the success message also appears once per file.
                         foreach (TabPage tab in tabControl1.TabPages)
                         {
-                            RefreshGridData(tab.Controls[0] as DataGridView, tab, strPath);
+                            if (tab.Controls[0] is DataGridView) RefreshGridData(tab.Controls[0] as DataGridView, tab, strPath);
 
                             ConvertContext.Instance.SaveBinFile(tab.Tag.ToString(), Erropath, treeView1.SelectedNode.Tag.ToString());
                         }
@@ -1005,7 +1007,7 @@ namespace ObraVan
                 {
                     // Any failure, including an exception passed on from CheckData3, clears what
                     // was already imported for this unit project.
-                    clearTab(strPath, danweinName);
+                    Console.Error.WriteLine("DBG " + ex); clearTab(strPath, danweinName);
                     MsgBox.ShowError("导入失败！");
                 }
             }

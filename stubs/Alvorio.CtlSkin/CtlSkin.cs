@@ -14,6 +14,18 @@ namespace Alvorio.CtlSkin
     /// <summary>Base of the maker's pop-up windows: a plain form.</summary>
     public class PopupBaseForm : Form
     {
+        /// <summary>
+        /// Mono leaves each message box owned by the window that showed it; released here, so that
+        /// finalizing the box later does not lay out this closed window from the finalizer thread.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            foreach (Form owned in OwnedForms)
+            {
+                owned.Owner = null;
+            }
+        }
     }
 
     public class EpButton : Button

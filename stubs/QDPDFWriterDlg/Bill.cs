@@ -4,6 +4,8 @@
 //   <QingDan Kind="ZB|TB|BD" ProjectType=".." BiaoDuanType="..">      tender, bid or control price bill
 //     <BiaoDuan ..fields of the PingBiao_BiaoDuan row../>
 //     <DanWeiGC DanWeiGCNo=".." DanWeiGCName=".." Parent_No=".." ..>   a PingBiao_ZB_DanWeiGC row, in Row_ID order
+//       <Workbook>..base64..</Workbook>                                a tender bill's: the unit's Excel workbook, the last
+//                                                                       stored (Frame_AttachStorage AttachFileName "DW*<no>")
 //       <Table Name="PingBiao_ZB_QingDanItem">                         a bill table (Bill.Tables) ...
 //         <Row OrderNum=".." QingDanNO=".." Quantity=".." ../>         ... and its rows of the unit, in row order
 //       </Table>
@@ -69,6 +71,10 @@ namespace QDPDFWriterDlg
                 foreach (XElement unit in Select(conn, "DanWeiGC", "select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid=@p0 order by Row_ID", biaoDuanGuid))
                 {
                     string no = (string)unit.Attribute("DanWeiGCNo") ?? "";
+                    if (danWeiGuid == null)
+                        using (DbCommand cmd = Command(conn, "select Content from Frame_AttachStorage where AttachFileName=@p0 and ContentType is null order by rowid desc", "DW*" + no))
+                            if (cmd.ExecuteScalar() is byte[] book)
+                                unit.Add(new XElement("Workbook", Convert.ToBase64String(book)));
                     foreach (string[] t in Tables.Where(t => t[side] != null))
                     {
                         // rowid is SQLite's row order (Row_ID where the table has one): the project files are SQLite files.

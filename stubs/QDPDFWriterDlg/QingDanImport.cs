@@ -26,7 +26,8 @@ namespace QingDanImport
         /// <summary>
         /// Writes the bill under the given section guid, each table's rows into that table. A tender bill imported
         /// where the bid tables hold nothing of the section (a new bid project) also gives its rows to the bid tables,
-        /// as the bidder unit Bill.BidUnit: the bid starts from the tender's items.
+        /// as the bidder unit Bill.BidUnit: the bid starts from the tender's items. A unit's workbook goes to its
+        /// YearFlag (base64), the unit then of GCType "2" (a unit with its Excel bill, the one the section export takes).
         /// </summary>
         public void ImportEco(string biaoDuanGuid, byte[] bill, Database db, DbConnection conn, string projectType, string biaoDuanType)
         {
@@ -40,7 +41,9 @@ namespace QingDanImport
                 foreach (XElement unit in root.Elements("DanWeiGC"))
                 {
                     string no = (string)unit.Attribute("DanWeiGCNo");
-                    writer.Insert("PingBiao_ZB_DanWeiGC", unit, "BiaoDuanGuid", biaoDuanGuid);
+                    string book = (string)unit.Element("Workbook");
+                    writer.Insert("PingBiao_ZB_DanWeiGC", unit, book == null ? new[] { "BiaoDuanGuid", biaoDuanGuid }
+                        : new[] { "BiaoDuanGuid", biaoDuanGuid, "YearFlag", book, "GCType", "2" });
                     foreach (XElement table in unit.Elements("Table"))
                     {
                         string name = (string)table.Attribute("Name");

@@ -147,9 +147,10 @@ namespace Alvorio.PingBiao.QingBiao
         /// <summary>The rows paired by key (the id column, else the name), keys in order of first appearance; null where one side has no more.</summary>
         static IEnumerable<(DataRow, DataRow)> Pairs(DataRow[] zb, DataRow[] tb, string id, string name)
         {
+            ILookup<string, DataRow> tender = zb.ToLookup(r => Key(r, id, name)), bid = tb.ToLookup(r => Key(r, id, name));
             foreach (string key in zb.Concat(tb).Select(r => Key(r, id, name)).Where(k => k != "").Distinct().ToList())
             {
-                DataRow[] t = zb.Where(r => Key(r, id, name) == key).ToArray(), b = tb.Where(r => Key(r, id, name) == key).ToArray();
+                DataRow[] t = tender[key].ToArray(), b = bid[key].ToArray();
                 for (int i = 0; i < Math.Max(t.Length, b.Length); i++)
                     yield return (i < t.Length ? t[i] : null, i < b.Length ? b[i] : null);
             }

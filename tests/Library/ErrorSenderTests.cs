@@ -18,38 +18,45 @@ namespace Tests.Library
     /// </summary>
     public class ErrorSenderTests
     {
-        [Fact] public void ReportProjectFileAndLogReachTheService() => AppHost.Run(GetType(), nameof(ReportProjectFileAndLogReachTheServiceCase));
-        [Fact] public void NameAndPhoneAreRequiredAndKeptForNextTime() => AppHost.Run(GetType(), nameof(NameAndPhoneAreRequiredAndKeptForNextTimeCase));
-        [Fact] public void ProjectFileGoesOnlyWithABugInChunksAtTheirOffsets() => AppHost.Run(GetType(), nameof(ProjectFileGoesOnlyWithABugInChunksAtTheirOffsetsCase));
+        [Fact] public void ReportProjectFileAndLogReachTheService() => Run(nameof(ReportProjectFileAndLogReachTheServiceCase));
+        [Fact] public void NameAndPhoneAreRequiredAndKeptForNextTime() => Run(nameof(NameAndPhoneAreRequiredAndKeptForNextTimeCase));
+        [Fact] public void ProjectFileGoesOnlyWithABugInChunksAtTheirOffsets() => Run(nameof(ProjectFileGoesOnlyWithABugInChunksAtTheirOffsetsCase));
 
-        /// <summary>The stand-in service on a free port, its store a new folder; ErrorReportUrl is set to it.</summary>
+        /// <summary>
+        /// Runs the case with the program's config (the example's) in the app folder copy, its ErrorReportUrl set to
+        /// a free localhost port; written before the case starts, as the config is read once per process.
+        /// </summary>
+        void Run(string method)
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var config = new XmlDocument();
+            config.Load(Path.Combine(AppHost.Folder, "ZaldaLioExample.exe.config"));
+            ((XmlElement)config.SelectSingleNode("//appSettings/add[@key='ErrorReportUrl']")).SetAttribute("value", "http://127.0.0.1:" + port + "/");
+            config.Save(Path.Combine(AppHost.Folder, "Driver.exe.config"));
+            AppHost.Run(GetType(), method);
+        }
+
+        /// <summary>The stand-in service where ErrorReportUrl points, its store a new folder.</summary>
         sealed class Service : IDisposable
         {
-            public readonly string Store = Path.Combine(Path.GetTempPath(), "error-store-" + Guid.NewGuid().ToString("N"));
+            public readonly string Store = Path.Combine(Config.AppPath, "error-store-" + Guid.NewGuid().ToString("N"));
             readonly Process process;
 
             public Service()
             {
-                var free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                int port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-                string url = "http://127.0.0.1:" + port + "/";
+                string url = AppSetting.ConfigGetValue("ErrorReportUrl");
                 process = Process.Start(new ProcessStartInfo("mono", "ErrorReportService.exe " + url + " " + Store) { UseShellExecute = false, RedirectStandardOutput = true });
                 process.StandardOutput.ReadLine();
-                File.Copy("ZaldaLioExample.exe.config", Application.ExecutablePath + ".config", true);
-                AppSetting.ConfigSetValue("ErrorReportUrl", url);
             }
 
             /// <summary>The folder of the next report received, once its log (sent last) has arrived.</summary>
             public string NextReport()
             {
-                string[] logs = { };
-                for (int i = 0; i < 300 && logs.Length == reports; i++)
-                {
-                    Thread.Sleep(100);
-                    logs = Directory.GetFiles(Store, "log.txt", SearchOption.AllDirectories);
-                }
+                string[] logs;
+                for (int i = 0; (logs = Directory.GetFiles(Store, "log.txt", SearchOption.AllDirectories)).Length == reports && i < 300; i++) Thread.Sleep(100);
                 reports++;
                 return Path.GetDirectoryName(logs.OrderBy(File.GetLastWriteTimeUtc).Last());
             }
@@ -68,32 +75,33 @@ namespace Tests.Library
         static void Send(string projectFile, bool bug)
         {
             var sender = new ErrorSender { ErrorInfo = "工程文件打不开", ProjectFilePath = projectFile, SysNameAndVersion = "ZaldaLioExample 1.0.0", LogFile = Log };
-            Ui.OnDialog = f => f.BeginInvoke((Action)(() =>
+            Ui.OnDialog = f =>
             {
                 Find<TextBox>(f, "txtName").Text = "张伟";
                 Find<TextBox>(f, "txtPhone").Text = "13800001111";
                 Find<TextBox>(f, "txtOther").Text = "打开即出错";
                 Find<CheckBox>(f, "rbtnBug").Checked = bug;
                 Find<Button>(f, "btnOK").PerformClick();
-            }));
-            Ui.Watch();
+            };
             sender.ShowDialog();
         }
 
         /// <summary>The program's log the report carries.</summary>
-        static readonly string Log = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Error.log");
-
-        static ErrorSenderTests()
+        static string Log
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Log));
-            File.WriteAllText(Log, "2026-01-01 10:00:00 工程文件打不开\n");
+            get
+            {
+                string log = Path.Combine(Config.AppPath, "report.log");
+                if (!File.Exists(log)) File.WriteAllText(log, "2026-01-01 10:00:00 工程文件打不开\n");
+                return log;
+            }
         }
 
         static string ProjectFile(int length)
         {
             byte[] bytes = new byte[length];
             new Random(length).NextBytes(bytes);
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "综合楼.ezcp");
+            string path = Path.Combine(Config.AppPath, Guid.NewGuid().ToString("N"), "综合楼.ezcp");
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, bytes);
             return path;

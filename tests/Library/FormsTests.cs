@@ -45,10 +45,12 @@ namespace Tests.Library
 
         public static void FormsLoadByAssemblyAndClassCase()
         {
+            Ui.Watch();
             Assert.Equal("ProjectModule", ((Form)Reflect.GetFormObject("ZaldaLioExample", "ZaldaLioExample.ProjectModule", null)).Name);
             Assert.Equal("InfoModule", ((Form)Reflect.GetFormObject("ZaldaLioExample", "ZaldaLioExample.InfoModule")).Name);
             Assert.Equal("InfoModule", ((Form)Reflect.GetFormObject_FromUrl("ZaldaLioExample;ZaldaLioExample.InfoModule", null)).Name);
             Assert.Equal("ZaldaLioExample", Reflect.LoadAssembly("ZaldaLioExample").GetName().Name);
+            Assert.Empty(Ui.Messages);
         }
 
         public static void UnknownFormsGiveAnErrorBoxAndNullCase()

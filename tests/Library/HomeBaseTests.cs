@@ -27,7 +27,7 @@ namespace Tests.Library
         /// <summary>A program's main window: frmHomeBase with its tab host handed in; exits are counted instead of ending the process.</summary>
         public class Home : frmHomeBase
         {
-            public int Exits, Activations;
+            public int Exits, HotKeysOn, HotKeysOff;
 
             public Home()
             {
@@ -38,7 +38,15 @@ namespace Tests.Library
             public EpModule Module(string code) => (EpModule)htAllMenuItems[code];
             public Hashtable Modules => htAllMenuItems;
             protected override void ExitApplication() => Exits++;
-            protected override void ActivatedHotKey() => Activations++;
+            protected override void ActivatedHotKey() => HotKeysOn++;
+            protected override void LeaveHotKey() => HotKeysOff++;
+
+            /// <summary>What the window's Activated and Leave events run (Mono raises Activated only under a window manager).</summary>
+            public void ActivateAndLeave()
+            {
+                frmHome_Activated(this, EventArgs.Empty);
+                frmHome_Leave(this, EventArgs.Empty);
+            }
 
             public void HotKey(int id)
             {
@@ -82,7 +90,7 @@ namespace Tests.Library
             Assert.Equal("ProjectModule", page.Controls[0].GetType().Name);
 
             ((Button)home.navToolLeft.Controls.Cast<Control>().First(c => c.Text == "信息")).PerformClick();
-            Assert.Equal("InfoModule 系统信息", dialog);
+            Assert.Equal("InfoModule 信息", dialog);
         }
 
         public static void MenusAndToolbarFollowTheXmlCase()
@@ -94,7 +102,7 @@ namespace Tests.Library
                 home.ucMainMenu.Items.OfType<ToolStripMenuItem>().Where(i => i.Tag is EpModule).Select(Tree));
             // Modules under the root are the toolbar.
             Assert.Equal(new[] { "工程", "信息" }, home.navToolLeft.Controls.Cast<Control>().Select(c => c.Text));
-            Assert.Equal(new[] { "BlueSkin", "Error", "GraySkin", "Info", "Logout", "Project", "Sep1", "ServiceHttp", "Skins", "SoftUpdate", "System", "Tools" },
+            Assert.Equal(new[] { "BlueSkin", "Error", "GraySkin", "Info", "Logout", "Project", "ServiceHttp", "Skins", "SoftUpdate", "System", "Tools" },
                 home.Modules.Keys.Cast<string>().OrderBy(k => k, StringComparer.Ordinal));
             EpModule project = home.Module("Project");
             Assert.Equal("ZaldaLioExample", project.AssemblyName_Form);
@@ -177,8 +185,10 @@ namespace Tests.Library
         {
             var home = new Home();
             Ui.Show(home);
-            // Load activates the window; registering Ctrl+F12 must not stop the program's own hotkeys.
-            Assert.True(home.Activations > 0);
+            // Registering and releasing Ctrl+F12 (user32, absent under Mono) must not stop the program's own hotkeys.
+            home.ActivateAndLeave();
+            Assert.Equal(1, home.HotKeysOn);
+            Assert.Equal(1, home.HotKeysOff);
 
             string capture = Path.Combine(Config.AppPath, "Capture");
             int before = Directory.Exists(capture) ? Directory.GetFiles(capture).Length : 0;

@@ -39,6 +39,19 @@ namespace Tests.Tool
             return ctx;
         }
 
+        /// <summary>A bid project made as StartTB makes it from the bill of a new tender project (NewProject's units).</summary>
+        public static ConvertContext BidProject(string projectType = "3")
+        {
+            ConvertContext ctx = NewProject("1", projectType);
+            byte[] bill = ctx.ExortEco();
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".etcp");
+            GalneNix.Bizlogic.Common.GenProjectFile(path);
+            ctx.CurrentProjectFilePath = path;
+            ctx.SysType = "2";
+            ctx.ImportZBQD(bill);
+            return ctx;
+        }
+
         public static string Workbook(params (string sheet, string[][] rows)[] sheets)
         {
             string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls");

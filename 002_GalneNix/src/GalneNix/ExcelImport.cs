@@ -62,10 +62,12 @@ namespace GalneNix
 
         /// <summary>
         /// FillData has to run before InitForm, because setWindow casts the grid's DataSource to a
-        /// DataTable and also reads the mapping row that FillData inserts.
+        /// DataTable and also reads the mapping row that FillData inserts. The table's title is
+        /// shown first, as FillData picks the sheet of that name.
         /// </summary>
         public virtual void Form_ExcelImport_Load(object sender, EventArgs e)
         {
+            lblTitle.Text = ConvertContext.Instance.GetTableInfo(TableGuid)[0]["TableName"].ToString();
             FillData();
             InitForm();
         }
@@ -332,8 +334,7 @@ namespace GalneNix
             // returns true whatever the import reports.
             if (IsAutoImport)
             {
-                InitForm();
-                FillData();
+                Form_ExcelImport_Load(this, EventArgs.Empty);
                 this.btnImport_Click(this, EventArgs.Empty);
                 return true;
             }

@@ -105,7 +105,7 @@ namespace GalneNix
       string errmsg = "";
       string tableName = "";
       string tableGuid = "";
-      string path2 = Application.StartupPath + "\\Tmp\\";
+      string path2 = Application.StartupPath + "\\tmp\\";
       if (!Directory.Exists(path2))
         Directory.CreateDirectory(path2);
       string str1 = path2 + Guid.NewGuid().ToString() + ".pdf";

@@ -278,8 +278,10 @@ CREATE TABLE PingBiao_TB_QdFb (
     DanWeiGCName TEXT
 );
 
--- Bid clearing results: written by the clearing library (QingBiaoHelper), counted and exported by
--- QBMainForm (all columns go to the workbook), emptied by MainForm.ClearFhxCheck.
+-- Bid clearing results: written by the clearing library (QingBiaoHelper; QingDanNO/QingDanName name the bill item,
+-- measure or summary row, ErrorContent holds the bid's values, RightContent the tender's or the computed ones),
+-- counted per section and bidder by QBMainForm, whose 一键导出 writes the QingDanAccordCheck rows, emptied by
+-- MainForm.ClearFhxCheck.
 CREATE TABLE PingBiao_Eval_QingDanAccordCheck (
     BiaoDuanGuid TEXT,
     DanWeiGuid TEXT,
