@@ -16,7 +16,7 @@ namespace Tests.Tool
         [Fact] public void ProjectInformationIsValidatedThenSaved() => AppHost.Run(GetType(), nameof(ProjectInformationIsValidatedThenSavedCase));
         [Fact] public void ClearEmptiesATabOrTheWholeUnit() => AppHost.Run(GetType(), nameof(ClearEmptiesATabOrTheWholeUnitCase));
         [Fact] public void UnitsAreAddedAndDeletedButNotRepeatedOrLeftEmpty() => AppHost.Run(GetType(), nameof(UnitsAreAddedAndDeletedButNotRepeatedOrLeftEmptyCase));
-        [Fact] public void ErrorPanelsDockAtTheBottomAndListTheUnitsMissingTables() => AppHost.Run(GetType(), nameof(ErrorPanelsDockAtTheBottomAndListTheUnitsMissingTablesCase));
+        [Fact] public void ErrorPanelsDockAtTheBottomAndListTheUnitsMissingTablesAndFormatErrors() => AppHost.Run(GetType(), nameof(ErrorPanelsDockAtTheBottomAndListTheUnitsMissingTablesAndFormatErrorsCase));
         [Fact] public void WindowScalesShowsTheNoticeAndExits() => AppHost.Run(GetType(), nameof(WindowScalesShowsTheNoticeAndExitsCase));
         [Fact] public void RegionSwitchLoadsThePlugInItsFormsAndResources() => AppHost.Run(GetType(), nameof(RegionSwitchLoadsThePlugInItsFormsAndResourcesCase));
 
@@ -121,12 +121,14 @@ namespace Tests.Tool
             Assert.Equal(2, Projects.Nodes(Ui.Get<TreeView>(main, "treeView1").Nodes).Length - 1);
         }
 
-        public static void ErrorPanelsDockAtTheBottomAndListTheUnitsMissingTablesCase()
+        public static void ErrorPanelsDockAtTheBottomAndListTheUnitsMissingTablesAndFormatErrorsCase()
         {
             ConvertContext ctx = Projects.NewProject();
             ctx.IsYc = true;
             DB db = new DB(GalneNix.Bizlogic.Common.GetConnStr(ctx.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
             db.ExecuteNonQuery("insert into PingBiao_ZBInfoMx (BookMarkName,BiaoDuanGuid,Attribute1,Attribute2,MarkValue) values ('措施项目清单\n单项工程汇总表\n','BiaoDuanGuid','0101','土建','1.0')");
+            // A batch import keeps a sheet's format error as a row typed A in the table itself.
+            db.ExecuteNonQuery("insert into PingBiao_ZB_QingDanItem (OrderNum,Lb,BiaoDuanGuid,DanWeiGCNo,DanWeiGCName) values ('项目编码,工程量;','A','BiaoDuanGuid','0101','土建')");
             db.CloseConn();
             MainForm main = Projects.Open(ctx);
 
@@ -136,8 +138,11 @@ namespace Tests.Tool
             Projects.Select(main, "DW*0101");
             Assert.Equal(new[] { "措施项目清单：未导入数据", "单项工程汇总表：未导入数据" },
                 main.dockPanelSideBottom.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()));
+            Assert.Equal("项目编码,工程量;", main.dockPanelSideBottom2.dataGridView1.Rows[0].Cells[1].Value);
+            Assert.Empty(((DataGridView)Tabs(main).TabPages[0].Controls[0]).Rows.Cast<DataGridViewRow>());
             Projects.Select(main, "DW*0102");
             Assert.Equal(0, main.dockPanelSideBottom.dataGridView1.Rows.Count);
+            Assert.Equal(0, main.dockPanelSideBottom2.dataGridView1.Rows.Count);
         }
 
         public static void WindowScalesShowsTheNoticeAndExitsCase()
