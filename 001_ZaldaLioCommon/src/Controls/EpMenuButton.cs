@@ -45,7 +45,6 @@ namespace ZaldaLio.Common.Controls
         public EpTip()
         {
             Size = new Size(10, 44);
-            BackColor = Color.Transparent;
         }
     }
 }
