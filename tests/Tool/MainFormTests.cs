@@ -118,7 +118,17 @@ namespace Tests.Tool
             Projects.Select(main, "DW*0101联合体");
             Click(main, "deleteDw_Click");
             Assert.Equal(0, Projects.Count(ctx, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='0101联合体'"));
-            Assert.Equal(2, Projects.Nodes(Ui.Get<TreeView>(main, "treeView1").Nodes).Length - 1);
+            // The unit dialog the host opens by name adds a unit under the current single work.
+            ConvertContext.Instance.ProjectParent_No = "01";
+            var dialog = (GalneNix.UI.FormNewDw)new GalneNix.Bizlogic.Common().GetFrm("FormNewDw");
+            dialog.FormNewDw_Load(null, null);
+            Ui.Get<TextBox>(dialog, "ItemCodesTX").Text = "0102";
+            Ui.Get<TextBox>(dialog, "ItemNameTX").Text = "安装";
+            dialog.OK_Btn_Click(null, null);
+            Assert.Equal(1, Projects.Count(ConvertContext.Instance, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='0102' and Parent_No='01'"));
+
+            main.showDataTree();
+            Assert.Equal(new[] { "综合楼", "土建(0101)", "安装(0102)" }, Projects.Nodes(Ui.Get<TreeView>(main, "treeView1").Nodes).Skip(1).Select(n => n.Text));
         }
 
         public static void ErrorPanelsDockAtTheBottomAndListTheUnitsMissingTablesAndFormatErrorsCase()
