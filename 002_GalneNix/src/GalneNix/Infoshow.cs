@@ -16,13 +16,22 @@ namespace GalneNix
 
         public Infoshow()
         {
-            dataGridView1 = new DataGridView();
-            dataGridView1.Dock = DockStyle.Fill;
-            dataGridView1.ReadOnly = true;
-            dataGridView1.AllowUserToAddRows = false;
-            dataGridView1.RowHeadersVisible = false;
-            dataGridView1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            Controls.Add(dataGridView1);
+            dataGridView1 = ErrorGrid(this);
+        }
+
+        /// <summary>
+        /// 错误面板的只读表格，填满面板
+        /// </summary>
+        internal static DataGridView ErrorGrid(Control panel)
+        {
+            DataGridView grid = new DataGridView();
+            grid.Dock = DockStyle.Fill;
+            grid.ReadOnly = true;
+            grid.AllowUserToAddRows = false;
+            grid.RowHeadersVisible = false;
+            grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            panel.Controls.Add(grid);
+            return grid;
         }
 
         public void LoadInfo()

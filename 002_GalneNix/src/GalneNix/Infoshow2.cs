@@ -19,13 +19,7 @@ namespace GalneNix
 
         public Infoshow2()
         {
-            dataGridView1 = new DataGridView();
-            dataGridView1.Dock = DockStyle.Fill;
-            dataGridView1.ReadOnly = true;
-            dataGridView1.AllowUserToAddRows = false;
-            dataGridView1.RowHeadersVisible = false;
-            dataGridView1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            Controls.Add(dataGridView1);
+            dataGridView1 = Infoshow.ErrorGrid(this);
         }
 
         public void LoadInfo()
