@@ -90,15 +90,16 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs act once the dialog has loaded and shows with no message box over it (for dialogs that
-        /// ask for a file or show messages while they load).
+        /// Runs act once the dialog has loaded and shown (Mono's Form.shown_raised) with no message box
+        /// over it (for dialogs that ask for a file or show messages while they load).
         /// </summary>
         public static void WhenShown(Form dialog, Action act)
         {
             var wait = new Timer { Interval = 100 };
             wait.Tick += (s, e) =>
             {
-                if (!dialog.Visible || Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm" || f.GetType().Name == "DialogForm")) return;
+                if (!(bool)typeof(Form).GetField("shown_raised", Any).GetValue(dialog) ||
+                    Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm" || f.GetType().Name == "DialogForm")) return;
                 wait.Stop();
                 act();
             };

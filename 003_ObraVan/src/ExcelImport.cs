@@ -96,6 +96,8 @@ namespace ObraVan
             // CellOrderNum) used by the mapping and tagging code.
             tableInfo = ConvertContext.Instance.GetTableInfo(TableGuid);
             HeaderTbl = ConvertContext.Instance.GetTableHeaderInfo(TableGuid);
+            // A PDF table has no header cells and no grid: InitForm prints the chosen sheet.
+            if (HeaderTbl == null) return;
             // SaveDateTable and Where decide which data branch runs here and which tagging branch
             // CheckData takes.
             string tbname = tableInfo[0]["SaveDateTable"].ToString();
@@ -414,9 +416,10 @@ namespace ObraVan
             else
             {
                 // The PDF path reads the target table and its TableGuid from the settings and
-                // imports from PDFPath. ignoredRecord stays 0 here.
+                // imports from PDFPath in place of the unit's earlier PDF. ignoredRecord stays 0 here.
                 tbname = tableInfo[0]["SaveDateTable"].ToString();
                 TableGuid = tableInfo[0]["TableGuid"].ToString();
+                ConvertContext.Instance.ClearData(tbname, DanWeiGCNo, tableInfo[0]["Where"].ToString());
                 // Returns the number of imported rows and puts any error text in errMsg.
                 iCount = ConvertContext.Instance.ImportPDF(PDFPath, tbname, TableGuid, ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, DanWeiGCNo, DanWeiGCName, out errMsg);
             }
@@ -2338,9 +2341,9 @@ namespace ObraVan
         /// <param name="e"></param>
         protected override void dataGridView1_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            // Reacts only to clicks in column 0 when the first displayed column is the btnCho
-            // button column, which setWindow adds for some ProjectType "2" tables.
-            if (e.ColumnIndex == 0 && dataGridView1.Columns.GetFirstColumn(DataGridViewElementStates.Displayed).Name == "btnCho")
+            // Reacts only to clicks in column 0 when it is the btnCho button column, which
+            // setWindow adds first for some ProjectType "2" tables.
+            if (e.ColumnIndex == 0 && dataGridView1.Columns[0].Name == "btnCho")
             {
                 // For "tbgclqd", only rows whose cell just right of the button (the first combo
                 // column) holds "0" open the picker.
@@ -2568,6 +2571,9 @@ namespace ObraVan
                 GCDLColumn.Style.ApplyStyle(dcs);
                 GCDLColumn.DropDownWidth = 200;
                 dataGridView1.Rows[0].Cells[i] = GCDLColumn;
+                // Mono edits no cell of a ReadOnly column: the column is opened, its sheet text kept read-only.
+                dataGridView1.Columns[i].ReadOnly = false;
+                for (int r = 1; r < dataGridView1.Rows.Count; r++) dataGridView1.Rows[r].Cells[i].ReadOnly = dataGridView1.Columns[i] is DataGridViewTextBoxColumn;
                 dataGridView1.Rows[0].Cells[i].ReadOnly = false;
             }
 

@@ -919,6 +919,8 @@ namespace ObraVan
                             DataRow dr = dtContent.NewRow();
                             DataView dv1 = ConvertContext.Instance.GetTableInfo(TableGuid);
                             DataView hdr = ConvertContext.Instance.GetTableHeaderInfo(TableGuid);
+                            // A PDF table has no header cells; its sheet is taken through SelectSheet or the import screen.
+                            if (hdr == null) continue;
                             string TabGuid = dv["TableGuid"].ToString();
                             string saveTable = dv1[0]["SaveDateTable"].ToString();
                             string where = dv1[0]["where"].ToString();
@@ -932,6 +934,10 @@ namespace ObraVan
                             // marked "A" (missing headers) or "B" (missing categories) and
                             // appended at the end, so they never shift the data rows.
                             dtContent.Columns.Add("FF");
+                            // FZ is added empty, and CheckData runs only after both columns exist
+                            // because it writes FF; the A row follows, as CheckData types every row.
+                            dtContent.Columns.Add("FZ");
+                            CheckData(dtContent, hdr, dv1);
                             if (errmsg != "")
                             {
                                 DataRow errrow = dtContent.NewRow();
@@ -941,10 +947,6 @@ namespace ObraVan
                                 dtContent.Rows.Add(errrow);
 
                             }
-                            // FZ is added empty, and CheckData runs only after both columns exist
-                            // because it writes FF.
-                            dtContent.Columns.Add("FZ");
-                            CheckData(dtContent, hdr, dv1);
 
                             string errmeg = "";
                             int RHnm = 0;
@@ -1007,7 +1009,7 @@ namespace ObraVan
                 {
                     // Any failure, including an exception passed on from CheckData3, clears what
                     // was already imported for this unit project.
-                    Console.Error.WriteLine("DBG " + ex); clearTab(strPath, danweinName);
+                    clearTab(strPath, danweinName);
                     MsgBox.ShowError("导入失败！");
                 }
             }

@@ -14,9 +14,16 @@ namespace Tests.Tool
     public class ExcelImportTests
     {
         [Fact] public void SheetChosenOnTheImportScreenFillsTheTab() => AppHost.Run(GetType(), nameof(SheetChosenOnTheImportScreenFillsTheTabCase));
+        [Fact] public void ProvisionalSumRowTakesTheBillItemsChosenInSelectQd() => AppHost.Run(GetType(), nameof(ProvisionalSumRowTakesTheBillItemsChosenInSelectQdCase));
         [Fact] public void BatchImportFillsTheTabsNamedBySheetsAndRecordsTheOthers() => AppHost.Run(GetType(), nameof(BatchImportFillsTheTabsNamedBySheetsAndRecordsTheOthersCase));
         [Fact] public void ContextMenuBatchImportImportsEachChosenTable() => AppHost.Run(GetType(), nameof(ContextMenuBatchImportImportsEachChosenTableCase));
         [Fact] public void SummarySheetChosenThroughSelectSheetIsStoredAndShownAsPdf() => AppHost.Run(GetType(), nameof(SummarySheetChosenThroughSelectSheetIsStoredAndShownAsPdfCase));
+        [Fact] public void FailedBatchImportRollsTheUnitBack() => AppHost.Run(GetType(), nameof(FailedBatchImportRollsTheUnitBackCase));
+        [Fact] public void BadHeaderIsKeptAsAnErrorRowListedInTheFormatPanel() => AppHost.Run(GetType(), nameof(BadHeaderIsKeptAsAnErrorRowListedInTheFormatPanelCase));
+        [Fact] public void BatchHeadersMatchByCleanedNameAliasAndAuditedSubColumnMissingOnesByPosition() => AppHost.Run(GetType(), nameof(BatchHeadersMatchByCleanedNameAliasAndAuditedSubColumnMissingOnesByPositionCase));
+        [Fact] public void BatchRowsAreTypedAndCategoriesNoRowHasAreReported() => AppHost.Run(GetType(), nameof(BatchRowsAreTypedAndCategoriesNoRowHasAreReportedCase));
+        [Fact] public void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinning() => AppHost.Run(GetType(), nameof(ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase));
+        [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
 
         static readonly string[][] BidBill =
@@ -36,6 +43,40 @@ namespace Tests.Tool
 
         static string Temp(string ext) => Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ext);
 
+        /// <summary>A sheet of these rows as the program reads it (columns F1, F2 ...).</summary>
+        static DataTable Sheet(params string[][] rows)
+        {
+            var excel = new ImportExcelData();
+            excel.InitWorkbook(Projects.Workbook(("表", rows)));
+            return excel.ExcelToDataTable("表");
+        }
+
+        /// <summary>A sheet read as the batch import reads it: the mapping row CheckData3 fills put first, then the type column.</summary>
+        static DataTable Mapped(MainForm main, DataView header, params string[][] rows)
+        {
+            DataTable sheet = Sheet(rows);
+            DataRow mapping = sheet.NewRow();
+            main.GetType().GetMethod("CheckData3").Invoke(main, new object[] { sheet, mapping, header, "" });
+            sheet.Rows.InsertAt(mapping, 0);
+            sheet.Columns.Add("FF");
+            return sheet;
+        }
+
+        /// <summary>A click on the grid's cell, as the mouse gives it.</summary>
+        static void Click(DataGridView grid, int column, int row) =>
+            typeof(DataGridView).GetMethod("OnCellMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(column, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+
+        /// <summary>The item chosen in the grid's combo cell, as the user picks it from the list.</summary>
+        static void Choose(DataGridView grid, int column, int row, string item)
+        {
+            grid.CurrentCell = grid[column, row];
+            grid.BeginEdit(true);
+            var box = (ComboBox)grid.EditingControl;
+            box.SelectedIndex = box.FindStringExact(item);
+            grid.EndEdit();
+        }
+
         static TabControl Tabs(MainForm main) => Ui.Get<TabControl>(main, "tabControl1");
 
         static DataGridView Grid(MainForm main, string tab) => (DataGridView)Tabs(main).TabPages.Cast<TabPage>().First(t => t.Text == tab).Controls[0];
@@ -44,10 +85,11 @@ namespace Tests.Tool
         {
             ConvertContext ctx = Projects.NewProject();
             string[][] bill = Projects.BillSheet.Concat(new[] { new[] { "3", "0101", "编码不全", "", "m", "1" } }).ToArray();
+            bill[0] = bill[0].Take(5).Concat(new[] { "数量" }).ToArray();
             string xls = Projects.Workbook(("说明", Other), ("分部分项工程量清单", bill), ("措施项目清单", Measures));
             MainForm main = Projects.Open(ctx);
             Projects.Select(main, "DW*0101");
-            string[] sheets = null, types = null;
+            string[] sheets = null, types = null, shown = null;
             Ui.OnDialog = f =>
             {
                 if (!(f is ExcelImport screen))
@@ -59,8 +101,12 @@ namespace Tests.Tool
                 {
                     ComboBox sheet = Ui.Get<ComboBox>(screen, "comboBox1");
                     sheets = sheet.Items.Cast<string>().Prepend((string)sheet.SelectedItem).ToArray();
-                    DataTable rows = (DataTable)Ui.Get<DataGridView>(screen, "dataGridView1").DataSource;
-                    types = rows.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()).ToArray();
+                    DataGridView grid = Ui.Get<DataGridView>(screen, "dataGridView1");
+                    types = ((DataTable)grid.DataSource).Rows.Cast<DataRow>().Select(r => r["FF"].ToString()).ToArray();
+                    shown = new[] { grid[3, 0].FormattedValue, grid[6, 0].FormattedValue, grid[0, 2].FormattedValue }.Select(v => v.ToString()).ToArray();
+                    Choose(grid, 6, 0, "工程量");
+                    Click(grid, 0, 3);
+                    Choose(grid, 0, 3, "无效行");
                     screen.btnImport_Click(null, null);
                 });
             };
@@ -69,17 +115,59 @@ namespace Tests.Tool
 
             Assert.Equal(new[] { "分部分项工程量清单", "说明", "分部分项工程量清单", "措施项目清单" }, sheets);
             Assert.Equal(new[] { "-1", "-1", "1", "1", "-1" }, types);
+            Assert.Equal(new[] { "项目名称", "无效行", "清单项目" }, shown);
             Assert.EndsWith("第5行项目编码不为空，但由于编码不符合规范，将被识别为无效行，请确认！\n", Ui.Messages[Ui.Messages.Count - 2]);
-            Assert.Equal("成功导入2条数据！", Ui.Messages.Last());
-            Assert.Equal(new object[] { "平整场地", "挖一般土方" }, Grid(main, "分部分项工程量清单").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["项目名称"].Value));
+            Assert.Equal("成功导入1条数据！", Ui.Messages.Last());
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_QingDanItem where DanWeiGCNo='0101' and QingDanName='平整场地' and Quantity=120.5 and Lb='1'"));
+            Assert.Equal(new object[] { "平整场地" }, Grid(main, "分部分项工程量清单").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["项目名称"].Value));
             Assert.Equal(0, Tabs(main).TabPages[0].ImageIndex);
             Assert.Equal(1, Projects.Count(ctx, "select count(*) from Frame_AttachStorage where AttachGuid='zbqd-01' and AttachFileName='DW*0101' and CliengTag='" + xls + "'"));
+        }
+
+        public static void ProvisionalSumRowTakesTheBillItemsChosenInSelectQdCase()
+        {
+            ConvertContext ctx = Projects.NewProject("2", "2");
+            DB db = new DB(GalneNix.Bizlogic.Common.GetConnStr(ctx.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
+            db.ExecuteNonQuery("insert into PingBiao_TB_QingDanItem (BiaoDuanGuid,DanWeiGuid,DanWeiGCNo,QingDanNO,QingDanName) values ('BiaoDuanGuid','TB001','0101','010101001001','平整场地')");
+            db.ExecuteNonQuery("insert into PingBiao_TB_QingDanItem (BiaoDuanGuid,DanWeiGuid,DanWeiGCNo,QingDanNO,QingDanName) values ('BiaoDuanGuid','TB001','0101','010606001001','钢梁')");
+            db.CloseConn();
+            string xls = Projects.Workbook(("专业工程暂估价表", new[] { new[] { "序号", "子目名称", "金额" }, new[] { "1", "钢结构专业工程", "50000" }, new[] { "2", "幕墙专业工程", "80000" } }));
+            MainForm main = Projects.Open(ctx);
+            Projects.Select(main, "DW*0101");
+            string[] offered = null;
+            Ui.OnDialog = f =>
+            {
+                if (f.GetType().Name == "selectQd")
+                {
+                    CheckedListBox items = Ui.Get<CheckedListBox>(f, "listItems");
+                    offered = items.Items.Cast<string>().ToArray();
+                    items.SetItemChecked(1, true);
+                    f.Controls.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
+                }
+                else if (f is ExcelImport screen)
+                    Ui.WhenShown(screen, () =>
+                    {
+                        DataGridView grid = Ui.Get<DataGridView>(screen, "dataGridView1");
+                        Assert.Equal("btnCho", grid.Columns[0].Name);
+                        Click(grid, 0, 2);
+                        Choose(grid, 1, 1, "无效行");
+                        screen.btnImport_Click(null, null);
+                    });
+                else Ui.ChooseFile(f, xls);
+            };
+
+            typeof(MainForm).GetMethod("btnImportExcel_Click").Invoke(main, new object[] { null, EventArgs.Empty });
+
+            Assert.Equal(new[] { "010101001001 平整场地", "010606001001 钢梁" }, offered);
+            Assert.Equal("成功导入2条数据！", Ui.Messages.Last());
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_ZhuanYeGCZGJMX where DanWeiGCNo='0101' and Zmmc='钢结构专业工程' and QingDanNOs='010606001001' and JE=50000"));
+            Assert.Equal(new object[] { "010606001001", "" }, Grid(main, "专业工程暂估价表").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["对应清单"].Value));
         }
 
         public static void BatchImportFillsTheTabsNamedBySheetsAndRecordsTheOthersCase()
         {
             ConvertContext ctx = Projects.BidProject();
-            string xls = Projects.Workbook(("表-08 分部分项工程量清单计价表", BidBill), ("措施项目清单计价表", Measures), ("其他", Other));
+            string xls = Projects.Workbook(("表-08 分部分项工程量清单计价表", BidBill), ("措施项目清单计价表", Measures), ("单项工程汇总表{PDF}", Other), ("其他", Other));
             MainForm main = Projects.Open(ctx);
             Projects.Select(main, "DW*0101");
             Ui.OnDialog = f => Ui.ChooseFile(f, xls);
@@ -91,9 +179,27 @@ namespace Tests.Tool
             Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_Csxm1Mx where DanWeiGCNo='0101' and MeasureItemName='安全文明施工费'"));
             Assert.Equal(2, Grid(main, "分部分项工程量清单计价表").Rows.Count);
             Assert.Equal(0, Tabs(main).TabPages[0].ImageIndex);
-            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZBInfoMx where Attribute1='0101' and BookMarkName='工程量清单计价汇总表\n单项工程汇总表'"));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZBInfoMx where Attribute1='0101' and BookMarkName='工程量清单计价汇总表'"));
+            Assert.Equal(new[] { "工程量清单计价汇总表：未导入数据" }, main.dockPanelSideBottom.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()));
         }
-    
+
+        public static void FailedBatchImportRollsTheUnitBackCase()
+        {
+            ConvertContext ctx = Projects.BidProject();
+            string xls = Projects.Workbook(("分部分项工程量清单计价表", BidBill), ("措施项目清单计价表", Measures));
+            string damaged = Temp(".xls");
+            File.WriteAllText(damaged, "not a workbook");
+            MainForm main = Projects.Open(ctx);
+            Projects.Select(main, "DW*0101");
+            Ui.OnDialog = f => Ui.ChooseFile(f, "\"" + xls + "\" \"" + damaged + "\"");
+
+            main.GenPL();
+
+            Assert.Equal(new[] { "导入成功！", "导入失败！" }, Ui.Messages);
+            Assert.Equal(0, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where DanWeiGCNo='0101'"));
+            Assert.Equal(0, Projects.Count(ctx, "select count(*) from PingBiao_TB_Csxm1Mx where DanWeiGCNo='0101'"));
+        }
+
 
         public static void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase()
         {
@@ -137,7 +243,7 @@ namespace Tests.Tool
         public static void ContextMenuBatchImportImportsEachChosenTableCase()
         {
             ConvertContext ctx = Projects.BidProject();
-            string xls = Projects.Workbook(("分部分项工程量清单计价表", BidBill), ("措施项目清单计价表", Measures), ("其他", Other));
+            string xls = Projects.Workbook(("分部分项工程量清单计价表", BidBill), ("措施项目清单计价表", Measures), ("单项工程汇总表{PDF}", Other), ("其他", Other));
             MainForm main = Projects.Open(ctx);
             Projects.Select(main, "DW*0101");
             string[] tables = null;
@@ -153,11 +259,13 @@ namespace Tests.Tool
 
             typeof(MainForm).GetMethod("menuItemBatchImport_Click").Invoke(main, new object[] { null, EventArgs.Empty });
 
-            Assert.Equal(new[] { "分部分项工程量清单计价表:" + xls, "措施项目清单计价表:" + xls }, tables);
-            Assert.Equal("    导入完成：\r\n分部分项工程量清单计价表：成功导入2条数据！\r\n措施项目清单计价表：成功导入1条数据！\r\n", Ui.Messages.Last());
+            Assert.Equal(new[] { "分部分项工程量清单计价表:" + xls, "措施项目清单计价表:" + xls, "单项工程汇总表:" + xls }, tables);
+            Assert.Equal("    导入完成：\r\n分部分项工程量清单计价表：成功导入2条数据！\r\n措施项目清单计价表：成功导入1条数据！\r\n单项工程汇总表：成功导入1条数据！\r\n", Ui.Messages.Last());
             Assert.Equal(2, Grid(main, "分部分项工程量清单计价表").Rows.Count);
             Assert.Equal(1, Grid(main, "措施项目清单计价表").Rows.Count);
-            Assert.Equal(2, Projects.Count(ctx, "select count(*) from Frame_AttachStorage where AttachFileName='DW*0101' and CliengTag='" + xls + "'"));
+            var pdf = (GalneNix.Component.FileShowCtl)Tabs(main).TabPages.Cast<TabPage>().Single(t => t.Text == "单项工程汇总表").Controls[0];
+            Assert.Contains(string.Concat("本表不导入".Select(c => ((int)c).ToString("X4"))), File.ReadAllText(pdf.PDF.FileName));
+            Assert.Equal(3, Projects.Count(ctx, "select count(*) from Frame_AttachStorage where AttachFileName='DW*0101' and CliengTag='" + xls + "'"));
         }
     
 
@@ -198,6 +306,99 @@ namespace Tests.Tool
             Projects.Select(main, "DW*0101");
             Assert.StartsWith("%PDF", File.ReadAllText(show.PDF.FileName));
             Assert.Equal(0, tab.ImageIndex);
+        }
+    
+
+        public static void BadHeaderIsKeptAsAnErrorRowListedInTheFormatPanelCase()
+        {
+            ConvertContext ctx = Projects.BidProject();
+            string[][] bill = BidBill.Select(r => r.Where((c, i) => i != 3).ToArray()).ToArray();
+            string xls = Projects.Workbook(("分部分项工程量清单计价表", bill));
+            MainForm main = Projects.Open(ctx);
+            Projects.Select(main, "DW*0101");
+            Ui.OnDialog = f => Ui.ChooseFile(f, xls);
+
+            main.GenPL();
+
+            Assert.Equal(2, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where DanWeiGCNo='0101' and Lb='1'"));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where DanWeiGCNo='0101' and Lb='A'"));
+            Assert.Equal(new[] { "项目特征描述;" }, main.dockPanelSideBottom2.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()));
+            Assert.Equal(2, Grid(main, "分部分项工程量清单计价表").Rows.Count);
+        }
+
+        public static void BatchHeadersMatchByCleanedNameAliasAndAuditedSubColumnMissingOnesByPositionCase()
+        {
+            ConvertContext ctx = Projects.BidProject();
+            var main = (MainForm)new GalneNix.Bizlogic.Common().GetFrm("MainForm", new[] { ctx.CurrentProjectFilePath });
+            DataTable sheet = Sheet(
+                new[] { "序号", "项目\n编码", "项目名称", "单位", "工程量", "综合单价（元）", "合价", "", "" },
+                new[] { "", "", "", "", "", "", "送审", "审定", "" },
+                new[] { "1", "010101001001", "平整场地", "m2", "120.5", "3.5", "400", "421.75", "" });
+            DataRow mapping = sheet.NewRow();
+
+            object missing = main.GetType().GetMethod("CheckData3").Invoke(main, new object[] { sheet, mapping, ctx.GetTableHeaderInfo("tbqd-03"), "PingBiao_TB_QingDanItem" });
+
+            Assert.Equal("项目特征描述", missing);
+            Assert.Equal(new[] { "1", "2", "3", "5", "6", "7", "0", "8", "0" }, mapping.ItemArray.Select(v => v.ToString()));
+        }
+
+        public static void BatchRowsAreTypedAndCategoriesNoRowHasAreReportedCase()
+        {
+            ConvertContext ctx = Projects.BidProject();
+            var main = (MainForm)new GalneNix.Bizlogic.Common().GetFrm("MainForm", new[] { ctx.CurrentProjectFilePath });
+            DataTable bill = Mapped(main, ctx.GetTableHeaderInfo("tbqd-03"), BidBill.Concat(new[] { new[] { "", "", "小计", "", "", "", "", "2571.75" } }).ToArray());
+            DataTable measures = Mapped(main, ctx.GetTableHeaderInfo("tbcs-03"), Measures[0], new[] { "", "", "合计", "", "", "64.29" });
+
+            main.CheckData(bill, ctx.GetTableHeaderInfo("tbqd-03"), ctx.GetTableInfo("tbqd-03"));
+            main.CheckData(measures, ctx.GetTableHeaderInfo("tbcs-03"), ctx.GetTableInfo("tbcs-03"));
+
+            Assert.Equal(new[] { "", "-1", "1", "1", "-1" }, bill.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
+            Assert.Equal(new[] { "", "-1", "-1", "B" }, measures.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
+            Assert.Equal("措施项目清单计价表中未对应到数据的类别如下:\n措施项目;", measures.Rows[3][0]);
+        }
+
+        public static void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase()
+        {
+            ConvertContext ctx = Projects.NewProject();
+            var screen = (ExcelImport)new GalneNix.Bizlogic.Common().GetFrm("ExcelImport");
+            screen.HeaderTbl = ctx.GetTableHeaderInfo("zbqd-01");
+            DataTable sheet = Sheet(new[] { "序号", "项目编码", "项目名称（含规格）", "计量 单位", "工程量", "备注" },
+                new[] { "1", "010101001001", "平整场地", "m2", "120.5", "项目编码" });
+            DataRow mapping = sheet.NewRow();
+
+            screen.CheckData2(sheet, mapping);
+
+            Assert.Equal(new[] { "1", "0", "3", "5", "6", "2" }, mapping.ItemArray.Select(v => v.ToString()));
+        }
+
+        public static void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase()
+        {
+            ConvertContext ctx = Projects.NewProject();
+            DataTable header = new DataTable();
+            foreach (string column in new[] { "CellName", "Row", "Col", "FieldName", "FieldType" }) header.Columns.Add(column);
+            header.Rows.Add("序号", "1", "1", "OrderNum,OrderNum", "0");
+            header.Rows.Add("编码", "1", "2", "QingDanNO,MeasureItemID", "0");
+            header.Rows.Add("清单名称", "1", "3", "QingDanName,", "0");
+            header.Rows.Add("措施名称", "1", "4", ",MeasureItemName", "0");
+            header.Rows.Add("行类型", "1", "F", "Lb,Lb", "0");
+            DataTable rows = new DataTable();
+            foreach (string column in new[] { "F1", "F2", "F3", "F4", "FF" }) rows.Columns.Add(column);
+            rows.Rows.Add("1", "2", "3", "4", "");
+            rows.Rows.Add("1", "010101001001", "平整场地", "", "1");
+            rows.Rows.Add("2", "011707001001", "安全文明施工", "安全文明施工费", "2");
+            rows.Rows.Add("", "", "小计", "", "-1");
+            rows.Rows.Add("3", "", "未分类", "", "");
+
+            int count = ctx.ImportTable(rows, header, "PingBiao_ZB_QingDanItem,2:PingBiao_ZB_MeasureItem_Main", ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out string error, out int missing);
+
+            Assert.Equal(3, count);
+            Assert.Equal("", error);
+            Assert.Equal(0, missing);
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_QingDanItem where DanWeiGCNo='0101' and OrderNum='1' and QingDanNO='010101001001' and QingDanName='平整场地' and Lb='1'"));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_QingDanItem where DanWeiGCNo='0101' and OrderNum='2' and QingDanName='安全文明施工' and Lb='2'"));
+            Assert.Equal(2, Projects.Count(ctx, "select count(*) from PingBiao_ZB_QingDanItem"));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_MeasureItem_Main where DanWeiGCNo='0101' and MeasureItemID='011707001001' and MeasureItemName='安全文明施工费' and Lb='2'"));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_MeasureItem_Main"));
         }
     }
 }

@@ -121,6 +121,10 @@ namespace GalneNix
             else
             {
                 //excel 默认输出
+                // A PDF table takes the chosen sheet printed as a PDF, which btnImport_Click stores.
+                System.IO.Directory.CreateDirectory(Application.StartupPath + "\\tmp");
+                PDFPath = Application.StartupPath + "\\tmp\\" + Guid.NewGuid() + ".pdf";
+                new Alvorio.Common.ConvertToPDF().ConvertExcel2PDF(ExcelPath, PDFPath, System.Configuration.ConfigurationManager.AppSettings["PDFPrinterName"], comboBox1.SelectedItem.ToString());
             }
         }
 
@@ -2084,10 +2088,18 @@ namespace GalneNix
 
         protected virtual void DataGridView1_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
+            // Mono's combo cells show their value, not their DisplayMember: the item's text is shown.
+            if (e.RowIndex >= 0 && dataGridView1[e.ColumnIndex, e.RowIndex] is DataGridViewComboBoxCell combo && combo.DataSource is DataTable items)
+                foreach (DataRow item in items.Rows)
+                    if (item[combo.ValueMember].ToString() == (e.Value ?? "").ToString()) { e.Value = item[combo.DisplayMember]; e.FormattingApplied = true; }
         }
 
         protected virtual void dataGridView1_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
+            // Mono's combo cells commit the chosen item's text, not its ValueMember: the value is put back.
+            if (e.RowIndex >= 0 && dataGridView1[e.ColumnIndex, e.RowIndex] is DataGridViewComboBoxCell combo && combo.DataSource is DataTable items)
+                foreach (DataRow item in items.Rows)
+                    if (item[combo.DisplayMember].ToString() == (combo.Value ?? "").ToString() && item[combo.ValueMember].ToString() != item[combo.DisplayMember].ToString()) { combo.Value = item[combo.ValueMember]; return; }
             //选择列后  表头是否有效
             if (this.dataGridView1.Columns[e.ColumnIndex].DataPropertyName == "FF" && this.dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString() == "-1")
             {

@@ -389,11 +389,15 @@ namespace GalneNix
                 excelImport.DanWeiGCName = danweigc;
                 if (excelImport.ShowDialog() == DialogResult.OK)
                 {
-                    // A grid tab holds the grid directly; other tabs nest it two container levels
-                    // down, at Controls[1].Controls[0].
+                    // A grid tab holds the grid directly, a PDF tab its viewer; other tabs nest the
+                    // grid two container levels down, at Controls[1].Controls[0].
                     if (tabControl1.SelectedTab.Controls[0] is Alvorio.CtlSkin.EpDataGridView )
                     {
                         RefreshGridData(tabControl1.SelectedTab.Controls[0] as DataGridView, tabControl1.SelectedTab, excelImport.DanWeiGCNo);
+                    }
+                    else if (tabControl1.SelectedTab.Controls[0] is FileShowCtl)
+                    {
+                        RefreshPDFData(tabControl1.SelectedTab.Controls[0] as FileShowCtl, tabControl1.SelectedTab, excelImport.DanWeiGCNo);
                     }
                     else
                     {

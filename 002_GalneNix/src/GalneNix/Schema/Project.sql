@@ -226,6 +226,21 @@ CREATE TABLE PingBiao_TB_FywjMx (
     Lb TEXT
 );
 
+-- Specialist provisional sums of a bid (专业工程暂估价表). TableInfo table tbzyzg (project type 2), whose
+-- import screen gives each row the bill items chosen in selectQd (QingDanNOs, comma separated).
+CREATE TABLE PingBiao_TB_ZhuanYeGCZGJMX (
+    Row_ID INTEGER PRIMARY KEY AUTOINCREMENT,
+    BiaoDuanGuid TEXT,
+    DanWeiGuid TEXT,
+    DanWeiGCNo TEXT,
+    DanWeiGCName TEXT,
+    OrderNum TEXT,
+    Zmmc TEXT,
+    JE REAL,
+    QingDanNOs TEXT,
+    Lb TEXT
+);
+
 -- ImportTable (project type 1) turns bill rows of type 3 and 4 into these, and updates
 -- PingBiao_TB_MeasureItem from PingBiao_TB_MeasureItemDEZJ rows.
 CREATE TABLE PingBiao_ZB_MeasureItem (
