@@ -15,6 +15,7 @@
 // Each field is an attribute named after its column; a NULL field is left out. Row_ID, BiaoDuanGuid (the
 // importer gives its own section) and, in a Row, DanWeiGCNo (the enclosing unit's) are not written.
 using System;
+using StubShared;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
@@ -72,7 +73,7 @@ namespace QDPDFWriterDlg
                 {
                     string no = (string)unit.Attribute("DanWeiGCNo") ?? "";
                     if (danWeiGuid == null)
-                        using (DbCommand cmd = Command(conn, "select Content from Frame_AttachStorage where AttachFileName=@p0 and ContentType is null order by rowid desc", "DW*" + no))
+                        using (DbCommand cmd = Sql.Command(conn, "select Content from Frame_AttachStorage where AttachFileName=@p0 and ContentType is null order by rowid desc", "DW*" + no))
                             if (cmd.ExecuteScalar() is byte[] book)
                                 unit.Add(new XElement("Workbook", Convert.ToBase64String(book)));
                     foreach (string[] t in Tables.Where(t => t[side] != null))
@@ -99,7 +100,7 @@ namespace QDPDFWriterDlg
             var skip = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "Row_ID", "BiaoDuanGuid" };
             if (name == "Row") skip.Add("DanWeiGCNo");
             var list = new List<XElement>();
-            using (DbCommand cmd = Command(conn, sql, values))
+            using (DbCommand cmd = Sql.Command(conn, sql, values))
             using (DbDataReader r = cmd.ExecuteReader())
                 while (r.Read())
                 {
@@ -113,24 +114,10 @@ namespace QDPDFWriterDlg
             return list;
         }
 
-        /// <summary>A command on the connection, @p0, @p1 ... bound to the values in order.</summary>
-        internal static DbCommand Command(DbConnection conn, string sql, params object[] values)
-        {
-            DbCommand cmd = conn.CreateCommand();
-            cmd.CommandText = sql;
-            for (int i = 0; i < values.Length; i++)
-            {
-                DbParameter p = cmd.CreateParameter();
-                p.ParameterName = "@p" + i;
-                p.Value = values[i];
-                cmd.Parameters.Add(p);
-            }
-            return cmd;
-        }
 
         internal static void Execute(DbConnection conn, string sql, params object[] values)
         {
-            using (DbCommand cmd = Command(conn, sql, values))
+            using (DbCommand cmd = Sql.Command(conn, sql, values))
                 cmd.ExecuteNonQuery();
         }
     }
@@ -180,7 +167,7 @@ namespace QDPDFWriterDlg
         internal bool Any(IEnumerable<string> tables, string biaoDuanGuid) =>
             tables.Any(t =>
             {
-                using (DbCommand cmd = Bill.Command(conn, "select count(*) from [" + t + "] where BiaoDuanGuid=@p0", biaoDuanGuid))
+                using (DbCommand cmd = Sql.Command(conn, "select count(*) from [" + t + "] where BiaoDuanGuid=@p0", biaoDuanGuid))
                     return Convert.ToInt64(cmd.ExecuteScalar()) > 0;
             });
 
@@ -188,7 +175,7 @@ namespace QDPDFWriterDlg
         {
             if (!columns.TryGetValue(table, out string[] names))
             {
-                using (DbCommand cmd = Bill.Command(conn, "select * from [" + table + "] where 1=0"))
+                using (DbCommand cmd = Sql.Command(conn, "select * from [" + table + "] where 1=0"))
                 using (DbDataReader r = cmd.ExecuteReader())
                     names = Enumerable.Range(0, r.FieldCount).Select(r.GetName).ToArray();
                 columns[table] = names;

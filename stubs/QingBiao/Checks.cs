@@ -22,6 +22,7 @@
 // A project file holds no other-item or material rows, so PingBiao_Eval_OtherAccordCheck and PingBiao_Eve_Resource
 // get none.
 using System;
+using StubShared;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
@@ -193,7 +194,7 @@ namespace Alvorio.PingBiao.QingBiao
         DataTable Select(string sql, params object[] values)
         {
             var table = new DataTable();
-            using (DbCommand cmd = Command(conn, sql, values))
+            using (DbCommand cmd = Sql.Command(conn, sql, values))
             using (DbDataReader r = cmd.ExecuteReader())
                 table.Load(r);
             return table;
@@ -217,24 +218,10 @@ namespace Alvorio.PingBiao.QingBiao
 
         static string Money(decimal value) => value.ToString("0.00", CultureInfo.InvariantCulture);
 
-        /// <summary>A command on the connection, @p0, @p1 ... bound to the values in order.</summary>
-        internal static DbCommand Command(DbConnection conn, string sql, params object[] values)
-        {
-            DbCommand cmd = conn.CreateCommand();
-            cmd.CommandText = sql;
-            for (int i = 0; i < values.Length; i++)
-            {
-                DbParameter p = cmd.CreateParameter();
-                p.ParameterName = "@p" + i;
-                p.Value = values[i] ?? DBNull.Value;
-                cmd.Parameters.Add(p);
-            }
-            return cmd;
-        }
 
         internal static void Execute(DbConnection conn, string sql, params object[] values)
         {
-            using (DbCommand cmd = Command(conn, sql, values))
+            using (DbCommand cmd = Sql.Command(conn, sql, values))
                 cmd.ExecuteNonQuery();
         }
     }
