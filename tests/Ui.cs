@@ -121,5 +121,14 @@ namespace Tests
         {
             for (int i = 0; i < 5; i++) Application.DoEvents();
         }
+
+        /// <summary>The control a click on the middle of control reaches: the topmost visible one there, from its form down.</summary>
+        public static Control At(Control control)
+        {
+            System.Drawing.Point screen = control.PointToScreen(new System.Drawing.Point(control.Width / 2, control.Height / 2));
+            Control found = control.FindForm();
+            for (Control next; (next = found.GetChildAtPoint(found.PointToClient(screen), GetChildAtPointSkip.Invisible)) != null; found = next) { }
+            return found;
+        }
     }
 }

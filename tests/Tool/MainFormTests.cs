@@ -167,6 +167,11 @@ namespace Tests.Tool
             main.ClientSize = new System.Drawing.Size(1500, 600);
             Ui.Pump();
             Assert.InRange(toolbar.Width, width * 3 / 2 - 3, width * 3 / 2 + 3);
+            main.ClientSize = new System.Drawing.Size(800, 460);
+            Ui.Pump();
+            Control tree = Ui.Get<Control>(main, "treeView1"), grid = Tabs(main).TabPages[0].Controls[0], save = Ui.Get<Control>(main, "btnSave");
+            Assert.Equal(new[] { tree, grid, save }, new[] { Ui.At(tree), Ui.At(grid), Ui.At(save) });
+            Assert.InRange(save.Height, save.PreferredSize.Height, 60);
 
             typeof(MainForm).GetMethod("timer1_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, null });
             Assert.Equal("此软件未经测试，请勿发布使用！", Ui.Messages.Last());
@@ -186,6 +191,10 @@ namespace Tests.Tool
             Assert.EndsWith("/Default/QDPDFWriterDlg.dll", ctx.QDPDFWriterDllPath.Replace('\\', '/'));
             Assert.Equal("ObraVan.Properties.Resources", ctx.ResourceM.BaseName);
             Assert.Contains("<ConvertConfig>", ctx.TableInfo);
+
+            MainForm main = (MainForm)new GalneNix.Bizlogic.Common().GetFrm("MainForm", new[] { Projects.NewProject().CurrentProjectFilePath }, "Default");
+            Ui.Show(main);
+            Assert.Equal("土建(0101)", Ui.Get<TreeView>(main, "treeView1").Nodes[0].Nodes[0].Nodes[0].Text);
         }
     }
 }

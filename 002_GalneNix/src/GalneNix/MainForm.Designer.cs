@@ -15,7 +15,7 @@ namespace GalneNix
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.panel1 = new Panel();
+            this.panel1 = new FlowLayoutPanel();
             this.GenBtn = new PictureBox();
             this.btnPrint = new PictureBox();
             this.btnBurn = new PictureBox();
@@ -61,7 +61,8 @@ namespace GalneNix
             this.tabControl1.SuspendLayout();
             this.SuspendLayout();
             // 
-            // panel1: the toolbar of picture buttons
+            // panel1: the toolbar of picture buttons, laid out in a row (MainForm_Load's move of
+            // GenBtn is laid out again, so 生成 does not cover 刻录)
             // 
             PictureBox[] tools = { this.GenBtn, this.btnPrint, this.btnBurn, this.btnView, this.picOutExcel, this.Pldrbtn, this.btnExit };
             string[] toolNames = { "GenBtn", "btnPrint", "btnBurn", "btnView", "picOutExcel", "Pldrbtn", "btnExit" };
@@ -74,13 +75,10 @@ namespace GalneNix
                 tools[i].Image = toolImages[i];
                 tools[i].SizeMode = PictureBoxSizeMode.StretchImage;
                 tools[i].Cursor = Cursors.Hand;
-                tools[i].Location = new Point(10 + i * 66, 6);
                 tools[i].Size = new Size(56, 56);
                 tip.SetToolTip(tools[i], toolTips[i]);
                 this.panel1.Controls.Add(tools[i]);
             }
-            this.btnExit.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.btnExit.Location = new Point(1020, 6);
             this.GenBtn.Click += new System.EventHandler(this.GenBtn_Click);
             this.btnPrint.Click += new System.EventHandler(this.btnPrint_Click);
             this.btnBurn.Click += new System.EventHandler(this.btnBurn_Click);
@@ -89,10 +87,8 @@ namespace GalneNix
             this.Pldrbtn.Click += new System.EventHandler(this.Pldrbtn_Click);
             this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
             this.label1.AutoSize = true;
-            this.label1.Location = new Point(480, 12);
             this.label1.Name = "label1";
             this.label2.AutoSize = true;
-            this.label2.Location = new Point(480, 36);
             this.label2.Name = "label2";
             this.panel1.Controls.Add(this.label1);
             this.panel1.Controls.Add(this.label2);
@@ -139,6 +135,7 @@ namespace GalneNix
                 buttons[i].Location = new Point(6 + i * 90, 4);
                 buttons[i].Size = new Size(84, 26);
                 buttons[i].UseVisualStyleBackColor = true;
+                buttons[i].AutoSize = true;
                 this.panel2.Controls.Add(buttons[i]);
             }
             this.btnroute.Visible = false;
@@ -149,6 +146,7 @@ namespace GalneNix
             this.btnClear.Click += new System.EventHandler(this.btnClear_Click);
             this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
             this.panel2.Dock = DockStyle.Top;
+            this.panel2.AutoSize = true;
             this.panel2.Name = "panel2";
             this.panel2.Size = new Size(760, 34);
             // 
@@ -219,6 +217,7 @@ namespace GalneNix
             this.Controls.Add(this.statusStrip1);
             this.Controls.Add(this.panel1);
             this.IsMdiContainer = false;
+            NameParts(this);
             this.Name = "MainForm";
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "清单转换";
@@ -235,6 +234,19 @@ namespace GalneNix
             this.tabControl1.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
+        }
+
+        /// <summary>
+        /// AutoSizeHelperEx keeps one size ratio per Name: the parts not named above (the
+        /// SplitterPanels, DockPanel's own windows) get a name each, so none takes another's size.
+        /// </summary>
+        static void NameParts(Control parent)
+        {
+            for (int i = 0; i < parent.Controls.Count; i++)
+            {
+                if (parent.Controls[i].Name == "") parent.Controls[i].Name = parent.Name + "_" + i;
+                NameParts(parent.Controls[i]);
+            }
         }
     }
 }

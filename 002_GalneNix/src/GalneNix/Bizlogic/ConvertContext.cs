@@ -367,6 +367,7 @@ namespace GalneNix.Bizlogic
             else m_Instance = new ConvertContext(diqu);
 
             m_Instance.area = diqu;
+            m_Instance.dic = getDiQu();
             return m_Instance;
         }
 
