@@ -1677,12 +1677,14 @@ namespace ObraVan
                 return;
             }
             // When started from the other tool, the raw bytes are written straight to the preset
-            // SaveQDPath and the method ends, with no dialog, no XSD check and no compression.
+            // SaveQDPath, and to the 清单 working copy that 打印 reads, and the method ends, with no
+            // dialog, no XSD check and no compression.
             if (ConvertContext.Instance.IsFromZTBTool)
             {
                 if (File.Exists(ConvertContext.Instance.SaveQDPath))
                     File.Delete(ConvertContext.Instance.SaveQDPath);
                 File.WriteAllBytes(ConvertContext.Instance.SaveQDPath, o);
+                File.WriteAllBytes(Application.StartupPath + "\\清单", o);
                 return;
             }
             SaveFileDialog saveFileDialog = new SaveFileDialog();

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using GalneNix;
 using GalneNix.Bizlogic;
@@ -127,10 +128,10 @@ namespace Tests.Tool
 
         public static void PrintPreviewShowsThePdfAndBurnCopiesTheBillCase()
         {
-            string bill = Temp(".qd");
+            string bill = Temp(".qd"), read = Temp(".xml");
+            File.WriteAllText(Path.Combine(Application.StartupPath, "清单"), "<QingDan/>"); // an earlier project's
             MainForm main = TenderWithRows(bill);
             main.GenQD();
-            File.WriteAllBytes(Path.Combine(Application.StartupPath, "清单"), File.ReadAllBytes(bill));
             string pdf = null;
             string target = Path.GetDirectoryName(Temp(""));
             Directory.CreateDirectory(target = Path.Combine(target, System.Guid.NewGuid().ToString("N")));
@@ -149,8 +150,11 @@ namespace Tests.Tool
             };
 
             typeof(MainForm).GetMethod("btnPrint_Click").Invoke(main, new object[] { null, null });
-            Assert.StartsWith("%PDF", pdf);
-            typeof(MainForm).GetMethod("btnBurn_Click").Invoke(main, new object[] { null, null });
+            Assert.Contains(string.Concat("平整场地".Select(c => ((int)c).ToString("X4"))), pdf);
+            DelSole.DotZLibCompressor.DotZLib.Decompress(bill, read);
+            Assert.Contains("综合楼工程", File.ReadAllText(read));
+            Control burn = Ui.At(Ui.Get<Control>(main, "btnBurn"));
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(burn, new object[] { System.EventArgs.Empty });
             Assert.Equal(File.ReadAllBytes(bill), File.ReadAllBytes(Path.Combine(target, Path.GetFileName(bill))));
             Assert.Equal("刻录成功！", Ui.Messages.Last());
         }
