@@ -22,6 +22,7 @@ namespace Tests.Tool
         [Fact] public void BillItemsDifferingFromTheTenderGetTheCodesOfTheirFields() => AppHost.Run(GetType(), nameof(BillItemsDifferingFromTheTenderGetTheCodesOfTheirFieldsCase));
         [Fact] public void MeasuresTotalsAndFeesAreCheckedToTheCent() => AppHost.Run(GetType(), nameof(MeasuresTotalsAndFeesAreCheckedToTheCentCase));
         [Fact] public void OtherBiddersResultsStayUntilTheirBidIsGone() => AppHost.Run(GetType(), nameof(OtherBiddersResultsStayUntilTheirBidIsGoneCase));
+        [Fact] public void HostCallsThroughTheStartImportEachBiddersBidUnderItsName() => AppHost.Run(GetType(), nameof(HostCallsThroughTheStartImportEachBiddersBidUnderItsNameCase));
 
         [Fact]
         public void SoftUpdateChecksTheConfiguredAddressThenStartsTheUpdater()
@@ -204,6 +205,31 @@ namespace Tests.Tool
             Assert.True(main.FhxCheck());
             Assert.Empty(Results("PingBiao_Eval_QingDanAccordCheck", "TB001"));
             Assert.Equal(3, Results("PingBiao_Eval_QingDanAccordCheck", "TB002").Length);
+        }
+
+        /// <summary>Runs the start (GalneNixStart.exe) with a host call on the project, as the host does, until the call has answered.</summary>
+        static void Start(params string[] args)
+        {
+            var psi = new ProcessStartInfo("mono", "GalneNixStart.exe " + string.Join(" ", args)) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process p = Process.Start(psi))
+            {
+                string line;
+                while ((line = p.StandardOutput.ReadLine()) != null && !line.Contains(": ")) { }
+                p.Kill();
+                Assert.EndsWith(": True", line);
+            }
+        }
+
+        public static void HostCallsThroughTheStartImportEachBiddersBidUnderItsNameCase()
+        {
+            ConvertContext ctx = Projects.NewProject("2");
+            string bf = ctx.CurrentProjectFilePath;
+            Start("open", bf, "BFCurrentProjectFilePath=" + bf, "--", "ImportZBXml", Bill("ZB", Tender), "00");
+            Start("open", bf, "BFCurrentProjectFilePath=" + bf, "--", "ImportTBXml", Bill("TB", Bid));
+            Start("open", bf, "BFCurrentProjectFilePath=" + bf, "DanWeiGuid=TB002", "--", "ImportTBXml", Bill("TB", Bid.Replace("'12'", "'15'")));
+
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where DanWeiGuid='TB001' and QingDanNO='010101003001' and Quantity=12"));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where DanWeiGuid='TB002' and QingDanNO='010101003001' and Quantity=15"));
         }
     }
 }
