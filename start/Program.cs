@@ -32,22 +32,19 @@ static class Program
             ConvertContext.Instance.IsYc = true;
             args = args.Where(a => a != "IsYc").ToArray();
         }
-        // The Name=value words, SysType first (setting it resets DanWeiGuid); open applies them after its own SysType.
+        // The Name=value words, SysType first (setting it resets DanWeiGuid), applied after open's own SysType.
         string[] settings = args.Where(a => a.IndexOf('=') > 0 && typeof(ConvertContext).GetProperty(a.Remove(a.IndexOf('=')))?.PropertyType == typeof(string))
             .OrderBy(a => !a.StartsWith("SysType=")).ToArray();
         args = args.Where(a => !settings.Contains(a)).ToArray();
-        void Apply()
-        {
-            foreach (string word in settings)
-                typeof(ConvertContext).GetProperty(word.Remove(word.IndexOf('='))).SetValue(ConvertContext.Instance, word.Substring(word.IndexOf('=') + 1));
-        }
         if (args.Length < 2)
         {
             Console.Error.WriteLine(Usage);
             return 1;
         }
         string Arg(int i, string dflt) => args.Length > i ? args[i] : dflt;
-        if (args[0] != "open") Apply();
+        if (args[0] == "open") ConvertContext.Instance.SysType = Arg(2, args[1].EndsWith(".ezcp") ? "1" : "2");
+        foreach (string word in settings)
+            typeof(ConvertContext).GetProperty(word.Remove(word.IndexOf('='))).SetValue(ConvertContext.Instance, word.Substring(word.IndexOf('=') + 1));
         Application.EnableVisualStyles();
         Common common = new Common();
         switch (args[0])
@@ -67,8 +64,6 @@ static class Program
                 return Run(main, call);
             }
             case "open":
-                ConvertContext.Instance.SysType = Arg(2, args[1].EndsWith(".ezcp") ? "1" : "2");
-                Apply();
                 return Run((MainForm)common.GetFrm("MainForm", new[] { args[1] }), call);
             case "form":
             {
