@@ -43,8 +43,12 @@ static class Program
         }
         string Arg(int i, string dflt) => args.Length > i ? args[i] : dflt;
         if (args[0] == "open") ConvertContext.Instance.SysType = Arg(2, args[1].EndsWith(".ezcp") ? "1" : "2");
-        foreach (string word in settings)
-            typeof(ConvertContext).GetProperty(word.Remove(word.IndexOf('='))).SetValue(ConvertContext.Instance, word.Substring(word.IndexOf('=') + 1));
+        void Apply()
+        {
+            foreach (string word in settings)
+                typeof(ConvertContext).GetProperty(word.Remove(word.IndexOf('='))).SetValue(ConvertContext.Instance, word.Substring(word.IndexOf('=') + 1));
+        }
+        Apply();
         Application.EnableVisualStyles();
         Common common = new Common();
         switch (args[0])
@@ -71,6 +75,8 @@ static class Program
                 string[] formArgs = args.Skip(2).Where(a => !a.StartsWith("region=")).ToArray();
                 Form form = common.GetFrm(args[1], formArgs.Length > 0 ? formArgs : null, region) as Form;
                 if (form == null) return 2;
+                // GetFrm gave the region a new context: the words go on it too, before the window loads.
+                if (region != "") Apply();
                 Application.Run(form);
                 return 0;
             }

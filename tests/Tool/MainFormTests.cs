@@ -1,4 +1,5 @@
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -192,9 +193,27 @@ namespace Tests.Tool
             Assert.Equal("ObraVan.Properties.Resources", ctx.ResourceM.BaseName);
             Assert.Contains("<ConvertConfig>", ctx.TableInfo);
 
-            MainForm main = (MainForm)new GalneNix.Bizlogic.Common().GetFrm("MainForm", new[] { Projects.NewProject().CurrentProjectFilePath }, "Default");
-            Ui.Show(main);
-            Assert.Equal("土建(0101)", Ui.Get<TreeView>(main, "treeView1").Nodes[0].Nodes[0].Nodes[0].Text);
+            // The start's `form MainForm <project> region=Default SysType=1`: its words reach the region's new context.
+            ConvertContext tender = Projects.NewProject();
+            Projects.ImportBill(tender, "zbqd-01", "0101", "土建");
+            string title = null;
+            int rows = -1;
+            Timer shown = new Timer { Interval = 200 };
+            shown.Tick += (s, e) =>
+            {
+                MainForm main = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => f.Visible);
+                if (main == null) return;
+                shown.Stop();
+                title = main.Text;
+                Projects.Select(main, "DW*0101");
+                rows = ((DataGridView)Tabs(main).TabPages[0].Controls[0]).Rows.Count;
+                main.Close();
+            };
+            shown.Start();
+            Assembly start = Assembly.LoadFrom(Path.Combine(Application.StartupPath, "GalneNixStart.exe"));
+            Assert.Equal(0, start.EntryPoint.Invoke(null, new object[] { new[] { "form", "MainForm", tender.CurrentProjectFilePath, "region=Default", "SysType=1" } }));
+            Assert.StartsWith("新点招标清单转换工具", title);
+            Assert.Equal(2, rows);
         }
     }
 }
