@@ -78,14 +78,35 @@ namespace Tests.Library
         }
 
         [Fact]
-        public void ErrorPagesAndFailuresComeBackAsText()
+        public void ErrorPagesComeBackAsTextAndFailuresAsNull()
         {
-            // An error status still gives its page; a failed request gives its message (and is logged).
+            // An error status still gives its page; a failed request gives null (and is logged).
             Assert.Equal("<html>no such page</html>", PostWeb.PostAndGetHTML(url + "missing", new CookieContainer(), new Hashtable()));
             string closed = "http://127.0.0.1:" + FreePort() + "/form";
-            string message = PostWeb.PostAndGetResult(closed, new Hashtable { { "a", "1" } });
-            Assert.False(string.IsNullOrEmpty(message));
-            Assert.DoesNotContain("got", message);
+            Assert.Null(PostWeb.PostAndGetResult(closed, new Hashtable { { "a", "1" } }));
+        }
+
+        [Fact]
+        public void FailedDownloadsAreThrownNotGivenAsAnEmptyOrPartialCopy()
+        {
+            Assert.Throws<WebException>(() => new RequestWeb(url + "missing"));
+            Assert.Throws<WebException>(() => new RequestWeb("http://127.0.0.1:" + FreePort() + "/big"));
+
+            // A server that sends 4000 of 10000 bytes, then resets the connection.
+            var reset = new TcpListener(IPAddress.Loopback, 0);
+            reset.Start();
+            new Thread(() =>
+            {
+                using (Socket s = reset.AcceptSocket())
+                {
+                    s.Receive(new byte[4096]);
+                    s.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 10000\r\n\r\n" + new string(' ', 4000)));
+                    Thread.Sleep(300);
+                    s.LingerState = new LingerOption(true, 0);
+                }
+            }) { IsBackground = true }.Start();
+            Assert.Throws<WebException>(() => new RequestWeb("http://127.0.0.1:" + ((IPEndPoint)reset.LocalEndpoint).Port + "/"));
+            reset.Stop();
         }
     }
 }

@@ -50,8 +50,8 @@ namespace ZaldaLio.Common.Web
             catch (WebException e)
             {
                 // An HTTP error status still yields a page to read, so its body is returned like a
-                // success. On a failure with no response, such as a DNS error, this is null and
-                // the next read throws.
+                // success. A failure with no response, such as a DNS error, is thrown on.
+                if (e.Response == null) throw;
                 rp = (HttpWebResponse)e.Response;
             }
 
@@ -91,13 +91,16 @@ namespace ZaldaLio.Common.Web
                 Stream requestStream = request.GetRequestStream();
                 requestStream.Write(bytes, 0, bytes.Length);
                 requestStream.Close();
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                return new StreamReader(response.GetResponseStream(), Encoding.GetEncoding("utf-8")).ReadToEnd();
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                {
+                    return new StreamReader(response.GetResponseStream(), Encoding.GetEncoding("utf-8")).ReadToEnd();
+                }
             }
             catch (Exception ex)
             {
+                // A failure is logged and gives null, not text that reads like a reply.
                 Error.ErrorMsg(ex);
-                return ex.Message;
+                return null;
             }
 
         }

@@ -8,17 +8,19 @@ namespace ZaldaLio.Common.Web
     public class RequestWeb
     {
         /// <summary>
-        /// One minute, used both as the request timeout and as the wait on the response handle.
+        /// One minute, used as the request timeout and as the wait on the response handle and on each
+        /// body read.
         /// </summary>
         const int DefaultTimeout = 60 * 1000;
         const int BufferSize = 1024 * 2;
         public ManualResetEvent _ManualResetEvent;
         Stream webStream;
+        Exception error;
 
         /// <summary>
         /// Blocks the caller until the whole body has been copied into memory, the request fails,
-        /// or the wait times out. The response is closed here, so only the in-memory copy outlives
-        /// the constructor.
+        /// or the wait times out; a failure or timeout is thrown. The response is closed here, so
+        /// only the in-memory copy outlives the constructor.
         /// </summary>
         public RequestWeb(string url)
         {
@@ -35,16 +37,17 @@ namespace ZaldaLio.Common.Web
 
                 IAsyncResult ar = rq.BeginGetResponse(new AsyncCallback(BeginGetResponseCallBack), rqState);
                 // The one-shot wait aborts the request if no response header arrives within the
-                // timeout. It does not cover the body reads that follow.
+                // timeout. Each body read that follows gets the same wait.
                 ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), rq, DefaultTimeout, true);
-                // Released by the read loop on end of stream, by a WebException in either
-                // callback, or by the timeout. Any other exception in a callback never sets it.
+                // Released by the read loop on end of stream, by an exception in either callback,
+                // or by the timeout.
                 _ManualResetEvent.WaitOne();
 
                 if (rqState.webResponse != null)
                     rqState.webResponse.Close();
-                // On timeout or error this is the partial or empty buffer, not null, so callers
-                // cannot tell failure from an empty page.
+                // On timeout or error the partial or empty buffer is not handed out.
+                if (error != null)
+                    throw error;
                 webStream = rqState.streamRequest;
             }
             catch (Exception)
@@ -69,7 +72,8 @@ namespace ZaldaLio.Common.Web
                 if (iRead > 0)
                 {
                     rqState.streamRequest.Write(rqState.BufferRead, 0, iRead);
-                    responseStream.BeginRead(rqState.BufferRead, 0, BufferSize, new AsyncCallback(ReadCallBack), rqState);
+                    IAsyncResult iarRead = responseStream.BeginRead(rqState.BufferRead, 0, BufferSize, new AsyncCallback(ReadCallBack), rqState);
+                    ThreadPool.RegisterWaitForSingleObject(iarRead.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), rqState.webRequest, DefaultTimeout, true);
                 }
                 else
                 {
@@ -77,8 +81,9 @@ namespace ZaldaLio.Common.Web
                     _ManualResetEvent.Set();
                 }
             }
-            catch (WebException)
+            catch (Exception ex)
             {
+                error = ex;
                 _ManualResetEvent.Set();
             }
         }
@@ -97,9 +102,11 @@ namespace ZaldaLio.Common.Web
                 Stream stream = rqState.webResponse.GetResponseStream();
                 rqState.streamResponse = stream;
                 IAsyncResult iarRead = stream.BeginRead(rqState.BufferRead, 0, BufferSize, new AsyncCallback(ReadCallBack), rqState);
+                ThreadPool.RegisterWaitForSingleObject(iarRead.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), webRequest, DefaultTimeout, true);
             }
-            catch (WebException)
+            catch (Exception ex)
             {
+                error = ex;
                 _ManualResetEvent.Set();
             }
         }
@@ -115,6 +122,7 @@ namespace ZaldaLio.Common.Web
                 if (webRequest != null)
                     webRequest.Abort();
 
+                error = new WebException("The operation has timed out.", WebExceptionStatus.Timeout);
                 _ManualResetEvent.Set();
             }
         }
