@@ -108,6 +108,7 @@ namespace Tests.Library
             Assert.Equal("ZaldaLioExample", project.AssemblyName_Form);
             Assert.Equal("ZaldaLioExample.ProjectModule", project.FullClassName_Form);
             Assert.NotNull(Item(home.ucMainMenu, "系统", "工程").Image);
+            Assert.Equal(Keys.Control | Keys.P, Item(home.ucMainMenu, "系统", "工程").ShortcutKeys);
         }
 
         public static void ModulesOpenInATabOrAsADialogByTheirTargetCase()
@@ -124,7 +125,7 @@ namespace Tests.Library
             home.OpenFormByModuleCode("Project", null);
             home.OpenFormByModuleCode("NoSuchCode", null);
 
-            // 目标框="选项卡" opens a dialog titled with the module name; any other a tab, once.
+            // 目标框="选项卡" opens a tab, once; any other, or none, a dialog titled with the module name.
             Assert.Equal(new[] { "InfoModule 系统信息" }, dialogs);
             Assert.Equal(2, home.Parent_TabControl.TabPages.Count);
             TabPage page = home.Parent_TabControl.TabPages[0];

@@ -325,7 +325,7 @@ namespace ZaldaLio.Common.BaseForm
             epMenu.ShortKey = XmlHelper.getXmlAttribute(node, "快捷键");
             epMenu.VisibleBindInfo = XmlHelper.getXmlAttribute(node, "显示绑定");
             epMenu.EnableBindInfo = XmlHelper.getXmlAttribute(node, "可用绑定");
-            epMenu.ShortKey = XmlHelper.getXmlAttribute(node, "快捷键图标");
+            epMenu.ShortKeyIcon = XmlHelper.getXmlAttribute(node, "快捷键图标");
             string _iconUrl = XmlHelper.getXmlAttribute(node, "图标");
             try
             {
@@ -384,9 +384,9 @@ namespace ZaldaLio.Common.BaseForm
                 epMenu.blnSeperator = true;
             }
             var targetName = XmlHelper.getXmlAttribute(node, "目标框");
-            // Only the exact value "选项卡" gives blank. Any other value, including a missing
-            // attribute, gives tab.
-            if (targetName != "选项卡")
+            // Only the exact value "选项卡" gives tab. Any other value, including a missing
+            // attribute, gives blank.
+            if (targetName == "选项卡")
             {
                 epMenu.Target = FormTarget.tab;
             }

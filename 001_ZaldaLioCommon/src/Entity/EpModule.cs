@@ -11,6 +11,7 @@ namespace ZaldaLio.Common.Entity
         public string ModuleCode;
         public string ToolTip;
         public string ShortKey;
+        public string ShortKeyIcon;
         public string VisibleBindInfo;
         public string EnableBindInfo;
         public string AssemblyName_Icon;
