@@ -126,10 +126,17 @@ namespace ZaldaLio.Common
 		/// <returns>如果新版本　大于　旧版本，则返回真;否则返回假</returns>
 		public static bool CheckVersion(string newver , string curVer)
 		{
-			// Dots are stripped and the remaining digits compared as one number, so "1.2.10"
-			// becomes 1210 and beats "1.3.0" (130). The comparison only holds when both versions
-			// have the same number of digits in each part.
-			return (Utils.StrToLong(newver.Replace(".","")) > Utils.StrToLong(curVer.Replace(".","" )));
+			// The parts are compared as numbers from the left, so "1.3.0" beats "1.2.10"; a missing
+			// part counts as 0.
+			string[] newParts = newver.Split('.'), curParts = curVer.Split('.');
+			for (int i = 0; i < Math.Max(newParts.Length, curParts.Length); i++)
+			{
+				long newPart = i < newParts.Length ? Utils.StrToLong(newParts[i]) : 0;
+				long curPart = i < curParts.Length ? Utils.StrToLong(curParts[i]) : 0;
+				if (newPart != curPart)
+					return newPart > curPart;
+			}
+			return false;
 		}
 
 		/// <summary>
@@ -171,9 +178,8 @@ namespace ZaldaLio.Common
 			// throws.
 			xNode = xDoc.SelectSingleNode("//appSettings");
 			
-			// The XPath "//add" searches the whole document, not just appSettings, so the first
-			// add element with a matching key anywhere in the file wins.
-			foreach (XmlNode addNode in xNode.SelectNodes("//add"))
+			// Only the add elements directly under appSettings are searched.
+			foreach (XmlNode addNode in xNode.SelectNodes("add"))
 			{
 				XmlElement addElem = addNode as XmlElement;
 				if (addElem != null && addElem.HasAttribute("key") && addElem.GetAttribute("key") == AppKey)
@@ -327,7 +333,7 @@ namespace ZaldaLio.Common
             try
             {
                 // Color.Name is stored, so a colour that is not a named colour is written as its
-                // hex form. Color.FromName does not read that form back.
+                // hex form, which ParseColor reads back.
                 iniInfo = SkinStyle.SkinName + ";" + SkinStyle.BackColor.Name.ToString() + ";" + SkinStyle.ForeCoor.Name.ToString() + ";" + SkinStyle.SelectBackColor.Name.ToString() + ";" + SkinStyle.SelectForeColor.Name.ToString() + ";" + SkinStyle.RowColor.Name.ToString() + ";" + SkinStyle.BackGroupColor.Name.ToString();
 
                 Utils.IniWrite(styleName, styleName, iniInfo, iniFileName);
@@ -339,14 +345,20 @@ namespace ZaldaLio.Common
         }
 
 		/// <summary>
-		/// Color.FromName does not throw on an unknown name. It returns a colour that has no ARGB
-		/// value set.
+		/// A hex ARGB name (as Color.Name gives for a colour that is not a named colour) is read
+		/// as that value. Color.FromName does not throw on an unknown name. It returns a colour
+		/// that has no ARGB value set.
 		/// </summary>
 		private static Color ParseColor(string colorName)
 		{
 			if (string.IsNullOrEmpty(colorName))
 			{
 				return Color.WhiteSmoke;
+			}
+			int argb;
+			if (int.TryParse(colorName, System.Globalization.NumberStyles.HexNumber, null, out argb))
+			{
+				return Color.FromArgb(argb);
 			}
 			return Color.FromName(colorName);
 		}

@@ -67,12 +67,12 @@ namespace ZaldaLio.Common
             try
             {
                 // Only the first attribute of the first match is read, whatever its name. When
-                // nothing matches, the exception message is returned in place of a value.
+                // nothing matches, or the match has no attribute, "" is returned.
                 return nodeList[0].Attributes[0].Value;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return ex.Message;
+                return "";
             }
 
         }
@@ -82,10 +82,9 @@ namespace ZaldaLio.Common
         /// </summary>
         public static string GetResultString(ActionResult enumResultFlag, string msg)
         {
-            // Quotes in msg become apostrophes and "<" is escaped, so the text attribute stays
-            // parseable. "&" is left as is. The enum is written by name, for example
-            // result="Success".
-            string resultStr = "<action result=\"" + enumResultFlag + "\" text=\"" + msg.Replace("\"", "'").Replace("<", "&lt;") + "\"></action>";
+            // Quotes in msg become apostrophes and "&" and "<" are escaped, so the text attribute
+            // stays parseable. The enum is written by name, for example result="Success".
+            string resultStr = "<action result=\"" + enumResultFlag + "\" text=\"" + msg.Replace("&", "&amp;").Replace("\"", "'").Replace("<", "&lt;") + "\"></action>";
             return resultStr;
         }
 

@@ -73,9 +73,11 @@ namespace Tests.Common
         }
 
         [Fact]
-        public void CheckVersionComparesTheDigitsAsOneNumber()
+        public void CheckVersionComparesThePartsAsNumbers()
         {
             Assert.True(AppSetting.CheckVersion("1.0.2", "1.0.1"));
+            Assert.True(AppSetting.CheckVersion("1.3.0", "1.2.10"));
+            Assert.False(AppSetting.CheckVersion("1.2.10", "1.3.0"));
             Assert.False(AppSetting.CheckVersion("1.0.1", "1.0.1"));
             Assert.False(AppSetting.CheckVersion("", "1.0"));
         }

@@ -33,18 +33,20 @@ namespace Tests.Common
             Assert.Equal("x", XmlHelper.SelectNodeValue(doc, "/a/b"));
             Assert.Equal("", XmlHelper.SelectNodeValue(doc, "/a/c"));
             Assert.Equal("2", XmlHelper.GetNodeAttributesValue(doc, "/a/b[2]"));
+            Assert.Equal("", XmlHelper.GetNodeAttributesValue(doc, "/a/c"));
+            Assert.Equal("", XmlHelper.GetNodeAttributesValue(doc, "/a"));
             Assert.True(XmlHelper.ExistsNode(doc, "/a/b[@id='2']"));
             Assert.Equal("1", XmlHelper.getXmlAttribute(doc.SelectSingleNode("/a/b"), "id"));
             Assert.Equal("", XmlHelper.getXmlAttribute(doc.SelectSingleNode("/a/b"), "none"));
         }
 
         [Fact]
-        public void ResultStringEscapesQuotesAndLessThan()
+        public void ResultStringEscapesQuotesLessThanAndAmpersand()
         {
-            string s = XmlHelper.GetResultString(XmlHelper.ActionResult.Error, "a \"b\" <c>");
+            string s = XmlHelper.GetResultString(XmlHelper.ActionResult.Error, "a \"b\" <c> & d");
 
-            Assert.Equal("<action result=\"Error\" text=\"a 'b' &lt;c>\"></action>", s);
-            Assert.Equal("a 'b' <c>", XmlHelper.StringToXml(s).DocumentElement.GetAttribute("text"));
+            Assert.Equal("<action result=\"Error\" text=\"a 'b' &lt;c> &amp; d\"></action>", s);
+            Assert.Equal("a 'b' <c> & d", XmlHelper.StringToXml(s).DocumentElement.GetAttribute("text"));
         }
 
         [Fact]
