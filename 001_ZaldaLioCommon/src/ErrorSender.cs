@@ -163,7 +163,8 @@ namespace ZaldaLio.Common
 
 		/// <summary>
 		/// Sends the stream in 128 KB chunks, each tagged with its byte offset. Example: 300000
-		/// bytes go as 131072@0, 131072@131072, 37856@262144. Always closes fs.
+		/// bytes go as 131072@0, 131072@131072, 37856@262144. Always closes fs; a failed chunk is
+		/// thrown on, so the caller does not register the file.
 		/// </summary>
 		private void UploadStepPrjFile(string guId, string fileName, Stream fs, ZTBTools_ErrorInfo childSrv)
 		{
@@ -203,6 +204,7 @@ namespace ZaldaLio.Common
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 			finally
 			{

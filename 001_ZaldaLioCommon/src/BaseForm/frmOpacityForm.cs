@@ -25,6 +25,8 @@ namespace ZaldaLio.Common.BaseForm
 
 		//渐变类型:0为淡入,1为淡出
 		private int fadeType;
+		//淡出前关闭时的对话框结果
+		private DialogResult closeResult;
 
 		//声明淡入淡出效果函数
 		[return: MarshalAsAttribute(UnmanagedType.Bool)]
@@ -117,6 +119,9 @@ namespace ZaldaLio.Common.BaseForm
 					{
 						this.timer1.Enabled = false;
 						this.timer1.Stop();
+						// The close held back by FormClosing now goes through, with its dialog result.
+						this.DialogResult = closeResult;
+						this.Close();
 					}
 				}
 			}
@@ -131,6 +136,11 @@ namespace ZaldaLio.Common.BaseForm
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void frmOpacityForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
+			// A user's close waits for the fade-out, which closes the form again once it is clear.
+			if (e.CloseReason != CloseReason.UserClosing || (1 == this.fadeType && 0.0 == this.Opacity))
+				return;
+			e.Cancel = true;
+			closeResult = this.DialogResult;
 			//nType=1,变得越来越透明,进行淡出效果
 			this.fadeType = 1;
 			// Start from fully opaque so the fade-out always begins at 1.0, whatever state an
