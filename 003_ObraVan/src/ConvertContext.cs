@@ -362,7 +362,8 @@ namespace ObraVan
                     else if (TableName == "PingBiao_TB_QingDanItemRCJHL" && dr["FF"].ToString() == "4")//如果是清单基价库
                     {
                         // Same as the transport branch but for other project types. No YearFlag is
-                        // set, so the LawfeeRate assignment is written without a trailing comma.
+                        // set to close the list, so the comma the last assignment found leaves is
+                        // trimmed.
                         int ColIndex = GetColIndex("编码", dt, HeaderTbl.DefaultView);
                         if (ColIndex > 0)
                             QingDanNO = dr["F" + ColIndex].ToString();
@@ -398,6 +399,10 @@ namespace ObraVan
                         ColIndex = GetColIndex("税费", dt, HeaderTbl.DefaultView);
                         if (ColIndex > 0)
                             SqlUpdate += "LawfeeRate=" + NumberArg(updateArgs, dr["F" + ColIndex]);
+                        SqlUpdate = SqlUpdate.TrimEnd(',');
+                        // A sheet with none of the price columns has nothing to update.
+                        if (updateArgs.Count == 0)
+                            continue;
                         SqlUpdate += " where Jsgz like " + Arg(updateArgs, "%" + QingDanNO) + " ";//用like后用户可以Jsgz字段用简单的统一模式，多个标段多个单位工程顺序，只需写其中一个的编号即可
                         SqlUpdate += " and BiaoDuanGuid=" + Arg(updateArgs, BiaoDuanGuid) + " and DanWeiGuid=" + Arg(updateArgs, DanWeiGuid) + " and  DanWeiGCNo=" + Arg(updateArgs, DanWeiGCNo) + " and DanWeiGCName=" + Arg(updateArgs, DanWeiGCName);
                         OleDbCommand cmd1 = new OleDbCommand(SqlUpdate, db.connection_oledb);
@@ -770,7 +775,7 @@ namespace ObraVan
                     else if (TableName == "PingBiao_TB_QingDanItemRCJHL" && dr["FF"].ToString() == "4")//如果是清单基价库  
                     {
                         // Other project types: same lookup by header title, with no YearFlag
-                        // assignment.
+                        // assignment; the last comma is trimmed.
                         int ColIndex = GetColIndex("编码", dt, HeaderTbl.DefaultView);
                         if (ColIndex > 0)
                             QingDanNO = dr["F" + ColIndex].ToString();
@@ -806,6 +811,10 @@ namespace ObraVan
                         ColIndex = GetColIndex("税费", dt, HeaderTbl.DefaultView);
                         if (ColIndex > 0)
                             SqlUpdate += "LawfeeRate=" + NumberArg(updateArgs, dr["F" + ColIndex]);
+                        SqlUpdate = SqlUpdate.TrimEnd(',');
+                        // A sheet with none of the price columns has nothing to update.
+                        if (updateArgs.Count == 0)
+                            continue;
                         SqlUpdate += " where Jsgz like " + Arg(updateArgs, "%" + QingDanNO) + " ";//用like后用户可以Jsgz字段用简单的统一模式，多个标段多个单位工程顺序，只需写其中一个的编号即可
                         SqlUpdate += " and BiaoDuanGuid=" + Arg(updateArgs, BiaoDuanGuid) + " and DanWeiGuid=" + Arg(updateArgs, DanWeiGuid) + " and  DanWeiGCNo=" + Arg(updateArgs, DanWeiGCNo) + " and DanWeiGCName=" + Arg(updateArgs, DanWeiGCName);
                         OleDbCommand cmd1 = new OleDbCommand(SqlUpdate, db.connection_oledb);

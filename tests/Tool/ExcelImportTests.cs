@@ -25,6 +25,7 @@ namespace Tests.Tool
         [Fact] public void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinning() => AppHost.Run(GetType(), nameof(ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
+        [Fact] public void PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHas() => AppHost.Run(GetType(), nameof(PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHasCase));
 
         static readonly string[][] BidBill =
         {
@@ -369,6 +370,41 @@ namespace Tests.Tool
             screen.CheckData2(sheet, mapping);
 
             Assert.Equal(new[] { "1", "0", "3", "5", "6", "2" }, mapping.ItemArray.Select(v => v.ToString()));
+        }
+
+        public static void PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHasCase()
+        {
+            ConvertContext ctx = Projects.NewProject("2", "3");
+            DB db = new DB(GalneNix.Bizlogic.Common.GetConnStr(ctx.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
+            db.ExecuteNonQuery("insert into PingBiao_TB_QingDanItem (BiaoDuanGuid,DanWeiGuid,DanWeiGCNo,DanWeiGCName,Jsgz) values ('BiaoDuanGuid','TB001','0101','土建','A-010101001001')");
+            db.CloseConn();
+            // The code and material price columns of a price sheet (no 税费 column), and its one price row.
+            DataTable header = ctx.GetTableHeaderInfo("tbqd-03").Table.Clone();
+            foreach (string cell in new[] { "编码", "主材费" })
+            {
+                DataRow h = header.NewRow();
+                h["CellName"] = cell;
+                h["Row"] = 1;
+                h["Col"] = (header.Rows.Count + 1).ToString();
+                h["ShowLength"] = 100;
+                header.Rows.Add(h);
+            }
+            DataTable rows = new DataTable();
+            foreach (string column in new[] { "F1", "F2", "FF" }) rows.Columns.Add(column);
+            rows.Rows.Add("1", "2", "");
+            rows.Rows.Add("010101001001", "35.5", "4");
+            const string table = "PingBiao_TB_QingDanItemRCJHL";
+
+            ctx.ImportTable(rows, header, table, ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out string error, out int missing);
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where MaterialUnitPrice=35.5"));
+            rows.Rows[1]["F2"] = "40";
+            ctx.ImportTable(rows, header, table, ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out error, out missing, out string serials);
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where MaterialUnitPrice=40"));
+            // A sheet with none of the price columns changes nothing.
+            header.Rows.RemoveAt(1);
+            ctx.ImportTable(rows, header, table, ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out error, out missing);
+            ctx.ImportTable(rows, header, table, ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out error, out missing, out serials);
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where MaterialUnitPrice=40"));
         }
 
         public static void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase()
