@@ -199,7 +199,7 @@ namespace ObraVan
                         dt.Columns.Add("FGCNR");
                     }
                     // sgcnr holds the custom number of the last heading row. znfld is the item
-                    // counter, which starts at 1 and only goes up.
+                    // counter, which starts at 1 again under each heading.
                     string sgcnr = "";
                     int znfld = 1;
                     // These are sheet column positions from the mapping row. A 0 means the header
@@ -230,11 +230,13 @@ namespace ObraVan
                             {
                                 sgcnr = dr["F" + zdybhcol.ToString()].ToString().Trim();
                                 dr["FGCNR"] = sgcnr;
+                                znfld = 1;
                             }
                             else
                             {
                                 // Example: a heading with custom number "A" gets "A", and the next
-                                // two item rows get "A.1" and "A.2", with znfld then at 3.
+                                // two item rows get "A.1" and "A.2"; after a heading "B" the next
+                                // item gets "B.1".
                                 dr["FGCNR"] = sgcnr + "." + znfld.ToString();
                                 znfld += 1;
                             }
@@ -358,12 +360,10 @@ namespace ObraVan
                                     else
                                     {
                                         // With a parent, the new number is the parent's number
-                                        // plus one more than the largest last part among dic
-                                        // values under that parent. With no such values Max
-                                        // returns null and the part becomes 1.
-                                        string ss = dic.Values.Where(key => key.StartsWith(dic[parcch] + ".")).Select(s => s.Substring(s.LastIndexOf('.') + 1)).Max(); //取最大值
-                                        int isss;
-                                        Int32.TryParse(ss, out isss);
+                                        // plus one more than the largest last part, as a number,
+                                        // among dic values directly under that parent (deeper
+                                        // numbers left out). With no such values the part becomes 1.
+                                        int isss = dic.Values.Where(key => key.StartsWith(dic[parcch] + ".") && key.LastIndexOf('.') == dic[parcch].Length).Select(s => Int32.Parse(s.Substring(s.LastIndexOf('.') + 1))).DefaultIfEmpty(0).Max(); //取最大值
                                         dic[currow] = dic[parcch] + "." + (isss + 1).ToString();
                                         dr["FJSGZ"] = dic[currow];
                                     }
@@ -813,12 +813,16 @@ namespace ObraVan
                             string Xmbm = dt.Rows[i]["F" + XmbmIndex.ToString()].ToString().Trim();
                             if (Xmbm != "")
                             {
-                                // The first contained word wins: 人工 (labour) 10, 材料 (material) 11,
-                                // 机械 (machinery) 12, 设备 (equipment) 14. Any other non-empty name
-                                // also gets 11.
+                                // The first contained word wins: 人工 (labour) 10, 未计价材料 (unpriced
+                                // material) 13, 材料 (material) 11, 机械 (machinery) 12, 设备
+                                // (equipment) 14. Any other non-empty name also gets 11.
                                 if (Xmbm.Contains("人工") )
                                 {
                                     dt.Rows[i]["FF"] = "10";
+                                }
+                                else if (Xmbm.Contains("未计价材料") )
+                                {
+                                    dt.Rows[i]["FF"] = "13";
                                 }
                                 else if (Xmbm.Contains("材料") )
                                 {
@@ -827,10 +831,6 @@ namespace ObraVan
                                 else if (Xmbm.Contains("机械") )
                                 {
                                     dt.Rows[i]["FF"] = "12";
-                                }
-                                else if (Xmbm.Contains("未计价材料") )
-                                {
-                                    dt.Rows[i]["FF"] = "13";
                                 }
                                 else if (Xmbm.Contains("设备") )
                                 {
@@ -1165,7 +1165,8 @@ namespace ObraVan
                             if (fywjmc != "")
                             {
                                 // The checks run in order, so the specific totals 单位工程合计 and
-                                // 专业工程合计 must come before the plain 合计 (total), which gets 16.
+                                // 专业工程合计 must come before the plain 合计 (total), which gets 16,
+                                // and 施工技术措施项目费 before the 措施项目费 it contains.
                                 if (fywjmc.Contains("单位工程合计"))
                                 {
                                     dt.Rows[i]["FF"] = "0";
@@ -1178,6 +1179,10 @@ namespace ObraVan
                                 {
                                     dt.Rows[i]["FF"] = "11";
                                 }
+                                else if (fywjmc.Contains("施工技术措施项目费"))
+                                {
+                                    dt.Rows[i]["FF"] = "122";
+                                }
                                 else if (fywjmc.Contains("措施项目费"))
                                 {
                                     dt.Rows[i]["FF"] = "12";
@@ -1185,10 +1190,6 @@ namespace ObraVan
                                 else if (fywjmc.Contains("施工组织措施费"))
                                 {
                                     dt.Rows[i]["FF"] = "121";
-                                }
-                                else if (fywjmc.Contains("施工技术措施项目费"))
-                                {
-                                    dt.Rows[i]["FF"] = "122";
                                 }
                                 else if (fywjmc.Contains("其他项目费"))
                                 {
@@ -1761,10 +1762,6 @@ namespace ObraVan
                                 {
                                     dt.Rows[i]["FF"] = "5";
                                 }
-                                else if (gcxm.Contains("工程造价"))
-                                {
-                                    dt.Rows[i]["FF"] = "6";
-                                }
                                 else if (gcxm.Contains("其他费用（在工程造价内）"))
                                 {
                                     dt.Rows[i]["FF"] = "7";
@@ -1772,6 +1769,10 @@ namespace ObraVan
                                 else if (gcxm.Contains("其他费用（不在工程造价内）"))
                                 {
                                     dt.Rows[i]["FF"] = "8";
+                                }
+                                else if (gcxm.Contains("工程造价"))
+                                {
+                                    dt.Rows[i]["FF"] = "6";
                                 }
                                 else
                                 {

@@ -25,6 +25,8 @@ namespace Tests.Tool
         [Fact] public void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinning() => AppHost.Run(GetType(), nameof(ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
+        [Fact] public void ImportScreenTypesEachRowByItsMostSpecificName() => AppHost.Run(GetType(), nameof(ImportScreenTypesEachRowByItsMostSpecificNameCase));
+        [Fact] public void ImportScreenNumbersEachHeadingAfterItsSiblings() => AppHost.Run(GetType(), nameof(ImportScreenNumbersEachHeadingAfterItsSiblingsCase));
         [Fact] public void PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHas() => AppHost.Run(GetType(), nameof(PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHasCase));
 
         static readonly string[][] BidBill =
@@ -370,6 +372,48 @@ namespace Tests.Tool
             screen.CheckData2(sheet, mapping);
 
             Assert.Equal(new[] { "1", "0", "3", "5", "6", "2" }, mapping.ItemArray.Select(v => v.ToString()));
+        }
+
+        public static void ImportScreenTypesEachRowByItsMostSpecificNameCase()
+        {
+            ConvertContext ctx = Projects.NewProject("2", "3");
+            var screen = (ExcelImport)new GalneNix.Bizlogic.Common().GetFrm("ExcelImport");
+            // The rows named, under the name header given, in a table of tbhz-03's layout saved to table.
+            string[] Types(string projectType, string table, string nameHeader, params string[] names)
+            {
+                screen.ProjectType = projectType;
+                screen.tableInfo = ctx.GetTableInfo("tbhz-03");
+                screen.tableInfo.Table.Rows[0]["SaveDateTable"] = table;
+                screen.HeaderTbl = ctx.GetTableHeaderInfo("tbhz-03");
+                screen.HeaderTbl.Table.Rows[1]["CellName"] = nameHeader;
+                DataTable sheet = Sheet(names.Select((n, i) => new[] { (i + 1).ToString(), n, "100" }).Prepend(new[] { "1", "2", "3" }).ToArray());
+                sheet.Columns.Add("FF");
+                screen.CheckData(sheet);
+                return sheet.Rows.Cast<DataRow>().Skip(1).Select(r => r["FF"].ToString()).ToArray();
+            }
+
+            Assert.Equal(new[] { "6", "7", "8" }, Types("3", "PingBiao_TB_FywjMx", "工程项目名称", "工程造价", "其他费用（在工程造价内）", "其他费用（不在工程造价内）"));
+            Assert.Equal(new[] { "12", "122" }, Types("1", "PingBiao_TB_FywjMx", "费用项目", "措施项目费", "施工技术措施项目费"));
+            Assert.Equal(new[] { "11", "13" }, Types("1", "PingBiao_TB_CaiLiaoZGMX", "材料名称", "钢材", "未计价材料"));
+        }
+
+        public static void ImportScreenNumbersEachHeadingAfterItsSiblingsCase()
+        {
+            ConvertContext ctx = Projects.NewProject("1", "3");
+            string[] Row(string no, string name) => new[] { no, "", name, "", "", "" };
+            var screen = (ExcelImport)new GalneNix.Bizlogic.Common().GetFrm("ExcelImport");
+            screen.ProjectType = "3";
+            screen.TableGuid = "zbqd-03";
+            screen.ExcelPath = Projects.Workbook(("分部分项工程量清单", new[] { Projects.BillSheet[0], Row("1", "土建"), Row("1.1", "基础"), Row("1.1.1", "土方"),
+                Row("1.1.2", "垫层"), Row("1.2", "主体"), Projects.BillSheet[1] }));
+            screen.DanWeiGCNo = "0101";
+            screen.DanWeiGCName = "土建";
+            Ui.Watch();
+
+            screen.ImportExcel(true);
+
+            DataTable rows = (DataTable)Ui.Get<DataGridView>(screen, "dataGridView1").DataSource;
+            Assert.Equal(new[] { "1", "1.1", "1.1.1", "1.1.2", "1.2", "1.2.1" }, rows.Rows.Cast<DataRow>().Select(r => r["FJSGZ"].ToString()).Where(n => n != ""));
         }
 
         public static void PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHasCase()
