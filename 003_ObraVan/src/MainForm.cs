@@ -405,10 +405,8 @@ namespace ObraVan
                             if (bayStr != null)
                             {
                                 strExcelPath = Path.Combine(path, r["DanWeiGCName"].ToString() + ".xls");
-                                HSSFWorkbook workbook = new HSSFWorkbook();
                                 FileStream fs = new FileStream(strExcelPath, FileMode.Create, FileAccess.Write);
                                 fs.Write(bayStr, 0, bayStr.Length);
-                                workbook.Write(fs);
                                 fs.Dispose();
                                 fs.Close();
                             }
@@ -638,9 +636,10 @@ namespace ObraVan
                 sheetB.ProtectSheet("SHEET_PROTECTION_PASSWORD");
             }
             
-            // The open handle is closed so the path can be reopened to write the updated workbook.
+            // The open handle is closed so the path can be reopened, emptied, to write the updated
+            // workbook.
             fs.Close();
-            fs = System.IO.File.OpenWrite(ExcelPath);
+            fs = System.IO.File.Create(ExcelPath);
             workbook.Write(fs);
             fs.Close();
             fsz.Close();
@@ -820,7 +819,9 @@ namespace ObraVan
                                IsZjExcel = true;
                                 ConvertContext.Instance.IsEpointexcel(danweinName, strPath, "update");
                                DataTable dtEpExc = imExcel.ExcelToDataTable("AlvorioZtb", false);
-                           
+                                // Each such file's pieces are joined on their own; a later file's
+                                // text replaces an earlier one's.
+                                epEx = "";
                                 foreach (DataRow dr1 in dtEpExc.Rows)
                                 {
                                     epEx += dr1.ItemArray[0].ToString();
@@ -890,8 +891,10 @@ namespace ObraVan
                         }
                         //筛选出查找不到的工作表
                         dtTalk.DefaultView.RowFilter = "ExcelPath =''";
-                        // Unmatched tab titles are collected newline-separated, the last without a
-                        // trailing newline; they are written to PingBiao_ZBInfoMx after all files.
+                        // Tab titles no file so far has matched are collected afresh for each file,
+                        // newline-separated, the last without a trailing newline; the last file's
+                        // list is written to PingBiao_ZBInfoMx after all files.
+                        inErrTable = "";
                         int j = 1;
                         foreach (DataRowView drv in dtTalk.DefaultView)
                         {
@@ -905,12 +908,14 @@ namespace ObraVan
                             }
                             j++;
                         }
-                        // Only tabs that received a worksheet are imported.
+                        // Only tabs that received a worksheet of this file are imported; tabs an
+                        // earlier file filled keep that file's path and are skipped.
                         dtTalk.DefaultView.RowFilter = "ExcelPath <>''";
                         foreach (DataRowView dv in dtTalk.DefaultView)
                         {
                             string ExcelName = dv["ExcelName"].ToString();//excel中得工作表名
                             string ExcelPath = dv["ExcelPath"].ToString();
+                            if (ExcelPath != FilePath) continue;
                             string TableGuid = dv["TableGuid"].ToString();
                             imExcel.InitWorkbook(ExcelPath);
                             // The content read here is addressed later as columns F1, F2 and so
@@ -984,9 +989,9 @@ namespace ObraVan
                     db.CloseConn();
 
                     // Same visibility rule as the tab handler, except that an empty QuFeiLB here
-                    // shows both buttons.
+                    // shows both buttons, as no stored row does.
                     DataView dw = ConvertContext.Instance.IsEpointexcel(danweinName, strPath, "select");
-                    if (dw.Table.Rows[0]["QuFeiLB"].ToString() != "")
+                    if (dw.Count > 0 && dw.Table.Rows[0]["QuFeiLB"].ToString() != "")
                     {
                         btnClear.Visible = false;
                         btnImportExcel.Visible = false;
@@ -1089,10 +1094,6 @@ namespace ObraVan
                                 {
                                     dt.Rows[i]["FF"] = "5";
                                 }
-                                else if (nameval.Contains("工程造价"))
-                                {
-                                    dt.Rows[i]["FF"] = "6";
-                                }
                                 else if (nameval.Contains("其他费用（在工程造价内）"))
                                 {
                                     dt.Rows[i]["FF"] = "7";
@@ -1100,6 +1101,10 @@ namespace ObraVan
                                 else if (nameval.Contains("其他费用（不在工程造价内）"))
                                 {
                                     dt.Rows[i]["FF"] = "8";
+                                }
+                                else if (nameval.Contains("工程造价"))
+                                {
+                                    dt.Rows[i]["FF"] = "6";
                                 }
                                 else
                                 {

@@ -25,6 +25,7 @@ namespace Tests.Tool
         [Fact] public void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinning() => AppHost.Run(GetType(), nameof(ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
+        [Fact] public void BatchImportOfTwoFilesImportsEachSheetOnceAndListsTheTabsNeitherFilled() => AppHost.Run(GetType(), nameof(BatchImportOfTwoFilesImportsEachSheetOnceAndListsTheTabsNeitherFilledCase));
         [Fact] public void ImportScreenTypesEachRowByItsMostSpecificName() => AppHost.Run(GetType(), nameof(ImportScreenTypesEachRowByItsMostSpecificNameCase));
         [Fact] public void ImportScreenNumbersEachHeadingAfterItsSiblings() => AppHost.Run(GetType(), nameof(ImportScreenNumbersEachHeadingAfterItsSiblingsCase));
         [Fact] public void PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHas() => AppHost.Run(GetType(), nameof(PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHasCase));
@@ -208,7 +209,7 @@ namespace Tests.Tool
         {
             ConvertContext ctx = Projects.NewProject("1", "3");
             Projects.ImportBill(ctx, "zbqd-03", "0101", "土建");
-            ctx.SaveBinFile("zbqd-03", Projects.Workbook(("分部分项工程量清单计价表", BidBill), ("措施项目清单计价表", Measures)), "DW*0101");
+            ctx.SaveBinFile("zbqd-03", Projects.Workbook(("分部分项工程量清单计价表", BidBill)), "DW*0101");
             string bill = Temp(".xml"), compressed = Temp(".qd");
             File.WriteAllBytes(bill, ctx.ExortEco());
             DelSole.DotZLibCompressor.DotZLib.Compress(bill, compressed);
@@ -225,6 +226,9 @@ namespace Tests.Tool
             Assert.Equal("导出成功！", Ui.Messages.Last());
             string xls = Path.Combine(folder, "综合楼工程.xls");
             var book = new NPOI.HSSF.UserModel.HSSFWorkbook(new MemoryStream(File.ReadAllBytes(xls)));
+            var again = new MemoryStream();
+            book.Write(again);
+            Assert.Equal(again.Length, new FileInfo(xls).Length);
             int hidden = book.GetSheetIndex("AlvorioZtb");
             Assert.True(book.IsSheetVeryHidden(hidden));
             NPOI.SS.UserModel.ISheet pieces = book.GetSheetAt(hidden);
@@ -240,8 +244,34 @@ namespace Tests.Tool
             Assert.Equal(File.ReadAllBytes(bill), File.ReadAllBytes(Path.Combine(Application.StartupPath, "清单")));
             Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='0101' and QuFeiLB='1' and length(MacAdress)=" + Convert.ToBase64String(File.ReadAllBytes(compressed)).Length));
             Assert.Equal(2, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where DanWeiGCNo='0101' and Lb='1'"));
+
+            // Two exported workbooks at once: the second one's hidden bill replaces the first one's.
+            string copy = Temp(".xls");
+            File.Copy(xls, copy);
+            Ui.OnDialog = f => Ui.ChooseFile(f, "\"" + xls + "\" \"" + copy + "\"");
+            main.GenPL();
+
+            Assert.Equal(File.ReadAllBytes(compressed), File.ReadAllBytes(Path.Combine(Application.StartupPath, "AlvorioTb")));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='0101' and length(MacAdress)=" + Convert.ToBase64String(File.ReadAllBytes(compressed)).Length));
         }
     
+
+        public static void BatchImportOfTwoFilesImportsEachSheetOnceAndListsTheTabsNeitherFilledCase()
+        {
+            // A bid project made through the new-project dialog: its units are stored under the bidder TB001.
+            ConvertContext ctx = Projects.NewProject("2", "3");
+            string bills = Projects.Workbook(("分部分项工程量清单计价表", BidBill)), measures = Projects.Workbook(("措施项目清单计价表", Measures));
+            MainForm main = Projects.Open(ctx);
+            Projects.Select(main, "DW*0101");
+            Ui.OnDialog = f => Ui.ChooseFile(f, "\"" + bills + "\" \"" + measures + "\"");
+
+            main.GenPL();
+
+            Assert.Equal(new[] { "导入成功！", "导入成功！" }, Ui.Messages);
+            Assert.Equal(2, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where DanWeiGCNo='0101' and Lb='1'"));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_Csxm1Mx where DanWeiGCNo='0101'"));
+            Assert.Equal(new[] { "工程量清单计价汇总表：未导入数据", "单项工程汇总表：未导入数据" }, main.dockPanelSideBottom.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()));
+        }
 
         public static void ContextMenuBatchImportImportsEachChosenTableCase()
         {
@@ -351,12 +381,16 @@ namespace Tests.Tool
             var main = (MainForm)new GalneNix.Bizlogic.Common().GetFrm("MainForm", new[] { ctx.CurrentProjectFilePath });
             DataTable bill = Mapped(main, ctx.GetTableHeaderInfo("tbqd-03"), BidBill.Concat(new[] { new[] { "", "", "小计", "", "", "", "", "2571.75" } }).ToArray());
             DataTable measures = Mapped(main, ctx.GetTableHeaderInfo("tbcs-03"), Measures[0], new[] { "", "", "合计", "", "", "64.29" });
+            DataTable summary = Mapped(main, ctx.GetTableHeaderInfo("tbhz-03"), new[] { "序号", "工程项目名称", "金额（元）" },
+                new[] { "1", "工程造价", "150" }, new[] { "2", "其他费用（在工程造价内）", "100" }, new[] { "3", "其他费用（不在工程造价内）", "50" });
 
             main.CheckData(bill, ctx.GetTableHeaderInfo("tbqd-03"), ctx.GetTableInfo("tbqd-03"));
             main.CheckData(measures, ctx.GetTableHeaderInfo("tbcs-03"), ctx.GetTableInfo("tbcs-03"));
+            main.CheckData(summary, ctx.GetTableHeaderInfo("tbhz-03"), ctx.GetTableInfo("tbhz-03"));
 
             Assert.Equal(new[] { "", "-1", "1", "1", "-1" }, bill.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
             Assert.Equal(new[] { "", "-1", "-1", "B" }, measures.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
+            Assert.Equal(new[] { "", "-1", "6", "7", "8", "B" }, summary.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
             Assert.Equal("措施项目清单计价表中未对应到数据的类别如下:\n措施项目;", measures.Rows[3][0]);
         }
 
