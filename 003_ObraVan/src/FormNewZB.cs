@@ -80,7 +80,7 @@ namespace ObraVan
           
             if (!GalneNix.Bizlogic.ConvertContext.Instance.IsFromZTBTool)
             {
-                GalneNix.Bizlogic.ConvertContext.Instance.AddDataToHSDB(ItemCodesTX.Text.ToString(),
+                GalneNix.Bizlogic.ConvertContext.Instance.AddDataToHSDB(XMBM,
                     XMMC, proFilePath, GalneNix.Bizlogic.ConvertContext.Instance.ProjectType);
             }
             // These rows are added after IsSpecialcharacters has run, so they are not validated,
