@@ -25,6 +25,10 @@ namespace Tests.Tool
         [Fact] public void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinning() => AppHost.Run(GetType(), nameof(ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
+        [Fact] public void BatchImportOfTwoFilesImportsEachSheetOnceAndListsTheTabsNeitherFilled() => AppHost.Run(GetType(), nameof(BatchImportOfTwoFilesImportsEachSheetOnceAndListsTheTabsNeitherFilledCase));
+        [Fact] public void ImportScreenTypesEachRowByItsMostSpecificName() => AppHost.Run(GetType(), nameof(ImportScreenTypesEachRowByItsMostSpecificNameCase));
+        [Fact] public void ImportScreenNumbersEachHeadingAfterItsSiblings() => AppHost.Run(GetType(), nameof(ImportScreenNumbersEachHeadingAfterItsSiblingsCase));
+        [Fact] public void PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHas() => AppHost.Run(GetType(), nameof(PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHasCase));
 
         static readonly string[][] BidBill =
         {
@@ -205,7 +209,7 @@ namespace Tests.Tool
         {
             ConvertContext ctx = Projects.NewProject("1", "3");
             Projects.ImportBill(ctx, "zbqd-03", "0101", "土建");
-            ctx.SaveBinFile("zbqd-03", Projects.Workbook(("分部分项工程量清单计价表", BidBill), ("措施项目清单计价表", Measures)), "DW*0101");
+            ctx.SaveBinFile("zbqd-03", Projects.Workbook(("分部分项工程量清单计价表", BidBill)), "DW*0101");
             string bill = Temp(".xml"), compressed = Temp(".qd");
             File.WriteAllBytes(bill, ctx.ExortEco());
             DelSole.DotZLibCompressor.DotZLib.Compress(bill, compressed);
@@ -222,6 +226,9 @@ namespace Tests.Tool
             Assert.Equal("导出成功！", Ui.Messages.Last());
             string xls = Path.Combine(folder, "综合楼工程.xls");
             var book = new NPOI.HSSF.UserModel.HSSFWorkbook(new MemoryStream(File.ReadAllBytes(xls)));
+            var again = new MemoryStream();
+            book.Write(again);
+            Assert.Equal(again.Length, new FileInfo(xls).Length);
             int hidden = book.GetSheetIndex("AlvorioZtb");
             Assert.True(book.IsSheetVeryHidden(hidden));
             NPOI.SS.UserModel.ISheet pieces = book.GetSheetAt(hidden);
@@ -237,8 +244,34 @@ namespace Tests.Tool
             Assert.Equal(File.ReadAllBytes(bill), File.ReadAllBytes(Path.Combine(Application.StartupPath, "清单")));
             Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='0101' and QuFeiLB='1' and length(MacAdress)=" + Convert.ToBase64String(File.ReadAllBytes(compressed)).Length));
             Assert.Equal(2, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where DanWeiGCNo='0101' and Lb='1'"));
+
+            // Two exported workbooks at once: the second one's hidden bill replaces the first one's.
+            string copy = Temp(".xls");
+            File.Copy(xls, copy);
+            Ui.OnDialog = f => Ui.ChooseFile(f, "\"" + xls + "\" \"" + copy + "\"");
+            main.GenPL();
+
+            Assert.Equal(File.ReadAllBytes(compressed), File.ReadAllBytes(Path.Combine(Application.StartupPath, "AlvorioTb")));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='0101' and length(MacAdress)=" + Convert.ToBase64String(File.ReadAllBytes(compressed)).Length));
         }
     
+
+        public static void BatchImportOfTwoFilesImportsEachSheetOnceAndListsTheTabsNeitherFilledCase()
+        {
+            // A bid project made through the new-project dialog: its units are stored under the bidder TB001.
+            ConvertContext ctx = Projects.NewProject("2", "3");
+            string bills = Projects.Workbook(("分部分项工程量清单计价表", BidBill)), measures = Projects.Workbook(("措施项目清单计价表", Measures));
+            MainForm main = Projects.Open(ctx);
+            Projects.Select(main, "DW*0101");
+            Ui.OnDialog = f => Ui.ChooseFile(f, "\"" + bills + "\" \"" + measures + "\"");
+
+            main.GenPL();
+
+            Assert.Equal(new[] { "导入成功！", "导入成功！" }, Ui.Messages);
+            Assert.Equal(2, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where DanWeiGCNo='0101' and Lb='1'"));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_Csxm1Mx where DanWeiGCNo='0101'"));
+            Assert.Equal(new[] { "工程量清单计价汇总表：未导入数据", "单项工程汇总表：未导入数据" }, main.dockPanelSideBottom.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()));
+        }
 
         public static void ContextMenuBatchImportImportsEachChosenTableCase()
         {
@@ -348,12 +381,16 @@ namespace Tests.Tool
             var main = (MainForm)new GalneNix.Bizlogic.Common().GetFrm("MainForm", new[] { ctx.CurrentProjectFilePath });
             DataTable bill = Mapped(main, ctx.GetTableHeaderInfo("tbqd-03"), BidBill.Concat(new[] { new[] { "", "", "小计", "", "", "", "", "2571.75" } }).ToArray());
             DataTable measures = Mapped(main, ctx.GetTableHeaderInfo("tbcs-03"), Measures[0], new[] { "", "", "合计", "", "", "64.29" });
+            DataTable summary = Mapped(main, ctx.GetTableHeaderInfo("tbhz-03"), new[] { "序号", "工程项目名称", "金额（元）" },
+                new[] { "1", "工程造价", "150" }, new[] { "2", "其他费用（在工程造价内）", "100" }, new[] { "3", "其他费用（不在工程造价内）", "50" });
 
             main.CheckData(bill, ctx.GetTableHeaderInfo("tbqd-03"), ctx.GetTableInfo("tbqd-03"));
             main.CheckData(measures, ctx.GetTableHeaderInfo("tbcs-03"), ctx.GetTableInfo("tbcs-03"));
+            main.CheckData(summary, ctx.GetTableHeaderInfo("tbhz-03"), ctx.GetTableInfo("tbhz-03"));
 
             Assert.Equal(new[] { "", "-1", "1", "1", "-1" }, bill.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
             Assert.Equal(new[] { "", "-1", "-1", "B" }, measures.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
+            Assert.Equal(new[] { "", "-1", "6", "7", "8", "B" }, summary.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
             Assert.Equal("措施项目清单计价表中未对应到数据的类别如下:\n措施项目;", measures.Rows[3][0]);
         }
 
@@ -369,6 +406,83 @@ namespace Tests.Tool
             screen.CheckData2(sheet, mapping);
 
             Assert.Equal(new[] { "1", "0", "3", "5", "6", "2" }, mapping.ItemArray.Select(v => v.ToString()));
+        }
+
+        public static void ImportScreenTypesEachRowByItsMostSpecificNameCase()
+        {
+            ConvertContext ctx = Projects.NewProject("2", "3");
+            var screen = (ExcelImport)new GalneNix.Bizlogic.Common().GetFrm("ExcelImport");
+            // The rows named, under the name header given, in a table of tbhz-03's layout saved to table.
+            string[] Types(string projectType, string table, string nameHeader, params string[] names)
+            {
+                screen.ProjectType = projectType;
+                screen.tableInfo = ctx.GetTableInfo("tbhz-03");
+                screen.tableInfo.Table.Rows[0]["SaveDateTable"] = table;
+                screen.HeaderTbl = ctx.GetTableHeaderInfo("tbhz-03");
+                screen.HeaderTbl.Table.Rows[1]["CellName"] = nameHeader;
+                DataTable sheet = Sheet(names.Select((n, i) => new[] { (i + 1).ToString(), n, "100" }).Prepend(new[] { "1", "2", "3" }).ToArray());
+                sheet.Columns.Add("FF");
+                screen.CheckData(sheet);
+                return sheet.Rows.Cast<DataRow>().Skip(1).Select(r => r["FF"].ToString()).ToArray();
+            }
+
+            Assert.Equal(new[] { "6", "7", "8" }, Types("3", "PingBiao_TB_FywjMx", "工程项目名称", "工程造价", "其他费用（在工程造价内）", "其他费用（不在工程造价内）"));
+            Assert.Equal(new[] { "12", "122" }, Types("1", "PingBiao_TB_FywjMx", "费用项目", "措施项目费", "施工技术措施项目费"));
+            Assert.Equal(new[] { "11", "13" }, Types("1", "PingBiao_TB_CaiLiaoZGMX", "材料名称", "钢材", "未计价材料"));
+        }
+
+        public static void ImportScreenNumbersEachHeadingAfterItsSiblingsCase()
+        {
+            ConvertContext ctx = Projects.NewProject("1", "3");
+            string[] Row(string no, string name) => new[] { no, "", name, "", "", "" };
+            var screen = (ExcelImport)new GalneNix.Bizlogic.Common().GetFrm("ExcelImport");
+            screen.ProjectType = "3";
+            screen.TableGuid = "zbqd-03";
+            screen.ExcelPath = Projects.Workbook(("分部分项工程量清单", new[] { Projects.BillSheet[0], Row("1", "土建"), Row("1.1", "基础"), Row("1.1.1", "土方"),
+                Row("1.1.2", "垫层"), Row("1.2", "主体"), Projects.BillSheet[1] }));
+            screen.DanWeiGCNo = "0101";
+            screen.DanWeiGCName = "土建";
+            Ui.Watch();
+
+            screen.ImportExcel(true);
+
+            DataTable rows = (DataTable)Ui.Get<DataGridView>(screen, "dataGridView1").DataSource;
+            Assert.Equal(new[] { "1", "1.1", "1.1.1", "1.1.2", "1.2", "1.2.1" }, rows.Rows.Cast<DataRow>().Select(r => r["FJSGZ"].ToString()).Where(n => n != ""));
+        }
+
+        public static void PriceRowsUpdateTheirBillItemWhicheverPriceColumnsTheSheetHasCase()
+        {
+            ConvertContext ctx = Projects.NewProject("2", "3");
+            DB db = new DB(GalneNix.Bizlogic.Common.GetConnStr(ctx.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
+            db.ExecuteNonQuery("insert into PingBiao_TB_QingDanItem (BiaoDuanGuid,DanWeiGuid,DanWeiGCNo,DanWeiGCName,Jsgz) values ('BiaoDuanGuid','TB001','0101','土建','A-010101001001')");
+            db.CloseConn();
+            // The code and material price columns of a price sheet (no 税费 column), and its one price row.
+            DataTable header = ctx.GetTableHeaderInfo("tbqd-03").Table.Clone();
+            foreach (string cell in new[] { "编码", "主材费" })
+            {
+                DataRow h = header.NewRow();
+                h["CellName"] = cell;
+                h["Row"] = 1;
+                h["Col"] = (header.Rows.Count + 1).ToString();
+                h["ShowLength"] = 100;
+                header.Rows.Add(h);
+            }
+            DataTable rows = new DataTable();
+            foreach (string column in new[] { "F1", "F2", "FF" }) rows.Columns.Add(column);
+            rows.Rows.Add("1", "2", "");
+            rows.Rows.Add("010101001001", "35.5", "4");
+            const string table = "PingBiao_TB_QingDanItemRCJHL";
+
+            ctx.ImportTable(rows, header, table, ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out string error, out int missing);
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where MaterialUnitPrice=35.5"));
+            rows.Rows[1]["F2"] = "40";
+            ctx.ImportTable(rows, header, table, ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out error, out missing, out string serials);
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where MaterialUnitPrice=40"));
+            // A sheet with none of the price columns changes nothing.
+            header.Rows.RemoveAt(1);
+            ctx.ImportTable(rows, header, table, ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out error, out missing);
+            ctx.ImportTable(rows, header, table, ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out error, out missing, out serials);
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where MaterialUnitPrice=40"));
         }
 
         public static void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase()
