@@ -1172,10 +1172,10 @@ namespace GalneNix.Bizlogic
             switch (Czzt)
             {
                 case "update":
-                    int number = db.ExecuteNoQuery_Access("update PingBiao_ZB_DanWeiGC set QuFeiLB = '1'  where   DanWeiGCName='" + DanWeiGCName + "' and DanWeiGCNo='" + DanWeiGCNo + "'");
+                    int number = db.ExecuteNoQuery_Access("update PingBiao_ZB_DanWeiGC set QuFeiLB = '1'  where   DanWeiGCName=? and DanWeiGCNo=?", DanWeiGCName, DanWeiGCNo);
                     break;
                 case "select":
-                    dv = db.ExecuteDataView_Access("select  QuFeiLB  from PingBiao_ZB_DanWeiGC   where   DanWeiGCName='" + DanWeiGCName + "' and DanWeiGCNo='" + DanWeiGCNo + "'");
+                    dv = db.ExecuteDataView_Access("select  QuFeiLB  from PingBiao_ZB_DanWeiGC   where   DanWeiGCName=? and DanWeiGCNo=?", DanWeiGCName, DanWeiGCNo);
                     break;
             }
             db.CloseConn();
@@ -1265,8 +1265,8 @@ namespace GalneNix.Bizlogic
 
             var db = new DB(connStr, DB.ProviderType.Access2007);
 
-            strSql = strSql + " where BiaoDuanGuid  = '" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and DanWeiGCName='" + DanWeiGCName + "' and DanWeiGCNo='" + DanWeiGCNo + "'";
-            DataView dv = db.ExecuteDataView_Access(strSql);
+            strSql = strSql + " where BiaoDuanGuid  = ? and DanWeiGuid=? and DanWeiGCName=? and DanWeiGCNo=?";
+            DataView dv = db.ExecuteDataView_Access(strSql, BiaoDuanGuid, DanWeiGuid, DanWeiGCName, DanWeiGCNo);
 
             db.CloseConn();
             return dv;
@@ -1285,8 +1285,8 @@ namespace GalneNix.Bizlogic
 
             var db = new DB(connStr, DB.ProviderType.Access2007);
 
-            strSql = strSql + " where BiaoDuanGuid  = '" + BiaoDuanGuid + "' and DanWeiGuid='ZB001' and DanWeiGCName='" + DanWeiGCName + "' and DanWeiGCNo='" + DanWeiGCNo + "'";
-            DataView dv = db.ExecuteDataView_Access(strSql);
+            strSql = strSql + " where BiaoDuanGuid  = ? and DanWeiGuid='ZB001' and DanWeiGCName=? and DanWeiGCNo=?";
+            DataView dv = db.ExecuteDataView_Access(strSql, BiaoDuanGuid, DanWeiGCName, DanWeiGCNo);
 
             db.CloseConn();
             return dv;
@@ -1321,11 +1321,11 @@ namespace GalneNix.Bizlogic
 
             var db = new DB(connStr, DB.ProviderType.Access2007);
 
-            strSql = strSql + " where BiaoDuanGuid  = '" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and DanWeiGCName='" + DanWeiGCName + "' and DanWeiGCNo='" + DanWeiGCNo + "'";
+            strSql = strSql + " where BiaoDuanGuid  = ? and DanWeiGuid=? and DanWeiGCName=? and DanWeiGCNo=?";
             if (!string.IsNullOrEmpty(where))
                 strSql = strSql + " and " + where;
 
-            DataView dv = db.ExecuteDataView_Access(strSql);
+            DataView dv = db.ExecuteDataView_Access(strSql, BiaoDuanGuid, DanWeiGuid, DanWeiGCName, DanWeiGCNo);
 
             db.CloseConn();
             return dv;
@@ -1344,13 +1344,13 @@ namespace GalneNix.Bizlogic
 
             var db = new DB(connStr, DB.ProviderType.Access2007);
 
-            strSql = strSql + " where BiaoDuanGuid  = '" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and DanWeiGCName='" + DanWeiGCName + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGCNo='" + DanWeiGCNo + "'";
+            strSql = strSql + " where BiaoDuanGuid  = ? and DanWeiGuid=? and DanWeiGCName=? and DanWeiGCNo=? and DanWeiGCNo=?";
             if (where.Contains("PingBiao_TB_Csxm1Mx"))
                 strSql = strSql + "and Mc_OK='13' and BelongXiaQuCode='3'";
 
 
 
-            DataView dv = db.ExecuteDataView_Access(strSql);
+            DataView dv = db.ExecuteDataView_Access(strSql, BiaoDuanGuid, DanWeiGuid, DanWeiGCName, DanWeiGCNo, DanWeiGCNo);
 
             db.CloseConn();
             return dv;
@@ -2341,6 +2341,15 @@ namespace GalneNix.Bizlogic
         }
 
         /// <summary>
+        /// Keeps value, in order, for the statement being built and gives its placeholder "?".
+        /// </summary>
+        static string Bind(List<object> values, object value)
+        {
+            values.Add(value);
+            return "?";
+        }
+
+        /// <summary>
         /// 导入数据
         /// </summary>
         /// <param name="dt"></param>
@@ -2454,14 +2463,15 @@ namespace GalneNix.Bizlogic
                     {
                         string Sqldelete = "";
                         string InsertInto = "";
+                        List<object> values = new List<object>();
                         if (TableName == "PingBiao_ZB_QingDanItem")
                         {
-                            Sqldelete = "delete * from PingBiao_ZB_MeasureItem where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGcNO='" + DanWeiGCNo + "' and DanWeiGCName='" + DanWeiGCName + "' and MeasureItemID='" + dr["F2"].ToString() + "'";
+                            Sqldelete = "delete * from PingBiao_ZB_MeasureItem where BiaoDuanGuid=? and DanWeiGcNO=? and DanWeiGCName=? and MeasureItemID=?";
                             InsertInto = "insert into  PingBiao_ZB_MeasureItem (OrderNum,MeasureItemID,MeasureItemName,Xmtz,GCType,Unit,Quantity,HJBHF,AQSGF,Bz,Hlb,SummaryFlag,BiaoDuanGuid,DanWeiGcNO,DanWeiGCName) values (";
                         }
                         else
                         {
-                            Sqldelete = "delete * from PingBiao_TB_MeasureItem where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGcNO='" + DanWeiGCNo + "' and DanWeiGCName='" + DanWeiGCName + "'  and MeasureItemId='" + dr["F2"].ToString() + "'";
+                            Sqldelete = "delete * from PingBiao_TB_MeasureItem where BiaoDuanGuid=? and DanWeiGcNO=? and DanWeiGCName=?  and MeasureItemId=?";
                             InsertInto = "insert into  PingBiao_TB_MeasureItem (OrderNum,MeasureItemId,MeasureItemName,Xmtz,GCType,Unit,Quantity,ZongHeUnitPrice,ZongHeTotalPrice,Bz,Hlb,SummaryFlag,BiaoDuanGuid,DANWEIGCNO,DanWeiGuid,DanWeiGCName) values (";
                         }
 
@@ -2476,14 +2486,14 @@ namespace GalneNix.Bizlogic
                                 if (colv == "")
                                     InsertInto += "''";
                                 else
-                                    InsertInto = InsertInto + "'" + dr["F" + colv] + "'";
+                                    InsertInto = InsertInto + Bind(values, dr["F" + colv].ToString());
                             }
                             else
                             {
                                 if (colv == "")
                                     InsertInto += "0";
                                 else
-                                    InsertInto = InsertInto + (dr["F" + colv].ToString() == "" ? "0" : dr["F" + colv]);
+                                    InsertInto = InsertInto + Bind(values, dr["F" + colv].ToString() == "" ? "0" : dr["F" + colv]);
                             }
                             if (s < dv.Count)
                             {
@@ -2492,34 +2502,32 @@ namespace GalneNix.Bizlogic
 
                             s++;
                         }
-                        InsertInto = InsertInto + ",'" + BiaoDuanGuid + "'";
-                        InsertInto = InsertInto + ",'" + DanWeiGCNo + "'";
+                        InsertInto = InsertInto + "," + Bind(values, BiaoDuanGuid);
+                        InsertInto = InsertInto + "," + Bind(values, DanWeiGCNo);
                         if (TableName != "PingBiao_ZB_QingDanItem")
                         {
-                            InsertInto = InsertInto + ",'" + DanWeiGuid + "'";
+                            InsertInto = InsertInto + "," + Bind(values, DanWeiGuid);
                         }
-                        InsertInto = InsertInto + ",'" + DanWeiGCName + "'";
+                        InsertInto = InsertInto + "," + Bind(values, DanWeiGCName);
                         InsertInto = InsertInto + ")";
 
-                        System.Data.OleDb.OleDbCommand cmdd = new System.Data.OleDb.OleDbCommand(Sqldelete, db.connection_oledb);
-                        cmdd.ExecuteNonQuery();
+                        db.ExecuteNoQuery_Access(Sqldelete, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, dr["F2"].ToString());
 
-                        System.Data.OleDb.OleDbCommand cmd1 = new System.Data.OleDb.OleDbCommand(InsertInto, db.connection_oledb);
-                        cmd1.ExecuteNonQuery();
+                        db.ExecuteNoQuery_Access(InsertInto, values.ToArray());
                     }
                     else if (TableName == "PingBiao_TB_QingDanItemDEZJ" && dr["FF"].ToString() == "1" && Instance.ProjectType == "1")
                     {
                         qdNo = dr["F2"].ToString();
                         string Sqlupdate = "update PingBiao_TB_QingDanItem set ";
-                        Sqlupdate = Sqlupdate + "LaborUnitPrice=" + (dr["F7"].ToString().Trim() == "" ? "0" : dr["F7"].ToString());
-                        Sqlupdate = Sqlupdate + ",MaterialUnitPrice=" + (dr["F8"].ToString().Trim() == "" ? "0" : dr["F8"].ToString());
-                        Sqlupdate = Sqlupdate + ",MachineUnitPrice=" + (dr["F9"].ToString().Trim() == "" ? "0" : dr["F9"].ToString());
-                        Sqlupdate = Sqlupdate + ",EquipmentRate=" + (dr["F10"].ToString().Trim() == "" ? "0" : dr["F10"].ToString());
-                        Sqlupdate = Sqlupdate + ",RestRate=" + (dr["F11"].ToString().Trim() == "" ? "0" : dr["F11"].ToString());
-                        Sqlupdate = Sqlupdate + ",LawfeeRate=" + (dr["F12"].ToString().Trim() == "" ? "0" : dr["F12"].ToString());
-                        Sqlupdate = Sqlupdate + " where QingDanNO='" + qdNo + "'";
-                        System.Data.OleDb.OleDbCommand Updatecmd = new System.Data.OleDb.OleDbCommand(Sqlupdate, db.connection_oledb);
-                        Updatecmd.ExecuteNonQuery();
+                        List<object> values = new List<object>();
+                        Sqlupdate = Sqlupdate + "LaborUnitPrice=" + Bind(values, dr["F7"].ToString().Trim() == "" ? "0" : dr["F7"].ToString());
+                        Sqlupdate = Sqlupdate + ",MaterialUnitPrice=" + Bind(values, dr["F8"].ToString().Trim() == "" ? "0" : dr["F8"].ToString());
+                        Sqlupdate = Sqlupdate + ",MachineUnitPrice=" + Bind(values, dr["F9"].ToString().Trim() == "" ? "0" : dr["F9"].ToString());
+                        Sqlupdate = Sqlupdate + ",EquipmentRate=" + Bind(values, dr["F10"].ToString().Trim() == "" ? "0" : dr["F10"].ToString());
+                        Sqlupdate = Sqlupdate + ",RestRate=" + Bind(values, dr["F11"].ToString().Trim() == "" ? "0" : dr["F11"].ToString());
+                        Sqlupdate = Sqlupdate + ",LawfeeRate=" + Bind(values, dr["F12"].ToString().Trim() == "" ? "0" : dr["F12"].ToString());
+                        Sqlupdate = Sqlupdate + " where QingDanNO=" + Bind(values, qdNo);
+                        db.ExecuteNoQuery_Access(Sqlupdate, values.ToArray());
                     }
                     else
                     {
@@ -2885,14 +2893,15 @@ namespace GalneNix.Bizlogic
                     {
                         string Sqldelete = "";
                         string InsertInto = "";
+                        List<object> values = new List<object>();
                         if (TableName == "PingBiao_ZB_QingDanItem")
                         {
-                            Sqldelete = "delete * from PingBiao_ZB_MeasureItem where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGcNO='" + DanWeiGCNo + "' and DanWeiGCName='" + DanWeiGCName + "' and MeasureItemID='" + dr["F2"].ToString() + "'";
+                            Sqldelete = "delete * from PingBiao_ZB_MeasureItem where BiaoDuanGuid=? and DanWeiGcNO=? and DanWeiGCName=? and MeasureItemID=?";
                             InsertInto = "insert into  PingBiao_ZB_MeasureItem (OrderNum,MeasureItemID,MeasureItemName,Xmtz,GCType,Unit,Quantity,HJBHF,AQSGF,Bz,Hlb,SummaryFlag,BiaoDuanGuid,DanWeiGcNO,DanWeiGCName) values (";
                         }
                         else
                         {
-                            Sqldelete = "delete * from PingBiao_TB_MeasureItem where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGcNO='" + DanWeiGCNo + "' and DanWeiGCName='" + DanWeiGCName + "'  and MeasureItemId='" + dr["F2"].ToString() + "'";
+                            Sqldelete = "delete * from PingBiao_TB_MeasureItem where BiaoDuanGuid=? and DanWeiGcNO=? and DanWeiGCName=?  and MeasureItemId=?";
                             InsertInto = "insert into  PingBiao_TB_MeasureItem (OrderNum,MeasureItemId,MeasureItemName,Xmtz,GCType,Unit,Quantity,ZongHeUnitPrice,ZongHeTotalPrice,Bz,Hlb,SummaryFlag,BiaoDuanGuid,DANWEIGCNO,DanWeiGuid,DanWeiGCName) values (";
                         }
 
@@ -2912,7 +2921,7 @@ namespace GalneNix.Bizlogic
                                 }
                                 else
                                 {
-                                    InsertInto = InsertInto + "'" + dr["F" + colv] + "'";
+                                    InsertInto = InsertInto + Bind(values, dr["F" + colv].ToString());
 
                                 }
                             }
@@ -2924,7 +2933,7 @@ namespace GalneNix.Bizlogic
                                 }
                                 else
                                 {
-                                    InsertInto = InsertInto + (dr["F" + colv].ToString() == "" ? "0" : dr["F" + colv]);
+                                    InsertInto = InsertInto + Bind(values, dr["F" + colv].ToString() == "" ? "0" : dr["F" + colv]);
 
                                 }
 
@@ -2937,21 +2946,19 @@ namespace GalneNix.Bizlogic
                             s++;
 
                         }
-                        InsertInto = InsertInto + ",'" + BiaoDuanGuid + "'";
-                        InsertInto = InsertInto + ",'" + DanWeiGCNo + "'";
+                        InsertInto = InsertInto + "," + Bind(values, BiaoDuanGuid);
+                        InsertInto = InsertInto + "," + Bind(values, DanWeiGCNo);
                         if (TableName != "PingBiao_ZB_QingDanItem")
                         {
-                            InsertInto = InsertInto + ",'" + DanWeiGuid + "'";
+                            InsertInto = InsertInto + "," + Bind(values, DanWeiGuid);
                         }
-                        InsertInto = InsertInto + ",'" + DanWeiGCName + "'";
+                        InsertInto = InsertInto + "," + Bind(values, DanWeiGCName);
 
                         InsertInto = InsertInto + ")";
 
-                        System.Data.OleDb.OleDbCommand cmdd = new System.Data.OleDb.OleDbCommand(Sqldelete, db.connection_oledb);
-                        cmdd.ExecuteNonQuery();
+                        db.ExecuteNoQuery_Access(Sqldelete, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, dr["F2"].ToString());
 
-                        System.Data.OleDb.OleDbCommand cmd1 = new System.Data.OleDb.OleDbCommand(InsertInto, db.connection_oledb);
-                        cmd1.ExecuteNonQuery();
+                        db.ExecuteNoQuery_Access(InsertInto, values.ToArray());
                     }
                     else if (TableName == "PingBiao_TB_QingDanItemDEZJ" && dr["FF"].ToString() == "1" && Instance.ProjectType == "1")
                     {
@@ -2962,30 +2969,30 @@ namespace GalneNix.Bizlogic
                         else qdNo = "";
 
                         string Sqlupdate = "update PingBiao_TB_QingDanItem set ";
+                        List<object> values = new List<object>();
 
                         s = GetColIndex("人工费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "LaborUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "LaborUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("材料费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "MaterialUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "MaterialUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("机械费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "MachineUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "MachineUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("计费基础", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "EquipmentRate=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "EquipmentRate=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("管理费和利润", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "RestRate=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "RestRate=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
-                        Sqlupdate = Sqlupdate.TrimEnd(',') + " where QingDanNO='" + qdNo + "' and BiaoDuanGuid='" + BiaoDuanGuid + "' and DANWEIGCNO='" + DanWeiGCNo + "' and DanWeiGuid ='" + DanWeiGuid + "' and DanWeiGCName='" + DanWeiGCName + "'";
-                        System.Data.OleDb.OleDbCommand Updatecmd = new System.Data.OleDb.OleDbCommand(Sqlupdate, db.connection_oledb);
-                        Updatecmd.ExecuteNonQuery();
+                        Sqlupdate = Sqlupdate.TrimEnd(',') + " where QingDanNO=" + Bind(values, qdNo) + " and BiaoDuanGuid=" + Bind(values, BiaoDuanGuid) + " and DANWEIGCNO=" + Bind(values, DanWeiGCNo) + " and DanWeiGuid =" + Bind(values, DanWeiGuid) + " and DanWeiGCName=" + Bind(values, DanWeiGCName);
+                        db.ExecuteNoQuery_Access(Sqlupdate, values.ToArray());
 
                     }
                     else if (TableName == "PingBiao_TB_MeasureItemDEZJ" && dr["FF"].ToString() == "1" && Instance.ProjectType == "1")
@@ -2997,30 +3004,30 @@ namespace GalneNix.Bizlogic
                         else qdNo = "";
 
                         string Sqlupdate = "update PingBiao_TB_MeasureItem set ";
+                        List<object> values = new List<object>();
 
                         s = GetColIndex("人工费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "LaborUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "LaborUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("材料费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "MaterialUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "MaterialUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("机械费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "MachineUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "MachineUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("计费基础", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "RGFJC=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "RGFJC=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("管理费和利润", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "RCJJC=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "RCJJC=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
-                        Sqlupdate = Sqlupdate.TrimEnd(',') + " where MeasureItemId='" + qdNo + "' and BiaoDuanGuid='" + BiaoDuanGuid + "' and DANWEIGCNO='" + DanWeiGCNo + "' and DanWeiGuid ='" + DanWeiGuid + "' and DanWeiGCName='" + DanWeiGCName + "'";
-                        System.Data.OleDb.OleDbCommand Updatecmd = new System.Data.OleDb.OleDbCommand(Sqlupdate, db.connection_oledb);
-                        Updatecmd.ExecuteNonQuery();
+                        Sqlupdate = Sqlupdate.TrimEnd(',') + " where MeasureItemId=" + Bind(values, qdNo) + " and BiaoDuanGuid=" + Bind(values, BiaoDuanGuid) + " and DANWEIGCNO=" + Bind(values, DanWeiGCNo) + " and DanWeiGuid =" + Bind(values, DanWeiGuid) + " and DanWeiGCName=" + Bind(values, DanWeiGCName);
+                        db.ExecuteNoQuery_Access(Sqlupdate, values.ToArray());
 
                     }
                     else
@@ -3205,14 +3212,15 @@ namespace GalneNix.Bizlogic
                     {
                         string Sqldelete = "";
                         string InsertInto = "";
+                        List<object> values = new List<object>();
                         if (TableName == "PingBiao_ZB_QingDanItem")
                         {
-                            Sqldelete = "delete * from PingBiao_ZB_MeasureItem where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGcNO='" + DanWeiGCNo + "' and DanWeiGCName='" + DanWeiGCName + "' and MeasureItemID='" + dr["F2"].ToString() + "'";
+                            Sqldelete = "delete * from PingBiao_ZB_MeasureItem where BiaoDuanGuid=? and DanWeiGcNO=? and DanWeiGCName=? and MeasureItemID=?";
                             InsertInto = "insert into  PingBiao_ZB_MeasureItem (OrderNum,MeasureItemID,MeasureItemName,Xmtz,GCType,Unit,Quantity,HJBHF,AQSGF,Bz,Hlb,SummaryFlag,BiaoDuanGuid,DanWeiGcNO,DanWeiGCName) values (";
                         }
                         else
                         {
-                            Sqldelete = "delete * from PingBiao_TB_MeasureItem where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGcNO='" + DanWeiGCNo + "' and DanWeiGCName='" + DanWeiGCName + "'  and MeasureItemId='" + dr["F2"].ToString() + "'";
+                            Sqldelete = "delete * from PingBiao_TB_MeasureItem where BiaoDuanGuid=? and DanWeiGcNO=? and DanWeiGCName=?  and MeasureItemId=?";
                             InsertInto = "insert into  PingBiao_TB_MeasureItem (OrderNum,MeasureItemId,MeasureItemName,Xmtz,GCType,Unit,Quantity,ZongHeUnitPrice,ZongHeTotalPrice,Bz,Hlb,SummaryFlag,BiaoDuanGuid,DANWEIGCNO,DanWeiGuid,DanWeiGCName) values (";
                         }
 
@@ -3227,14 +3235,14 @@ namespace GalneNix.Bizlogic
                                 if (colv == "")
                                     InsertInto += "''";
                                 else
-                                    InsertInto = InsertInto + "'" + dr["F" + colv] + "'";
+                                    InsertInto = InsertInto + Bind(values, dr["F" + colv].ToString());
                             }
                             else
                             {
                                 if (colv == "")
                                     InsertInto += "0";
                                 else
-                                    InsertInto = InsertInto + (dr["F" + colv].ToString() == "" ? "0" : dr["F" + colv]);
+                                    InsertInto = InsertInto + Bind(values, dr["F" + colv].ToString() == "" ? "0" : dr["F" + colv]);
                             }
                             if (s < dv.Count)
                             {
@@ -3243,20 +3251,18 @@ namespace GalneNix.Bizlogic
 
                             s++;
                         }
-                        InsertInto = InsertInto + ",'" + BiaoDuanGuid + "'";
-                        InsertInto = InsertInto + ",'" + DanWeiGCNo + "'";
+                        InsertInto = InsertInto + "," + Bind(values, BiaoDuanGuid);
+                        InsertInto = InsertInto + "," + Bind(values, DanWeiGCNo);
                         if (TableName != "PingBiao_ZB_QingDanItem")
                         {
-                            InsertInto = InsertInto + ",'" + DanWeiGuid + "'";
+                            InsertInto = InsertInto + "," + Bind(values, DanWeiGuid);
                         }
-                        InsertInto = InsertInto + ",'" + DanWeiGCName + "'";
+                        InsertInto = InsertInto + "," + Bind(values, DanWeiGCName);
                         InsertInto = InsertInto + ")";
 
-                        System.Data.OleDb.OleDbCommand cmdd = new System.Data.OleDb.OleDbCommand(Sqldelete, db.connection_oledb);
-                        cmdd.ExecuteNonQuery();
+                        db.ExecuteNoQuery_Access(Sqldelete, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, dr["F2"].ToString());
 
-                        System.Data.OleDb.OleDbCommand cmd1 = new System.Data.OleDb.OleDbCommand(InsertInto, db.connection_oledb);
-                        cmd1.ExecuteNonQuery();
+                        db.ExecuteNoQuery_Access(InsertInto, values.ToArray());
                     }
                     else if (TableName == "PingBiao_TB_QingDanItemDEZJ" && dr["FF"].ToString() == "1" && Instance.ProjectType == "1")
                     {
@@ -3267,30 +3273,30 @@ namespace GalneNix.Bizlogic
                         else qdNo = "";
 
                         string Sqlupdate = "update PingBiao_TB_QingDanItem set ";
+                        List<object> values = new List<object>();
 
                         s = GetColIndex("人工费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "LaborUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "LaborUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("材料费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "MaterialUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "MaterialUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("机械费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "MachineUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "MachineUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("计费基础", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "EquipmentRate=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "EquipmentRate=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("管理费和利润", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "RestRate=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "RestRate=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
-                        Sqlupdate = Sqlupdate.TrimEnd(',') + " where QingDanNO='" + qdNo + "' and BiaoDuanGuid='" + BiaoDuanGuid + "' and DANWEIGCNO='" + DanWeiGCNo + "' and DanWeiGuid ='" + DanWeiGuid + "' and DanWeiGCName='" + DanWeiGCName + "'";
-                        System.Data.OleDb.OleDbCommand Updatecmd = new System.Data.OleDb.OleDbCommand(Sqlupdate, db.connection_oledb);
-                        Updatecmd.ExecuteNonQuery();
+                        Sqlupdate = Sqlupdate.TrimEnd(',') + " where QingDanNO=" + Bind(values, qdNo) + " and BiaoDuanGuid=" + Bind(values, BiaoDuanGuid) + " and DANWEIGCNO=" + Bind(values, DanWeiGCNo) + " and DanWeiGuid =" + Bind(values, DanWeiGuid) + " and DanWeiGCName=" + Bind(values, DanWeiGCName);
+                        db.ExecuteNoQuery_Access(Sqlupdate, values.ToArray());
                     }
                     else if (TableName == "PingBiao_TB_MeasureItemDEZJ" && dr["FF"].ToString() == "1" && Instance.ProjectType == "1")
                     {
@@ -3301,30 +3307,30 @@ namespace GalneNix.Bizlogic
                         else qdNo = "";
 
                         string Sqlupdate = "update PingBiao_TB_MeasureItem set ";
+                        List<object> values = new List<object>();
 
                         s = GetColIndex("人工费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "LaborUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "LaborUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("材料费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "MaterialUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "MaterialUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("机械费", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "MachineUnitPrice=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "MachineUnitPrice=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("计费基础", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "RGFJC=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "RGFJC=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
                         s = GetColIndex("管理费和利润", dt, HeaderTbl.DefaultView);
                         if (s > 0)
-                            Sqlupdate = Sqlupdate + "RCJJC=" + (dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
+                            Sqlupdate = Sqlupdate + "RCJJC=" + Bind(values, dr["F" + s.ToString()].ToString().Trim() == "" ? "0" : dr["F" + s.ToString()].ToString()) + ",";
 
-                        Sqlupdate = Sqlupdate.TrimEnd(',') + " where MeasureItemId='" + qdNo + "' and BiaoDuanGuid='" + BiaoDuanGuid + "' and DANWEIGCNO='" + DanWeiGCNo + "' and DanWeiGuid ='" + DanWeiGuid + "' and DanWeiGCName='" + DanWeiGCName + "'";
-                        System.Data.OleDb.OleDbCommand Updatecmd = new System.Data.OleDb.OleDbCommand(Sqlupdate, db.connection_oledb);
-                        Updatecmd.ExecuteNonQuery();
+                        Sqlupdate = Sqlupdate.TrimEnd(',') + " where MeasureItemId=" + Bind(values, qdNo) + " and BiaoDuanGuid=" + Bind(values, BiaoDuanGuid) + " and DANWEIGCNO=" + Bind(values, DanWeiGCNo) + " and DanWeiGuid =" + Bind(values, DanWeiGuid) + " and DanWeiGCName=" + Bind(values, DanWeiGCName);
+                        db.ExecuteNoQuery_Access(Sqlupdate, values.ToArray());
                     }
                     else
                     {
@@ -3795,10 +3801,10 @@ namespace GalneNix.Bizlogic
                 string sSource = "";
                 if (s.Split(':').Length > 1) sSource = s.Split(':')[1]; else sSource = s;
                 if (string.IsNullOrEmpty(sSource)) continue;
-                string sql = "DELETE FROM  " + sSource + " Where DanWeiGCName = '" + DanWeiGCName + "'";
+                string sql = "DELETE FROM  " + sSource + " Where DanWeiGCName = ?";
                 if (!string.IsNullOrEmpty(@where))
                     sql = sql + " and " + @where;
-                db.ExecuteNonQuery(sql);
+                db.ExecuteNoQuery_Access(sql, DanWeiGCName);
             }
             db.CloseConn();
         }
@@ -3820,12 +3826,12 @@ namespace GalneNix.Bizlogic
                 string sSource = "";
                 if (s.Split(':').Length > 1) sSource = s.Split(':')[1]; else sSource = s;
                 if (string.IsNullOrEmpty(sSource)) continue;
-                string sql = "DELETE FROM  " + sSource + " Where DanWeiGCName = '" + DanWeiGCName + "'";
+                string sql = "DELETE FROM  " + sSource + " Where DanWeiGCName = ?";
                 if (!string.IsNullOrEmpty(@where))
                     sql = sql + " and " + @where;
                 if (!string.IsNullOrEmpty(OperateUserName))
                     sql = sql + " and OperateUserName = '" + OperateUserName + "'";
-                db.ExecuteNonQuery(sql);
+                db.ExecuteNoQuery_Access(sql, DanWeiGCName);
             }
             db.CloseConn();
         }
@@ -4098,8 +4104,8 @@ namespace GalneNix.Bizlogic
                 string columns_xmsj = "BiaoDuanGuid,RowGuid,ZBR_UnitName,BiaoDuanNo,BiaoDuanName";
 
                 String sql_xmsj = "insert into PingBiao_BiaoDuan (";
-                String vales_xmsj = "'BiaoDuanGuid','RowGuid'";
-                vales_xmsj = vales_xmsj + "'" + UnitName + "','','" + xmbh + "','" + xmmc + "'";
+                String vales_xmsj = "'BiaoDuanGuid','RowGuid',";
+                vales_xmsj = vales_xmsj + "'" + UnitName + "','" + xmbh + "','" + xmmc + "'";
 
                 string[] fieldvals = columns_xmsj.Split(',');
                 foreach (string value in fieldvals)

@@ -144,6 +144,30 @@ namespace GalneNix.Bizlogic
             return ds.Tables[0].DefaultView;
         }
         /// <summary>
+        /// 执行带参数的SQL语句，返回DataView对象：values 按顺序绑定到语句中的 ? 占位符
+        /// </summary>
+        public DataView ExecuteDataView_Access(string strSql, params object[] values)
+        {
+            OleDbDataAdapter objCommand = new OleDbDataAdapter(strSql, connection_oledb);
+            foreach (object value in values)
+                objCommand.SelectCommand.Parameters.Add(new OleDbParameter("?", value));
+            DataSet ds = new DataSet();
+            objCommand.Fill(ds, "ds");
+            return ds.Tables[0].DefaultView;
+        }
+        /// <summary>
+        /// Access 2007 执行带参数的非查询命令：values 按顺序绑定到语句中的 ? 占位符
+        /// </summary>
+        public int ExecuteNoQuery_Access(string SQLString, params object[] values)
+        {
+            using (OleDbCommand cmd = new OleDbCommand(SQLString, connection_oledb))
+            {
+                foreach (object value in values)
+                    cmd.Parameters.AddWithValue("?", value);
+                return cmd.ExecuteNonQuery();
+            }
+        }
+        /// <summary>
         /// 执行查询语句，返回第一行第一列整数（Access）
         /// </summary>
         /// <param name="strSql">SQL语句</param>
