@@ -25,6 +25,35 @@ namespace Tests.Tool
         [Fact] public void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinning() => AppHost.Run(GetType(), nameof(ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
+        [Fact] public void BatchImportOfSeveralFilesImportsEachSheetOnce() => AppHost.Run(GetType(), nameof(BatchImportOfSeveralFilesImportsEachSheetOnceCase));
+        [Fact] public void BatchRowTypingTagsSubtotalsAndPricingRowsAndAppendsTheMissingCategories() => AppHost.Run(GetType(), nameof(BatchRowTypingTagsSubtotalsAndPricingRowsAndAppendsTheMissingCategoriesCase));
+        [Fact] public void BatchHeadersSharingANameAreMappedAndAMissingOnePlacedAfterThem() => AppHost.Run(GetType(), nameof(BatchHeadersSharingANameAreMappedAndAMissingOnePlacedAfterThemCase));
+        [Fact] public void ImportScreenTypesRowsWithAHeaderUnmappedAndTypesThemAgain() => AppHost.Run(GetType(), nameof(ImportScreenTypesRowsWithAHeaderUnmappedAndTypesThemAgainCase));
+
+        [Fact]
+        public void SheetsAreReadWithSmallNumbersMergedAndWrittenOverAnOlderFile()
+        {
+            var book = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            foreach (string name in new[] { "材料1", "材料2" })
+            {
+                NPOI.SS.UserModel.ISheet sheet = book.CreateSheet(name);
+                sheet.CreateRow(0).CreateCell(0).SetCellValue(name);
+                NPOI.SS.UserModel.IRow row = sheet.CreateRow(1);
+                row.CreateCell(0).SetCellValue("损耗率");
+                row.CreateCell(1).SetCellValue(0.00006);
+            }
+            var bytes = new MemoryStream();
+            book.Write(bytes);
+            string xls = Temp(".xls");
+            File.WriteAllBytes(xls, new byte[bytes.Length * 2]);
+            var excel = new ImportExcelData();
+
+            excel.InitWorkbook(bytes.ToArray(), xls);
+            DataTable both = excel.ExcelToDataTable(new System.Collections.Generic.List<string> { "材料1", "材料2" });
+
+            Assert.Equal(bytes.ToArray(), File.ReadAllBytes(xls));
+            Assert.Equal(new[] { "材料1:", "损耗率:0.0001", "材料2:", "损耗率:0.0001" }, both.Rows.Cast<DataRow>().Select(r => r["F1"] + ":" + r["F2"]));
+        }
 
         static readonly string[][] BidBill =
         {
@@ -78,6 +107,36 @@ namespace Tests.Tool
         }
 
         static TabControl Tabs(MainForm main) => Ui.Get<TabControl>(main, "tabControl1");
+
+        /// <summary>A table's header configuration: the names in columns 1, 2 ..., all in the first header row and shown.</summary>
+        static DataView Headers(params string[] names)
+        {
+            DataTable header = new DataTable();
+            header.Columns.Add("CellName");
+            foreach (string column in new[] { "Row", "Col", "ShowLength", "CellOrderNum" }) header.Columns.Add(column, typeof(int));
+            for (int c = 0; c < names.Length; c++) header.Rows.Add(names[c], 1, c + 1, 10, c + 1);
+            return header.DefaultView;
+        }
+
+        /// <summary>Sheet rows under the mapping row (column i holding header i+1, "0" where no header), with the type column FF.</summary>
+        static DataTable Typed(string[] mapping, params string[][] rows)
+        {
+            DataTable sheet = new DataTable();
+            for (int c = 1; c <= mapping.Length; c++) sheet.Columns.Add("F" + c);
+            sheet.Columns.Add("FF");
+            sheet.Rows.Add(mapping.Concat(new[] { "" }).ToArray());
+            foreach (string[] row in rows) sheet.Rows.Add(row.Concat(new[] { "" }).ToArray());
+            return sheet;
+        }
+
+        /// <summary>A table's configuration row: its target table, name, row types and where.</summary>
+        static DataView TableInfo(string table, string name, string texts, string codes, string where = "")
+        {
+            DataTable info = new DataTable();
+            foreach (string column in new[] { "SaveDateTable", "TableName", "ListText", "ListLb", "Where", "StartField" }) info.Columns.Add(column);
+            info.Rows.Add(table, name, texts, codes, where, "1");
+            return info.DefaultView;
+        }
 
         static DataGridView Grid(MainForm main, string tab) => (DataGridView)Tabs(main).TabPages.Cast<TabPage>().First(t => t.Text == tab).Controls[0];
 
@@ -201,6 +260,65 @@ namespace Tests.Tool
         }
 
 
+        public static void BatchImportOfSeveralFilesImportsEachSheetOnceCase()
+        {
+            ConvertContext ctx = Projects.BidProject();
+            string bill = Projects.Workbook(("分部分项工程量清单计价表", BidBill)), measures = Projects.Workbook(("措施项目清单计价表", Measures));
+            var main = new MainForm(ctx.CurrentProjectFilePath);
+            Ui.Show(main);
+            Projects.Select(main, "DW*0101");
+            Ui.OnDialog = f => Ui.ChooseFile(f, "\"" + bill + "\" \"" + measures + "\"");
+
+            main.Pldrbtn_Click(null, EventArgs.Empty);
+
+            Assert.Equal(new[] { "导入成功！", "导入成功！" }, Ui.Messages);
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where DanWeiGCNo='0101' and QingDanName='平整场地'"));
+        }
+
+        public static void BatchRowTypingTagsSubtotalsAndPricingRowsAndAppendsTheMissingCategoriesCase()
+        {
+            ConvertContext.Instance.ProjectType = "9";
+            var main = new MainForm();
+            DataTable pricing = Typed(new[] { "1", "2" }, new[] { "010101001001", "平整场地" }, new[] { "", "人工费" });
+            main.CheckData(pricing, Headers("编码", "名称"), TableInfo("PingBiao_TB_QingDanItemDEZJ", "综合单价分析表", "清单,定额", "1,2"));
+            Assert.Equal(new[] { "", "1", "-1", "B" }, pricing.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
+            Assert.Equal("综合单价分析表中未对应到数据的类别如下:\n定额;", pricing.Rows[3][0]);
+
+            ConvertContext.Instance.ProjectType = "3";
+            DataTable work = Typed(new[] { "1", "2" }, new[] { "", "人工" }, new[] { "1", "普工" }, new[] { "", "人工小计" });
+            main.CheckData(work, Headers("序号", "名称"), TableInfo("PingBiao_TB_LxgzMx", "零星工作项目表", "人工,人工小计,人工标题", "1,4,7"));
+            Assert.Equal(new[] { "", "7", "1", "4" }, work.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
+        }
+
+        public static void BatchHeadersSharingANameAreMappedAndAMissingOnePlacedAfterThemCase()
+        {
+            var main = new MainForm();
+            DataTable sheet = Sheet(new[] { "序号", "金额", "金额", "计量单位" }, new[] { "1", "100", "200", "m2" });
+            DataRow mapping = sheet.NewRow();
+
+            string missing = main.CheckData2(sheet, mapping, Headers("序号", "金额", "金额", "单位"), true);
+
+            Assert.Equal("单位,", missing);
+            Assert.Equal(new[] { "1", "2", "3", "4" }, mapping.ItemArray.Select(v => v.ToString()));
+        }
+
+        public static void ImportScreenTypesRowsWithAHeaderUnmappedAndTypesThemAgainCase()
+        {
+            var screen = new ExcelImport { ProjectType = "2", HeaderTbl = Headers("章次", "金额") };
+            screen.tableInfo = TableInfo("PingBiao_TB_QdFb", "投标报价汇总表", "", "");
+            DataTable summary = Typed(new[] { "0", "2" }, new[] { "第100章 总则", "1000" });
+            screen.CheckData(summary);
+            Assert.Equal(new[] { "", "" }, summary.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
+
+            screen.HeaderTbl = Headers("子目号", "子目名称");
+            screen.tableInfo = TableInfo("PingBiao_TB_QingDanItem", "工程量清单", "", "", "Xmbm='tb1'");
+            DataTable bill = Typed(new[] { "1", "2" }, new[] { "100", "" }, new[] { "101", "通则" }, new[] { "-a", "保险费" });
+            screen.CheckData(bill);
+            screen.CheckData(bill);
+            Assert.Equal(new[] { "", "0", "1", "2" }, bill.Rows.Cast<DataRow>().Select(r => r["FF"].ToString()));
+            Assert.Equal(new[] { "", "", "100", "101" }, bill.Rows.Cast<DataRow>().Select(r => r["Parent_Qdbm"].ToString()));
+        }
+
         public static void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase()
         {
             ConvertContext ctx = Projects.NewProject("1", "3");
@@ -306,6 +424,18 @@ namespace Tests.Tool
             Projects.Select(main, "DW*0101");
             Assert.StartsWith("%PDF", File.ReadAllText(show.PDF.FileName));
             Assert.Equal(0, tab.ImageIndex);
+
+            // OK on a workbook with no PDF sheet to choose keeps the stored table.
+            string plain = Projects.Workbook(("分部分项工程量清单", Projects.BillSheet));
+            Ui.OnDialog = f =>
+            {
+                if (f is SelectSheet select) Ui.WhenShown(select, () => select.btnOK_Click(null, null));
+                else Ui.ChooseFile(f, plain);
+            };
+            Tabs(main).SelectedTab = tab;
+            typeof(MainForm).GetMethod("btnSave_Click").Invoke(main, new object[] { save, EventArgs.Empty });
+            Assert.StartsWith("导入失败！", Ui.Messages.Last());
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from QingDan_ZTB_Pdffile where TableGuid='单项工程汇总表' and DanWeiGCNo='0101'"));
         }
     
 

@@ -1471,7 +1471,7 @@ namespace GalneNix
                         byl = GetColIndex("科目名称", dt);
                     }
 
-                    if (byl > -1)
+                    if (byl > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1518,8 +1518,8 @@ namespace GalneNix
                     // F1, section rows take that chapter as parent, and "-" rows take the last
                     // section. For example, chapter 100, then section 101, then "-a" give 101→100
                     // and -a→101.
-                    dt.Columns.Add("Parent_Qdbm");
-                    if (zhid > -1 && mid > -1)
+                    if (!dt.Columns.Contains("Parent_Qdbm")) dt.Columns.Add("Parent_Qdbm");
+                    if (zhid > 0 && mid > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1564,7 +1564,7 @@ namespace GalneNix
                 {
                     int xh = GetColIndex("序号", dt);
                     int name = GetColIndex("专业工程名称", dt);
-                    if (xh > -1 && name > -1)
+                    if (xh > 0 && name > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1615,7 +1615,7 @@ namespace GalneNix
                 else if (tablename == "PingBiao_ZB_JiaGongCL" || tablename == "PingBiao_TB_FbrgyclMx")
                 {
                     int clname = GetColIndex("材料名称", dt);
-                    if (clname > -1)
+                    if (clname > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1630,7 +1630,7 @@ namespace GalneNix
                 else if (tablename == "PingBiao_ZB_ZhuanYeGCZGJ" || tablename == "PingBiao_TB_ZhuanYeGCZGJMX")
                 {
                     int zmname = GetColIndex("子目名称", dt);
-                    if (zmname > -1)
+                    if (zmname > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1645,7 +1645,7 @@ namespace GalneNix
                 else if ((tablename == "PingBiao_ZB_RcjhzMx" || tablename == "PingBiao_TB_RcjhzMx") && where == "Pblb='CL'")
                 {
                     int numindex = GetColIndex("名称", dt);
-                    if (numindex > -1)
+                    if (numindex > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1661,7 +1661,7 @@ namespace GalneNix
                 {
                     int numindex = GetColIndex("名称", dt);
                     int danweiindex = GetColIndex("单位", dt);
-                    if (numindex > -1 && danweiindex > -1)
+                    if (numindex > 0 && danweiindex > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1691,7 +1691,7 @@ namespace GalneNix
                 else if ((tablename == "PingBiao_ZB_RcjhzMx" || tablename == "PingBiao_TB_RcjhzMx") && where == "Pblb='GC'")
                 {
                     int numindex = GetColIndex("名称", dt);
-                    if (numindex > -1)
+                    if (numindex > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1712,7 +1712,7 @@ namespace GalneNix
                 {
                     int xh = GetColIndex("序号", dt);
                     int name = GetColIndex("工程项目名称", dt);
-                    if (xh > -1 && name > -1)
+                    if (xh > 0 && name > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1773,7 +1773,7 @@ namespace GalneNix
                     //公共
                     int xh = GetColIndex("序号", dt);
                     int name = GetColIndex("项目名称", dt);
-                    if (xh > -1)
+                    if (xh > 0 && name > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1794,7 +1794,7 @@ namespace GalneNix
                     // Item rows under a heading take its type. It starts at 1, so items before any
                     // heading count as labour.
                     int prefix = 1;
-                    if (xh > -1)
+                    if (xh > 0 && name > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1832,7 +1832,7 @@ namespace GalneNix
                 {
                     int xh = GetColIndex("序号", dt);
                     int gcname = GetColIndex("工程类别", dt);
-                    if (xh > -1)
+                    if (xh > 0 && gcname > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1853,7 +1853,7 @@ namespace GalneNix
                 {
                     int xh = GetColIndex("序号", dt);
                     int name = GetColIndex("材料名称", dt);
-                    if (xh > -1)
+                    if (xh > 0 && name > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1870,7 +1870,7 @@ namespace GalneNix
                 {
                     int xh = GetColIndex("序号", dt);
                     int name = GetColIndex("材料名称", dt);
-                    if (xh > -1)
+                    if (xh > 0 && name > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
@@ -1899,7 +1899,7 @@ namespace GalneNix
                 {
                     int xh = GetColIndex("序号", dt);
                     int name = GetColIndex("机械名称", dt);
-                    if (xh > -1)
+                    if (xh > 0 && name > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {

@@ -330,7 +330,7 @@ namespace GalneNix
                         {
                             string XH = dt.Rows[i]["F" + xh.ToString()].ToString();
                             string Name = dt.Rows[i]["F" + HeadName.ToString()].ToString();
-                            if (!string.IsNullOrEmpty(XH) && !string.IsNullOrEmpty(Name) && Name != "项目名称")
+                            if (Name != "项目名称")
                             {
                                 // The headings 人工, 材料 and 机械 have to match the whole cell exactly.
                                 // Each one both switches the current group (1, 2 or 3) and tags
@@ -1159,8 +1159,6 @@ namespace GalneNix
                     int HeadBM = GetColIndex("编码", dt, HeaderTbl);
                     if (HeadBM > 0)
                     {
-                        // This loop tags rows but does not add them to hash. For this table, every
-                        // expected category is reported as unmatched unless its code is "-1".
                         for (int i = 1; i < dt.Rows.Count; i++)
                         {
                             string Name = dt.Rows[i]["F" + HeadBM.ToString()].ToString();
@@ -1168,6 +1166,10 @@ namespace GalneNix
                                 dt.Rows[i]["FF"] = 1;
                             else
                                 dt.Rows[i]["FF"] = -1;
+                            if (dt.Rows[i]["FF"].ToString() != "-1")
+                            {
+                                if (!hash.ContainsKey(dt.Rows[i]["FF"].ToString())) hash.Add(dt.Rows[i]["FF"].ToString(), "1");
+                            }
                         }
                     }
                 }
@@ -1211,6 +1213,7 @@ namespace GalneNix
                 DataRow dr = dt.NewRow();
                 dr[0] = CheckInfo;
                 dr["FF"] = "B";
+                dt.Rows.Add(dr);
             }
 
 

@@ -245,12 +245,12 @@ namespace GalneNix
                                 // When one header name occurs in several sheet columns, the column
                                 // names are collected and separated by ★ for the second pass
                                 // below.
-                                if (drH["Exccol"].ToString() != "" && !drH["Exccol"].ToString().Contains(col.ColumnName))
+                                if (drH["Exccol"].ToString() != "" && !drH["Exccol"].ToString().Split('★').Contains(col.ColumnName))
                                 {
                                     drH["Exccol"] += ("★" + col.ColumnName);
 
                                 }
-                                else
+                                else if (drH["Exccol"].ToString() == "")
                                 {
                                     drH["Exccol"] = col.ColumnName;
                                 }
@@ -280,19 +280,20 @@ namespace GalneNix
                         list.Add(Convert.ToInt32(st.Replace("F", "")));
                     }
                     list.Sort();
-                    for (int t = 0; t < list.Count; t++)
+                    for (int t = 0; t < list.Count && t < headerTbl1.Count; t++)
                     {
-                        // This assumes there are at least as many same-named header rows as
-                        // matched columns. Otherwise the indexer throws.
+                        // Columns beyond the same-named header rows keep the mapping of the
+                        // first pass.
                         dr["F" + list[t]] = headerTbl1[t]["Col"];
                         headerTbl1[t]["Exccol"] = "F" + list[t];
                     }
                 }
                 if (isYjsc)
                 {
-                    DataView headerTbl2 = new DataView(headerTable.ToTable());
+                    DataView headerTbl2 = new DataView(headerTbl1.Table);
                     // Required first-row headers that matched no column are placed right after the
-                    // column mapped for the header at Col-1. A header at Col 1 is put in F1.
+                    // column mapped for the header at Col-1 (not placed when that one has none
+                    // either). A header at Col 1 is put in F1.
                     headerTable.RowFilter = "Row=1 and Exccol is null and ShowLength>0";
                     foreach (DataRowView drH in headerTable)
                     {
@@ -308,7 +309,7 @@ namespace GalneNix
                         {
                             headerTbl2.RowFilter = "Row=1 and Col=" + (Convert.ToInt32(drH["Col"].ToString()) - 1);
 
-                            if (headerTbl2.Count > 0)
+                            if (headerTbl2.Count > 0 && headerTbl2[0]["Exccol"].ToString() != "")
                             {
                                 dr["F" + (Convert.ToInt32(headerTbl2[0]["Exccol"].ToString().Replace("F", "")) + 1)] = drH["Col"].ToString();
                             }

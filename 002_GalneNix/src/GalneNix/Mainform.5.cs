@@ -140,7 +140,7 @@ namespace GalneNix
                                 }
                                 k++;
                             }
-                            dtMxTable.DefaultView.RowFilter = "ExcelPath <>''";
+                            dtMxTable.DefaultView.RowFilter = "ExcelPath ='" + filePath.Replace("'", "''") + "'";
                             bool timeQdjjSign = false;
                             bool timeCSXMQdjjSign = false;
                             foreach (DataRowView item in dtMxTable.DefaultView)
@@ -161,8 +161,8 @@ namespace GalneNix
                                 if (!timeCSXMQdjjSign && tableGuid == "csxmqdzhdjfx-01") continue;
                                 #endregion
 
-                                // Each row reopens its workbook by path, because rows can come
-                                // from different files.
+                                // Each row reopens its workbook by path: the file of this pass,
+                                // whose sheets it was matched to.
                                 imExcel.InitWorkbook(excelPath);
                                 DataTable dt = imExcel.ExcelToDataTable(tableName, false);
                                 DataRow dr = dt.NewRow();
@@ -206,7 +206,7 @@ namespace GalneNix
                             }
                             foreach (TabPage tab in this.tabControl1.TabPages)
                             {
-                                this.RefreshGridData(tab.Controls[0] as DataGridView, tab, Attribute1);
+                                if (tab.Controls[0] is DataGridView) this.RefreshGridData(tab.Controls[0] as DataGridView, tab, Attribute1);
                                 // path is the last file that matched any tab, so every tab's bin
                                 // file is saved against that one path.
                                 GalneNix.Bizlogic.ConvertContext.Instance.SaveBinFile(tab.Tag.ToString(), path, this.treeView1.SelectedNode.Tag.ToString());

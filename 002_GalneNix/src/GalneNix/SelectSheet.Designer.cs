@@ -119,7 +119,8 @@ namespace GalneNix
         this.PDFPath = str1;
       else
         this.PDFPath = "";
-      ConvertContext.Instance.ClearData("QingDan_ZTB_Pdffile", this.DanWeiGCNo, "TableGuid='单项工程汇总表'");
+      if (this.PDFPath != "")
+        ConvertContext.Instance.ClearData("QingDan_ZTB_Pdffile", this.DanWeiGCNo, "TableGuid='单项工程汇总表'");
       tableName = "QingDan_ZTB_Pdffile";
       tableGuid = "单项工程汇总表";
       i = ConvertContext.Instance.ImportPDF(this.PDFPath, tableName, tableGuid, ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, this.DanWeiGCNo, this.DanWeiGCName, out errmsg);

@@ -56,9 +56,8 @@ namespace GalneNix.Bizlogic
         /// <param name="fileName"></param>
         public void InitWorkbook(byte[] stream, string fileName)
         {
-            // OpenOrCreate writes the bytes into a file at fileName. A longer existing file keeps
-            // its old trailing bytes after the written part.
-            FileStream fs = new FileStream(fileName, FileMode.OpenOrCreate); // FileMode.Open会导致return Directory.Exists(Path.GetFullPath(path)); 报路径中有非法字符
+            // Create writes the bytes into a file at fileName, replacing what an existing file held.
+            FileStream fs = new FileStream(fileName, FileMode.Create); // FileMode.Open会导致return Directory.Exists(Path.GetFullPath(path)); 报路径中有非法字符
             fs.Write(stream, 0, stream.Length);
             fs.Position = 0;
 
@@ -372,9 +371,9 @@ namespace GalneNix.Bizlogic
         {
 
             //每一行包含的列数（最大列数)
-            int cellCnt = 0;
+            int cellCnt = data.Columns.Count;
 
-            int addcolumn = 0;
+            int addcolumn = data.Columns.Count;
             try
             {
                 int rowCnt = sheet.LastRowNum + 1;
@@ -459,7 +458,7 @@ namespace GalneNix.Bizlogic
 
                                     }
                                 }
-                                else if (cell.CellType.ToString() == "NUMERIC")
+                                else if (cell.CellType == CellType.Numeric)
                                 {
 
 

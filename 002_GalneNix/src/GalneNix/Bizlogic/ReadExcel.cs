@@ -32,8 +32,14 @@ namespace GalneNix.Bizlogic
             string strCom = "SELECT * FROM [" + sheetName + "$]";
             OleDbDataAdapter myCommand = new OleDbDataAdapter(strCom, myConn);
             DataTable ds = new DataTable(tableName);
-            myCommand.Fill(ds);
-            myConn.Close();
+            try
+            {
+                myCommand.Fill(ds);
+            }
+            finally
+            {
+                myConn.Close();
+            }
             return ds;
 
         }
