@@ -37,6 +37,52 @@ namespace Tests.Tool
             Assert.Matches(@"^\S+ -normal -close:\d+,16,0 -version:1\.0\.0 " + Regex.Escape(config) + @"\r?\n$", File.ReadAllText(log));
         }
 
+        [Fact]
+        public void UpdaterGetsItsConfigAsOneArgumentFromAFolderWithASpace()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "galnenix app " + Guid.NewGuid().ToString("N"));
+            foreach (string dir in Directory.GetDirectories(AppHost.Folder, "*", SearchOption.AllDirectories)) Directory.CreateDirectory(dir.Replace(AppHost.Folder, folder));
+            foreach (string file in Directory.GetFiles(AppHost.Folder, "*", SearchOption.AllDirectories)) File.Copy(file, file.Replace(AppHost.Folder, folder));
+            try
+            {
+                var psi = new ProcessStartInfo("mono", "GalneNixStart.exe update Default") { WorkingDirectory = folder, UseShellExecute = false };
+                psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+                using (Process p = Process.Start(psi)) Assert.True(p.WaitForExit(60000));
+
+                string log = File.ReadAllText(Path.Combine(folder, "SoftUpdate", "AlvorioSoftUpdateClient.log"));
+                Assert.EndsWith(" \"" + Path.Combine(folder, "SoftUpdate", "UPconfig.xml") + "\"" + Environment.NewLine, log);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ExportedResultsKeepNumbersApartFromDatesAndGoOnOverANewSheet()
+        {
+            var results = new DataTable("清标结果");
+            results.Columns.Add("检查项");
+            results.Columns.Add("日期", typeof(DateTime));
+            results.Columns.Add("金额", typeof(decimal));
+            results.Rows.Add("清单符合性检查", new DateTime(2024, 5, 6), 421.75m);
+            var items = new DataTable("清单");
+            items.Columns.Add("序号", typeof(int));
+            for (int i = 1; i <= 65600; i++) items.Rows.Add(i);
+            var ds = new DataSet();
+            ds.Tables.Add(results);
+            ds.Tables.Add(items);
+
+            var book = new HSSFWorkbook(ExportToExcel.Export(ds));
+
+            IRow row = book.GetSheet("清标结果").GetRow(2);
+            Assert.True(DateUtil.IsCellDateFormatted(row.GetCell(1)));
+            Assert.False(DateUtil.IsCellDateFormatted(row.GetCell(2)));
+            Assert.Equal(421.75, row.GetCell(2).NumericCellValue);
+            Assert.Equal(3, book.NumberOfSheets);
+            Assert.Equal(65600, book.GetSheetAt(2).GetRow(2 + 65600 - 65533 - 1).GetCell(0).NumericCellValue);
+        }
+
         const string Tender =
             "<Table Name='PingBiao_ZB_QingDanItem'>" +
             "<Row QingDanName='土石方工程' Lb='5'/>" +

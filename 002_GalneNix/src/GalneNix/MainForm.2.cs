@@ -600,7 +600,7 @@ namespace GalneNix
 
             string myConnectionStr = @"Data Source=" + ConvertContext.Instance.BFCurrentProjectFilePath + ";Version=3;";
 
-            Database db = DatabaseFactory.CreateDatabase(myConnectionStr, "System.Data.OleDb");
+            Database db = DatabaseFactory.CreateDatabase(myConnectionStr, "System.Data.SQLite");
             DbConnection conn = db.CreateConnection();
             conn.Open();
             PropertyInfo property = myType.GetProperty("DQInfo");

@@ -44,11 +44,12 @@ namespace GalneNix.Bizlogic
             //创建工作簿
             HSSFWorkbook wk = new HSSFWorkbook();
 
-            // These three styles are created once per workbook and shared by every sheet. Later
-            // changes to them, such as the date format, affect every cell that already uses them.
+            // These styles are created once per workbook and shared by every sheet. Later changes
+            // to them affect every cell that already uses them, so dates have a style of their own.
             HSSFCellStyle cellStyleTitle = (HSSFCellStyle)wk.CreateCellStyle();
             HSSFCellStyle cellStyleHead = (HSSFCellStyle)wk.CreateCellStyle();
             HSSFCellStyle cellStyle = (HSSFCellStyle)wk.CreateCellStyle();
+            HSSFCellStyle cellStyleDate = (HSSFCellStyle)wk.CreateCellStyle();
 
 
             //对工作簿添加文档属性
@@ -161,13 +162,13 @@ namespace GalneNix.Bizlogic
                 foreach (DataRow row in dt.Rows)
                 {
                     // An .xls sheet holds 65536 rows (0..65535). When rowIndex reaches 65535 a new
-                    // sheet is started, and it gets no title or header. It is created with the
-                    // same name as the table.
+                    // sheet is started, and it gets no title or header. Its name is the table's
+                    // followed by the number of sheets before it, as sheet names must differ.
                     if (rowIndex == 65535 || rowIndex == 0)
                     {
                         if (rowIndex != 0)
                         {
-                            sheet = (HSSFSheet)wk.CreateSheet(dt.TableName);
+                            sheet = (HSSFSheet)wk.CreateSheet(dt.TableName + wk.NumberOfSheets);
                         }
                         rowIndex = 2;
                         if (!IsNoHeaderBlank)
@@ -192,9 +193,8 @@ namespace GalneNix.Bizlogic
                                 DateTime.TryParse(drValue, out dateV);
                                 newCell.SetCellValue(dateV);
 
-                                // This sets the date format on the shared cellStyle, so every cell
-                                // written after it, of any type, is shown as a date.
-                                cellStyle.DataFormat = format.GetFormat("yyyy-mm-dd");
+                                // The date format goes on the date cells' own style only.
+                                cellStyleDate.DataFormat = format.GetFormat("yyyy-mm-dd");
                                 break;
 
                             case "System.Boolean":
@@ -227,22 +227,19 @@ namespace GalneNix.Bizlogic
                                 newCell.SetCellValue("");
                                 break;
                         }
-                        newCell.CellStyle = cellStyle;
+                        newCell.CellStyle = column.DataType == typeof(DateTime) ? cellStyleDate : cellStyle;
 
                     }
                     rowIndex++;
                 }
             }
-            // The using block disposes ms before the caller receives it. ToArray still works on a
-            // disposed MemoryStream, but reading or seeking the returned stream throws.
-            using (MemoryStream ms = new MemoryStream())
-            {
-                wk.Write(ms);
-                ms.Flush();
-                ms.Position = 0;
+            // The stream is returned open, at position 0; the caller disposes it.
+            MemoryStream ms = new MemoryStream();
+            wk.Write(ms);
+            ms.Flush();
+            ms.Position = 0;
 
-                return ms;
-            }
+            return ms;
         }
 
         /// <summary>

@@ -86,12 +86,12 @@ namespace GalneNix.Bizlogic
             if(ShowDialog)
             {
                 // The main window handle goes in -close. A missing Version setting concatenates as
-                // empty text.
-                p = Process.Start(updateclient, "-normal -close:" + mainfrm.Handle.ToString() + ",16,0 -version:" + ConfigurationManager.AppSettings["Version"] + " " + updateconfigfile);
+                // empty text. The config path is quoted, so a path with spaces stays one argument.
+                p = Process.Start(updateclient, "-normal -close:" + mainfrm.Handle.ToString() + ",16,0 -version:" + ConfigurationManager.AppSettings["Version"] + " \"" + updateconfigfile + "\"");
             }
             else
             {
-                p = Process.Start(updateclient, " -automation -close:" + mainfrm.Handle.ToString() + ",16,0 -version:" + ConfigurationManager.AppSettings["Version"] + " " + updateconfigfile);
+                p = Process.Start(updateclient, " -automation -close:" + mainfrm.Handle.ToString() + ",16,0 -version:" + ConfigurationManager.AppSettings["Version"] + " \"" + updateconfigfile + "\"");
             }
 
 
