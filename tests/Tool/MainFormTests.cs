@@ -19,6 +19,7 @@ namespace Tests.Tool
         [Fact] public void UnitsAreAddedAndDeletedButNotRepeatedOrLeftEmpty() => AppHost.Run(GetType(), nameof(UnitsAreAddedAndDeletedButNotRepeatedOrLeftEmptyCase));
         [Fact] public void ErrorPanelsDockAtTheBottomAndListTheUnitsMissingTablesAndFormatErrors() => AppHost.Run(GetType(), nameof(ErrorPanelsDockAtTheBottomAndListTheUnitsMissingTablesAndFormatErrorsCase));
         [Fact] public void WindowScalesShowsTheNoticeAndExits() => AppHost.Run(GetType(), nameof(WindowScalesShowsTheNoticeAndExitsCase));
+        [Fact] public void ToolStripAndListViewScaleWithItemsAddedAfterTheyWereMeasured() => AppHost.Run(GetType(), nameof(ToolStripAndListViewScaleWithItemsAddedAfterTheyWereMeasuredCase));
         [Fact] public void RegionSwitchLoadsThePlugInItsFormsAndResources() => AppHost.Run(GetType(), nameof(RegionSwitchLoadsThePlugInItsFormsAndResourcesCase));
 
         static TabControl Tabs(MainForm main) => Ui.Get<TabControl>(main, "tabControl1");
@@ -127,6 +128,13 @@ namespace Tests.Tool
             Ui.Get<TextBox>(dialog, "ItemNameTX").Text = "安装";
             dialog.OK_Btn_Click(null, null);
             Assert.Equal(1, Projects.Count(ConvertContext.Instance, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='0102' and Parent_No='01'"));
+            var again = (GalneNix.UI.FormNewDw)new GalneNix.Bizlogic.Common().GetFrm("FormNewDw");
+            again.FormNewDw_Load(null, null);
+            Ui.Get<TextBox>(again, "ItemCodesTX").Text = "0102";
+            Ui.Get<TextBox>(again, "ItemNameTX").Text = "电气";
+            again.OK_Btn_Click(null, null);
+            Assert.Equal("单位编码有重复！", Ui.Messages.Last());
+            Assert.Equal(1, Projects.Count(ConvertContext.Instance, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='0102'"));
 
             main.showDataTree();
             Assert.Equal(new[] { "综合楼", "土建(0101)", "安装(0102)" }, Projects.Nodes(Ui.Get<TreeView>(main, "treeView1").Nodes).Skip(1).Select(n => n.Text));
@@ -179,6 +187,27 @@ namespace Tests.Tool
 
             Click(main, "btnExit_Click");
             Assert.True(main.IsDisposed);
+        }
+
+        public static void ToolStripAndListViewScaleWithItemsAddedAfterTheyWereMeasuredCase()
+        {
+            var strip = new ToolStrip { AutoSize = false, Size = new System.Drawing.Size(400, 30) };
+            var open = new ToolStripButton("打开") { Name = "open", AutoSize = false, Width = 100 };
+            strip.Items.Add(open);
+            var stripHelper = new AutoSizeTools.AutoSizeHelperEx(strip);
+            strip.Items.Add(new ToolStripButton("保存") { Name = "save" });
+            var list = new ListView { Width = 400 };
+            list.Columns.Add("名称", 100);
+            var listHelper = new AutoSizeTools.AutoSizeHelperEx(list);
+            list.Columns.Add("单位", 50);
+
+            strip.Width = 800;
+            stripHelper.UpdateControls();
+            list.Width = 800;
+            listHelper.UpdateControls();
+
+            Assert.Equal(200, open.Width);
+            Assert.Equal(new[] { 200, 50 }, list.Columns.Cast<ColumnHeader>().Select(c => c.Width));
         }
 
         public static void RegionSwitchLoadsThePlugInItsFormsAndResourcesCase()

@@ -165,8 +165,9 @@ namespace AutoSizeTools
                 ListView lv = _container as ListView;
                 foreach (ColumnHeader ch in lv.Columns)
                 {
-                    // Throws if a column's text changed, or a column was added, after
-                    // SetContainer.
+                    // A column added or renamed after SetContainer has no entry and is left as it
+                    // is.
+                    if (!scaleMap.ContainsKey(ch.Text)) continue;
                     ScaleRate rate = scaleMap[ch.Text];
                     // A column with wRate 0.3 in a 500-wide list becomes 150 wide.
                     ch.Width = (int)Math.Round(lv.Width * rate.wRate);
@@ -178,6 +179,7 @@ namespace AutoSizeTools
                 ToolStrip ts = _container as ToolStrip;
                 foreach (ToolStripItem tsi in ts.Items)
                 {
+                    if (!toolStripScaleMap.ContainsKey(tsi.Name)) continue;
                     ScaleRate rate = toolStripScaleMap[tsi.Name];
                     tsi.Width = (int)Math.Round(rate.wRate * _container.Width);
                     tsi.Height = (int)Math.Round(rate.hRate * _container.Height);

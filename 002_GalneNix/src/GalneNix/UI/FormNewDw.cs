@@ -260,8 +260,8 @@ namespace GalneNix.UI
         /// <returns></returns>
         protected bool  IsRepeat()
         {
-            // Looks for codes that repeat among the stored rows with a parent. The text typed in
-            // the dialog is not part of this comparison.
+            // Looks for codes that repeat among the code typed in the dialog and the stored rows
+            // with a parent, then the same for names.
             System.Data.DataView dv = GalneNix.Bizlogic.ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGc where Parent_No is not null");
             
 
@@ -269,6 +269,7 @@ namespace GalneNix.UI
             {
                 string code = "";
                 Hashtable ha = new Hashtable();
+                ha.Add(ItemCodesTX.Text.Trim(), ItemCodesTX.Text.Trim());
                 foreach (System.Data.DataRowView row in dv)
                 {
                     string strCode = row["DanWeiGCNO"].ToString().Trim();
@@ -299,6 +300,7 @@ namespace GalneNix.UI
             {
                 string name = "";
                  Hashtable ha = new Hashtable();
+                ha.Add(ItemNameTX.Text.Trim(), ItemNameTX.Text.Trim());
                 foreach (System.Data.DataRowView row in dv)
                 {
                     string strName = row["DanWeiGCName"].ToString().Trim();
