@@ -460,10 +460,8 @@ namespace GalneNix
                                 if (temp != null)
                                 {
                                     tempExcelPath = Path.Combine(tempPath, tmpDV["DanWeiGCName"].ToString() + @".xls");
-                                    NPOI.HSSF.UserModel.HSSFWorkbook wbTemp = new NPOI.HSSF.UserModel.HSSFWorkbook();
                                     FileStream files = new FileStream(tempExcelPath, FileMode.Create, FileAccess.Write);
                                     files.Write(temp, 0, temp.Length);
-                                    wbTemp.Write(files);
                                     files.Dispose();
                                     files.Close();
                                 }
