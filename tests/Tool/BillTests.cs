@@ -15,6 +15,7 @@ namespace Tests.Tool
         [Fact] public void GeneratedBillStartsABidProjectWithTheSameUnitsAndRows() => AppHost.Run(GetType(), nameof(GeneratedBillStartsABidProjectWithTheSameUnitsAndRowsCase));
         [Fact] public void ChosenCompressedTenderBillMakesABidProject() => AppHost.Run(GetType(), nameof(ChosenCompressedTenderBillMakesABidProjectCase));
         [Fact] public void GenerateIsRefusedWithoutAnImportedWorkbook() => AppHost.Run(GetType(), nameof(GenerateIsRefusedWithoutAnImportedWorkbookCase));
+        [Fact] public void UnitsOfAListFileKeepNamesWithApostrophes() => AppHost.Run(GetType(), nameof(UnitsOfAListFileKeepNamesWithApostrophesCase));
         [Fact] public void PrintPreviewShowsThePdfAndBurnCopiesTheBill() => AppHost.Run(GetType(), nameof(PrintPreviewShowsThePdfAndBurnCopiesTheBillCase));
 
         static string Temp(string ext) => Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ext);
@@ -124,6 +125,21 @@ namespace Tests.Tool
 
             Assert.Equal("尚未导入excel清单，请导入excel后点击生成！！", Ui.Messages.Last());
             Assert.False(File.Exists(bill));
+        }
+
+        public static void UnitsOfAListFileKeepNamesWithApostrophesCase()
+        {
+            ConvertContext ctx = Projects.NewProject();
+            string list = Temp(".xml");
+            File.WriteAllText(list, "<上海市工程量清单电子文件 版本号='1.1(2016)'><正文><项目基本信息><工程报建号>XM-02</工程报建号><工程名称>综合楼工程</工程名称></项目基本信息>" +
+                "<清单文件编制属性信息><招标清单编制信息><招标-招标人>某建设单位</招标-招标人></招标清单编制信息></清单文件编制属性信息><工程量清单><单项工程><单项工程序号>02</单项工程序号>" +
+                "<单项工程名称>King's Court</单项工程名称><单位工程><单位工程序号>0201</单位工程序号><单位工程名称>King's Court土建</单位工程名称>" +
+                "<分部分项><分部分项专业工程清单><专业类别>1</专业类别></分部分项专业工程清单></分部分项></单位工程></单项工程></工程量清单></正文></上海市工程量清单电子文件>");
+
+            ctx.importEcoFJ(list, ctx.CurrentProjectFilePath);
+
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='02' and DanWeiGCName='King''s Court'"));
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='0201' and DanWeiGCName='King''s Court土建' and SpecialtyName='1' and Gcmc='综合楼工程' and Parent_No='02'"));
         }
 
         public static void PrintPreviewShowsThePdfAndBurnCopiesTheBillCase()

@@ -4026,7 +4026,7 @@ namespace GalneNix.Bizlogic
                         string sql = "insert into PingBiao_ZB_DanWeiGc (";
                         string valuess = "'RowGuid','BiaoDuanGuid','ZB001','招标文件','1','1','','2',";
 
-                        valuess = valuess + "'" + dwbh + "','" + dwmc + "'";
+                        valuess = valuess + "?,?";
 
                         string columns = "RowGuid,BiaoDuanGuid,DanWeiGuid,DanWeiName,RecordType,GCType,Parent_No,bh,DanWeiGCNO,DanWeiGcName";
 
@@ -4041,6 +4041,8 @@ namespace GalneNix.Bizlogic
                         sql = sql + ")values(" + valuess + ")";
 
                         System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(sql, db.connection_oledb);
+                        cmd.Parameters.AddWithValue("@DanWeiGCNO", dwbh);
+                        cmd.Parameters.AddWithValue("@DanWeiGcName", dwmc);
                         int result = cmd.ExecuteNonQuery();
 
 
@@ -4073,7 +4075,7 @@ namespace GalneNix.Bizlogic
 
                             string sql1 = "insert into PingBiao_ZB_DanWeiGc (";
                             string valuess1 = "'RowGuid','BiaoDuanGuid','ZB001','招标文件','1','2','2',";
-                            valuess1 = valuess1 + "'" + dwbh1 + "','" + dwmc1 + "','" + zymc + "','" + xmmc + "','" + dwbh + "'";
+                            valuess1 = valuess1 + "?,?,?,?,?";
 
                             columns = "RowGuid,BiaoDuanGuid,DanWeiGuid,DanWeiName,RecordType,GCType,bh,DanWeiGCNO,DanWeiGcName,SpecialtyName,Gcmc,Parent_No";
                             string[] fieldsarr1 = columns.Split(',');
@@ -4087,12 +4089,17 @@ namespace GalneNix.Bizlogic
                             sql1 = sql1 + ")values(" + valuess1 + ")";
 
                             System.Data.OleDb.OleDbCommand cmd1 = new System.Data.OleDb.OleDbCommand(sql1, db.connection_oledb);
+                            cmd1.Parameters.AddWithValue("@DanWeiGCNO", dwbh1);
+                            cmd1.Parameters.AddWithValue("@DanWeiGcName", dwmc1);
+                            cmd1.Parameters.AddWithValue("@SpecialtyName", zymc);
+                            cmd1.Parameters.AddWithValue("@Gcmc", xmmc);
+                            cmd1.Parameters.AddWithValue("@Parent_No", dwbh);
                             int result1 = cmd1.ExecuteNonQuery();
 
                         }
 
                     }
-                    catch (Exception) { }
+                    catch (Exception) { throw; }
                 }
 
                 string columns_xmsj = "BiaoDuanGuid,RowGuid,ZBR_UnitName,BiaoDuanNo,BiaoDuanName";
