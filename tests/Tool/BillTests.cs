@@ -16,6 +16,7 @@ namespace Tests.Tool
         [Fact] public void ChosenCompressedTenderBillMakesABidProject() => AppHost.Run(GetType(), nameof(ChosenCompressedTenderBillMakesABidProjectCase));
         [Fact] public void GenerateIsRefusedWithoutAnImportedWorkbook() => AppHost.Run(GetType(), nameof(GenerateIsRefusedWithoutAnImportedWorkbookCase));
         [Fact] public void UnitsOfAListFileKeepNamesWithApostrophes() => AppHost.Run(GetType(), nameof(UnitsOfAListFileKeepNamesWithApostrophesCase));
+        [Fact] public void ZipWrittenOverALargerFileHoldsOnlyItsOwnEntries() => AppHost.Run(GetType(), nameof(ZipWrittenOverALargerFileHoldsOnlyItsOwnEntriesCase));
         [Fact] public void PrintPreviewShowsThePdfAndBurnCopiesTheBill() => AppHost.Run(GetType(), nameof(PrintPreviewShowsThePdfAndBurnCopiesTheBillCase));
 
         static string Temp(string ext) => Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ext);
@@ -140,6 +141,26 @@ namespace Tests.Tool
 
             Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='02' and DanWeiGCName='King''s Court'"));
             Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZB_DanWeiGC where DanWeiGCNo='0201' and DanWeiGCName='King''s Court土建' and SpecialtyName='1' and Gcmc='综合楼工程' and Parent_No='02'"));
+        }
+
+        public static void ZipWrittenOverALargerFileHoldsOnlyItsOwnEntriesCase()
+        {
+            string folder = Directory.CreateDirectory(Temp("")).FullName + "/";
+            string file = folder + "bill.xml", zip = folder + "bill.zip";
+            File.WriteAllText(file, "<QingDan/>");
+            using (var earlier = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(zip)))
+            {
+                byte[] data = new byte[100000];
+                new System.Random(1).NextBytes(data);
+                earlier.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("earlier.bin"));
+                earlier.Write(data, 0, data.Length);
+            }
+
+            // The path in the Windows form the method asks for (a share name), which MONO_IOMAP maps back.
+            Assert.Equal("", ConvertContext.MakeZipFile(folder, new System.Collections.ArrayList { file }, "\\" + zip.Replace('/', '\\'), 9, null, null));
+
+            using (var read = new ICSharpCode.SharpZipLib.Zip.ZipFile(zip))
+                Assert.Equal(new[] { "bill.xml" }, read.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name));
         }
 
         public static void PrintPreviewShowsThePdfAndBurnCopiesTheBillCase()

@@ -4540,7 +4540,7 @@ namespace GalneNix.Bizlogic
                     File.Delete(Zipedfiledname);
                     return "压缩文件的路径有误!";
                 }
-                ZipOutputStream s = new ZipOutputStream(File.Open(Zipedfiledname, FileMode.OpenOrCreate));
+                ZipOutputStream s = new ZipOutputStream(File.Open(Zipedfiledname, FileMode.Create));
                 if (password != null && password.Length > 0) //加密
                 {
                     s.Password = password;
