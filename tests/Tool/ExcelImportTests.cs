@@ -23,6 +23,7 @@ namespace Tests.Tool
         [Fact] public void BatchHeadersMatchByCleanedNameAliasAndAuditedSubColumnMissingOnesByPosition() => AppHost.Run(GetType(), nameof(BatchHeadersMatchByCleanedNameAliasAndAuditedSubColumnMissingOnesByPositionCase));
         [Fact] public void BatchRowsAreTypedAndCategoriesNoRowHasAreReported() => AppHost.Run(GetType(), nameof(BatchRowsAreTypedAndCategoriesNoRowHasAreReportedCase));
         [Fact] public void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinning() => AppHost.Run(GetType(), nameof(ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase));
+        [Fact] public void ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywords() => AppHost.Run(GetType(), nameof(ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywordsCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
 
@@ -75,6 +76,36 @@ namespace Tests.Tool
             var box = (ComboBox)grid.EditingControl;
             box.SelectedIndex = box.FindStringExact(item);
             grid.EndEdit();
+        }
+
+        /// <summary>A table's configuration row, as GetTableInfo gives it.</summary>
+        static DataView Info(string table, string title = "")
+        {
+            var info = new DataTable();
+            foreach (string column in new[] { "StartField", "ListText", "ListLb", "SaveDateTable", "TableName", "Where" }) info.Columns.Add(column);
+            info.Rows.Add("1", "", "", table, title, "");
+            return info.DefaultView;
+        }
+
+        /// <summary>A table's header cells ("name:column"), as GetTableHeaderInfo gives them.</summary>
+        static DataView Headers(params string[] cells)
+        {
+            var header = new DataTable();
+            header.Columns.Add("CellName");
+            foreach (string column in new[] { "Row", "Col", "Colspan", "ShowLength" }) header.Columns.Add(column, typeof(int));
+            foreach (string cell in cells) header.Rows.Add(cell.Split(':')[0], 1, int.Parse(cell.Split(':')[1]), 1, 60);
+            return header.DefaultView;
+        }
+
+        /// <summary>Sheet rows as the screens type them: the mapping row first (its first mapped columns read as header columns 1, 2 ...), then the type column FF.</summary>
+        static DataTable Rows(int mapped, params string[][] rows)
+        {
+            var sheet = new DataTable();
+            for (int c = 1; c <= rows[0].Length; c++) sheet.Columns.Add("F" + c);
+            sheet.Rows.Add(Enumerable.Range(1, rows[0].Length).Select(c => (object)(c <= mapped ? c.ToString() : "0")).ToArray());
+            foreach (string[] row in rows) sheet.Rows.Add(row);
+            sheet.Columns.Add("FF");
+            return sheet;
         }
 
         static TabControl Tabs(MainForm main) => Ui.Get<TabControl>(main, "tabControl1");
@@ -369,6 +400,28 @@ namespace Tests.Tool
             screen.CheckData2(sheet, mapping);
 
             Assert.Equal(new[] { "1", "0", "3", "5", "6", "2" }, mapping.ItemArray.Select(v => v.ToString()));
+        }
+
+        public static void ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywordsCase()
+        {
+            var screen = new ExcelImport(); // the tool's own screen, as a region without its plug-in has it
+            string[] Typed(string projectType, DataView info, DataView headers, int mapped, params string[][] rows)
+            {
+                screen.ProjectType = projectType;
+                screen.tableInfo = info;
+                screen.HeaderTbl = headers;
+                DataTable sheet = Rows(mapped, rows);
+                screen.CheckData(sheet);
+                return sheet.Rows.Cast<DataRow>().Skip(1).Select(r => r["FF"].ToString()).ToArray();
+            }
+
+            Assert.Equal(new[] { "1", "1.1", "2", "2.1", "3", "3.1", "4", "4.1" }, Typed("1", Info("PingBiao_TB_OtherItem"), Headers("序号:1", "清单项目名称:2"), 2,
+                new[] { "1", "暂列金额" }, new[] { "1.1", "暂列金额明细" }, new[] { "2", "专业工程暂估价" }, new[] { "2.1", "专业工程暂估价明细" },
+                new[] { "3", "计日工" }, new[] { "3.1", "计日工明细" }, new[] { "4", "总承包服务费" }, new[] { "4.1", "总承包服务费明细" }));
+            Assert.Equal(new[] { "1.1", "1.2", "6", "7", "8" }, Typed("1", Info("PingBiao_TB_FywjMx"), Headers("序号:1", "汇总内容:2"), 2,
+                new[] { "1", "建筑工程" }, new[] { "2", "安装工程" }, new[] { "3", "工程造价" }, new[] { "4", "其他费用（在工程造价内）" }, new[] { "5", "其他费用（不在工程造价内）" }));
+            Assert.Equal(new[] { "0", "-1" }, Typed("1", Info("PingBiao_TB_FbrgyclMx"), Headers("序号:1", "材料名称:2"), 2, new[] { "1", "钢筋" }, new[] { "2", "合计" }));
+            Assert.Equal(new[] { "", "" }, Typed("2", Info("PingBiao_TB_JiRiGMX", "计日工（劳务）"), Headers("编号:1", "子目名称:2"), 1, new[] { "1", "普工" }, new[] { "2", "技工" }));
         }
 
         public static void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase()

@@ -801,9 +801,9 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = -1;
                                 }
-                                // Any row with both a name and a sequence number ends up as 0,
-                                // including rows containing "合计".
-                                dt.Rows[i]["FF"] = 0;
+                                // Any other row with both a name and a sequence number is 0.
+                                else
+                                    dt.Rows[i]["FF"] = 0;
                             }
                             else
                                 dt.Rows[i]["FF"] = -1;
@@ -847,15 +847,15 @@ namespace GalneNix
                         {
                             string value1 = dt.Rows[i]["F" + xmIndex.ToString()].ToString();
                             string value2 = dt.Rows[i]["F" + xhindex.ToString()].ToString();
-                            // The first matching keyword wins, so a longer name that contains a
-                            // shorter keyword tested earlier takes the earlier code.
+                            // The first matching keyword wins; a shorter keyword passes over a
+                            // name with its detail keyword (明细), which takes the detail code.
                             if (value1 != "" && value2 != "" && value2 != "序号")
                             {
                                 if (value1.Contains("其他"))
                                 {
                                     dt.Rows[i]["FF"] = "0";
                                 }
-                                else if (value1.Contains("暂列金额"))
+                                else if (value1.Contains("暂列金额") && !value1.Contains("暂列金额明细"))
                                 {
                                     dt.Rows[i]["FF"] = "1";
                                 }
@@ -863,7 +863,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "1.1";
                                 }
-                                else if (value1.Contains("专业工程暂估价"))
+                                else if (value1.Contains("专业工程暂估价") && !value1.Contains("专业工程暂估价明细"))
                                 {
                                     dt.Rows[i]["FF"] = "2";
                                 }
@@ -871,7 +871,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "2.1";
                                 }
-                                else if (value1.Contains("计日工"))
+                                else if (value1.Contains("计日工") && !value1.Contains("计日工明细"))
                                 {
                                     dt.Rows[i]["FF"] = "3";
                                 }
@@ -879,7 +879,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "3.1";
                                 }
-                                else if (value1.Contains("总承包服务费"))
+                                else if (value1.Contains("总承包服务费") && !value1.Contains("总承包服务费明细"))
                                 {
                                     dt.Rows[i]["FF"] = "4";
                                 }
@@ -1302,7 +1302,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "1.1";
                                 }
-                                else if (xhvalue.Contains("安装工程工程"))
+                                else if (xhvalue.Contains("安装工程"))
                                 {
                                     dt.Rows[i]["FF"] = "1.2";
                                 }
@@ -1322,7 +1322,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "5";
                                 }
-                                else if (xhvalue.Contains("工程造价"))
+                                else if (xhvalue.Contains("工程造价") && !xhvalue.Contains("其他费用"))
                                 {
                                     dt.Rows[i]["FF"] = "6";
                                 }
@@ -1372,7 +1372,8 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = -1;
                                 }
-                                dt.Rows[i]["FF"] = 0;
+                                else
+                                    dt.Rows[i]["FF"] = 0;
                             }
                             else
                                 dt.Rows[i]["FF"] = -1;
@@ -1591,7 +1592,7 @@ namespace GalneNix
                 {
                     int bh = GetColIndex("编号", dt);
                     int zmname = GetColIndex("子目名称", dt);
-                    if (bh > -1)
+                    if (bh > 0 && zmname > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
