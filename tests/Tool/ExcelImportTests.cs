@@ -24,6 +24,7 @@ namespace Tests.Tool
         [Fact] public void BatchRowsAreTypedAndCategoriesNoRowHasAreReported() => AppHost.Run(GetType(), nameof(BatchRowsAreTypedAndCategoriesNoRowHasAreReportedCase));
         [Fact] public void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinning() => AppHost.Run(GetType(), nameof(ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase));
         [Fact] public void ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywords() => AppHost.Run(GetType(), nameof(ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywordsCase));
+        [Fact] public void GroupedHeaderIsFoundOnEveryCall() => AppHost.Run(GetType(), nameof(GroupedHeaderIsFoundOnEveryCallCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
 
@@ -422,6 +423,16 @@ namespace Tests.Tool
                 new[] { "1", "建筑工程" }, new[] { "2", "安装工程" }, new[] { "3", "工程造价" }, new[] { "4", "其他费用（在工程造价内）" }, new[] { "5", "其他费用（不在工程造价内）" }));
             Assert.Equal(new[] { "0", "-1" }, Typed("1", Info("PingBiao_TB_FbrgyclMx"), Headers("序号:1", "材料名称:2"), 2, new[] { "1", "钢筋" }, new[] { "2", "合计" }));
             Assert.Equal(new[] { "", "" }, Typed("2", Info("PingBiao_TB_JiRiGMX", "计日工（劳务）"), Headers("编号:1", "子目名称:2"), 1, new[] { "1", "普工" }, new[] { "2", "技工" }));
+        }
+
+        public static void GroupedHeaderIsFoundOnEveryCallCase()
+        {
+            DataView header = Headers("单价:5", "金额:6");
+            header.Table.Rows.Add("人工费", 2, 5, 2, 0);
+
+            int[] found = { ConvertContext.Instance.GetColIndex("人工费*金额", null, header), ConvertContext.Instance.GetColIndex("人工费*金额", null, header) };
+
+            Assert.Equal(new[] { 6, 6 }, found);
         }
 
         public static void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase()

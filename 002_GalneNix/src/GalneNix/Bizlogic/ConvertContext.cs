@@ -238,7 +238,7 @@ namespace GalneNix.Bizlogic
             int result1 = 0; //列索引
             int LastTopRowIndex = 0; //上一列的列索引
             int mcolspan = 0;
-            DataView d = new DataView(HeaderTbl.ToTable());
+            DataView d = new DataView(HeaderTbl.Table);
             if (ColHeadName.Contains("*"))
             {
                 HeaderTbl.RowFilter = "Row>1";
