@@ -24,6 +24,7 @@ namespace Tests.Tool
         [Fact] public void BatchRowsAreTypedAndCategoriesNoRowHasAreReported() => AppHost.Run(GetType(), nameof(BatchRowsAreTypedAndCategoriesNoRowHasAreReportedCase));
         [Fact] public void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinning() => AppHost.Run(GetType(), nameof(ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase));
         [Fact] public void ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywords() => AppHost.Run(GetType(), nameof(ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywordsCase));
+        [Fact] public void BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItem() => AppHost.Run(GetType(), nameof(BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItemCase));
         [Fact] public void GroupedHeaderIsFoundOnEveryCall() => AppHost.Run(GetType(), nameof(GroupedHeaderIsFoundOnEveryCallCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
@@ -423,6 +424,32 @@ namespace Tests.Tool
                 new[] { "1", "建筑工程" }, new[] { "2", "安装工程" }, new[] { "3", "工程造价" }, new[] { "4", "其他费用（在工程造价内）" }, new[] { "5", "其他费用（不在工程造价内）" }));
             Assert.Equal(new[] { "0", "-1" }, Typed("1", Info("PingBiao_TB_FbrgyclMx"), Headers("序号:1", "材料名称:2"), 2, new[] { "1", "钢筋" }, new[] { "2", "合计" }));
             Assert.Equal(new[] { "", "" }, Typed("2", Info("PingBiao_TB_JiRiGMX", "计日工（劳务）"), Headers("编号:1", "子目名称:2"), 1, new[] { "1", "普工" }, new[] { "2", "技工" }));
+        }
+
+        public static void BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItemCase()
+        {
+            var main = new MainForm(); // the tool's own window, as a region without its plug-in has it
+            string[] Typed(string projectType, DataView info, DataView headers, params string[][] rows)
+            {
+                ConvertContext.Instance.ProjectType = projectType;
+                DataTable sheet = Rows(rows[0].Length, rows);
+                main.CheckData(sheet, headers, info);
+                return sheet.Rows.Cast<DataRow>().Skip(1).Select(r => r["FF"].ToString()).ToArray();
+            }
+
+            Assert.Equal(new[] { "1.2", "1.21", "6", "7", "8" }, Typed("3", Info("PingBiao_TB_FywjMx"), Headers("组 号:1", "项目分组名称:2"),
+                new[] { "1", "安装工程" }, new[] { "2", "金属结构及安装工程" }, new[] { "3", "工程造价" }, new[] { "4", "其他费用（在工程造价内）" }, new[] { "5", "其他费用（不在工程造价内）" }));
+            Assert.Equal(new[] { "1", "11" }, Typed("4", Info("PingBiao_TB_FywjMx"), Headers("汇总内容:1"), new[] { "清单小计" }, new[] { "合计" }));
+            Assert.Equal(new[] { "2", "3.1", "3.6", "5", "6" }, Typed("5", Info("PingBiao_ZB_FywjMx"), Headers("项目名称:1"),
+                new[] { "措施项目" }, new[] { "安全生产措施费" }, new[] { "其他" }, new[] { "其他费用（在工程造价内）" }, new[] { "其他费用（不在工程造价内）" }));
+            Assert.Equal(new[] { "1", "2", "11" }, Typed("9", Info("PingBiao_TB_FywjMx"), Headers("汇总内容:1"),
+                new[] { "清单小计" }, new[] { "清单小计中的材料、工程设备暂估价" }, new[] { "合计" }));
+
+            ConvertContext.Instance.ProjectType = "1";
+            DataTable measures = Rows(1, new[] { "1" }, new[] { "5" }, new[] { "5" }, new[] { "2" }, new[] { "5" });
+            foreach (DataRow row in measures.Rows.Cast<DataRow>().Skip(1)) row["FF"] = row["F1"];
+            main.CheckData4(measures, "PingBiao_ZB_MeasureItem_Main", "", null);
+            Assert.Equal(new[] { "1", "1.1", "1.2", "2", "2.1" }, measures.Rows.Cast<DataRow>().Skip(1).Select(r => r["FB"].ToString()));
         }
 
         public static void GroupedHeaderIsFoundOnEveryCallCase()

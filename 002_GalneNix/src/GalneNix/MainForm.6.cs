@@ -76,7 +76,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "1.1";
                                 }
-                                else if (Name.Contains("安装工程工程"))
+                                else if (Name.Contains("安装工程") && !Name.Contains("及安装工程"))
                                 {
                                     dt.Rows[i]["FF"] = "1.2";
                                 }
@@ -112,7 +112,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "5";
                                 }
-                                else if (Name.Contains("工程造价") || Name.Replace(" ", "").Contains("合计"))
+                                else if ((Name.Contains("工程造价") && !Name.Contains("其他费用")) || Name.Replace(" ", "").Contains("合计"))
                                 {
                                     dt.Rows[i]["FF"] = "6";
                                 }
@@ -364,7 +364,7 @@ namespace GalneNix
                             string Name = dt.Rows[i]["F" + HeadName.ToString()].ToString();
                             // Unlike the other branches, a row that is not empty and is not the
                             // header defaults to "10" further down, rather than -1.
-                            if (Name != "" && Name != "汇总内容")
+                            if (Name != "" && Name != "汇总内容" && !Name.Contains("合计"))
                             {
                                 // The longer phrase is tested before "专业工程暂估价", "暂估价" and "清单",
                                 // because it contains all of those words and must win over them.
@@ -594,14 +594,13 @@ namespace GalneNix
                             // Any other non-empty name that matches no keyword defaults to "5".
                             if (Name != "" && Name != "项目名称")
                             {
-                                // First match wins. Broad words such as "措施" and "其他" sit early,
-                                // so any later name that also contains them takes the earlier
-                                // code.
+                                // First match wins. The broad words "措施" and "其他" sit early and
+                                // pass over 安全生产措施 and 其他费用, which take their own codes.
                                 if (Name.Contains("分类分项"))
                                 {
                                     dt.Rows[i]["FF"] = "1";
                                 }
-                                else if (Name.Contains("措施"))
+                                else if (Name.Contains("措施") && !Name.Contains("安全生产措施"))
                                 {
                                     dt.Rows[i]["FF"] = "2";
                                 }
@@ -637,7 +636,7 @@ namespace GalneNix
                                 {
                                     dt.Rows[i]["FF"] = "3.5";
                                 }
-                                else if (Name.Contains("其他"))
+                                else if (Name.Contains("其他") && !Name.Contains("其他费用"))
                                 {
                                     dt.Rows[i]["FF"] = "3.6";
                                 }
@@ -966,11 +965,11 @@ namespace GalneNix
                             // Apart from the first test, this mirrors the project type "4" summary
                             // table. Unmatched names default to 10, written as an int, which the
                             // hash still sees as "10".
-                            if (Name != "" && Name != "汇总内容")
+                            if (Name != "" && Name != "汇总内容" && !Name.Contains("合计"))
                             {
-                                // This test runs first, so every name containing 清单小计 takes "1".
-                                // That includes names that also contain the longer 暂估价 phrase.
-                                if (Name.Contains("清单小计"))
+                                // This test runs first and passes over the longer 暂估价 phrase,
+                                // which takes "2"; any other name containing 清单小计 takes "1".
+                                if (Name.Contains("清单小计") && !Name.Contains("清单小计中的材料、工程设备暂估价"))
                                 {
                                     dt.Rows[i]["FF"] = "1";
                                 }

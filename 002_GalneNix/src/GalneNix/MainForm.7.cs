@@ -117,9 +117,9 @@ namespace GalneNix
                     int first = 0;
                     int second = 0;
                     int v = 0;
-                    // Codes 1, 2 and 0 each start a new top-level number. Any other code gets
-                    // "top.second". The second counter is never reset, so FF 1,5,5,2,5 gives 1,
-                    // 1.1, 1.2, 2, 2.3.
+                    // Codes 1, 2 and 0 each start a new top-level number and restart the second
+                    // counter. Any other code gets "top.second", so FF 1,5,5,2,5 gives 1, 1.1,
+                    // 1.2, 2, 2.1.
                     foreach (DataRowView dr in excelTable.DefaultView)
                     {
                         if (v == 0)
@@ -134,16 +134,19 @@ namespace GalneNix
                         if (dr["FF"].ToString() == "1")
                         {
                             first++;
+                            second = 0;
                             dr["FB"] = first;
                         }
                         else if (dr["FF"].ToString() == "2")
                         {
                             first++;
+                            second = 0;
                             dr["FB"] = first;
                         }
                         else if (dr["FF"].ToString() == "0")
                         {
                             first++;
+                            second = 0;
                             dr["FB"] = first;
                         }
                         else
