@@ -26,6 +26,7 @@ namespace Tests.Tool
         [Fact] public void ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywords() => AppHost.Run(GetType(), nameof(ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywordsCase));
         [Fact] public void BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItem() => AppHost.Run(GetType(), nameof(BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItemCase));
         [Fact] public void GroupedHeaderIsFoundOnEveryCall() => AppHost.Run(GetType(), nameof(GroupedHeaderIsFoundOnEveryCallCase));
+        [Fact] public void BatchImportIntoAUnitWithAPdfTableSucceeds() => AppHost.Run(GetType(), nameof(BatchImportIntoAUnitWithAPdfTableSucceedsCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
 
@@ -460,6 +461,21 @@ namespace Tests.Tool
             int[] found = { ConvertContext.Instance.GetColIndex("人工费*金额", null, header), ConvertContext.Instance.GetColIndex("人工费*金额", null, header) };
 
             Assert.Equal(new[] { 6, 6 }, found);
+        }
+
+        public static void BatchImportIntoAUnitWithAPdfTableSucceedsCase()
+        {
+            ConvertContext ctx = Projects.NewProject();
+            string bill = Projects.Workbook(("分部分项工程量清单", Projects.BillSheet));
+            var main = new MainForm(ctx.CurrentProjectFilePath); // the tool's own window, as a region without its plug-in has it
+            Ui.Show(main);
+            Projects.Select(main, "DW*0101");
+            Ui.OnDialog = f => Ui.ChooseFile(f, bill);
+
+            main.Pldrbtn_Click(null, EventArgs.Empty);
+
+            Assert.Equal(new[] { "导入成功！" }, Ui.Messages);
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZBInfoMx where Attribute1='0101'"));
         }
 
         public static void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase()

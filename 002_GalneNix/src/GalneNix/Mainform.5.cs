@@ -206,7 +206,7 @@ namespace GalneNix
                             }
                             foreach (TabPage tab in this.tabControl1.TabPages)
                             {
-                                this.RefreshGridData(tab.Controls[0] as DataGridView, tab, Attribute1);
+                                if (tab.Controls[0] is DataGridView) this.RefreshGridData(tab.Controls[0] as DataGridView, tab, Attribute1);
                                 // path is the last file that matched any tab, so every tab's bin
                                 // file is saved against that one path.
                                 GalneNix.Bizlogic.ConvertContext.Instance.SaveBinFile(tab.Tag.ToString(), path, this.treeView1.SelectedNode.Tag.ToString());
