@@ -125,8 +125,10 @@ namespace GalneNix
                             }
 
                             // This builds a newline-separated list of the tabs still without a
-                            // sheet. The last name in each pass has no trailing newline.
+                            // sheet in any file read so far, anew for each file, so the list
+                            // recorded after the last file names each such tab once.
                             dtMxTable.DefaultView.RowFilter = "ExcelPath =''";
+                            str7 = "";
                             int k = 1;
                             foreach (DataRowView dataRowItem in dtMxTable.DefaultView)
                             {
