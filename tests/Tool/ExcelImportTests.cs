@@ -27,6 +27,7 @@ namespace Tests.Tool
         [Fact] public void BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItem() => AppHost.Run(GetType(), nameof(BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItemCase));
         [Fact] public void GroupedHeaderIsFoundOnEveryCall() => AppHost.Run(GetType(), nameof(GroupedHeaderIsFoundOnEveryCallCase));
         [Fact] public void BatchImportIntoAUnitWithAPdfTableSucceeds() => AppHost.Run(GetType(), nameof(BatchImportIntoAUnitWithAPdfTableSucceedsCase));
+        [Fact] public void WorkbookBytesReadAfterAnotherWorkbookAndFormattedTextCellsKeepTheirValues() => AppHost.Run(GetType(), nameof(WorkbookBytesReadAfterAnotherWorkbookAndFormattedTextCellsKeepTheirValuesCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
 
@@ -476,6 +477,25 @@ namespace Tests.Tool
 
             Assert.Equal(new[] { "导入成功！" }, Ui.Messages);
             Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZBInfoMx where Attribute1='0101'"));
+        }
+
+        public static void WorkbookBytesReadAfterAnotherWorkbookAndFormattedTextCellsKeepTheirValuesCase()
+        {
+            var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            NPOI.SS.UserModel.ICellStyle twoPlaces = book.CreateCellStyle();
+            twoPlaces.DataFormat = book.CreateDataFormat().GetFormat("0.00");
+            NPOI.SS.UserModel.IRow row = book.CreateSheet("楼栋").CreateRow(0);
+            row.CreateCell(0).SetCellValue("1-2号楼");
+            row.CreateCell(1).SetCellValue(2.5);
+            row.Cells.ForEach(c => c.CellStyle = twoPlaces);
+            var bytes = new MemoryStream();
+            book.Write(bytes);
+            var excel = new ImportExcelData();
+            excel.InitWorkbook(File.ReadAllBytes(Projects.Workbook(("说明", Other))), Temp(".xls"));
+
+            excel.InitWorkbook(bytes.ToArray(), Temp(".xlsx"));
+
+            Assert.Equal(new object[] { "1-2号楼", "2.50" }, excel.ExcelToDataTable("楼栋", true).Rows[0].ItemArray);
         }
 
         public static void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase()

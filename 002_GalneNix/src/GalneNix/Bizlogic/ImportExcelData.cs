@@ -62,7 +62,7 @@ namespace GalneNix.Bizlogic
             fs.Write(stream, 0, stream.Length);
             fs.Position = 0;
 
-
+            workbook = null;
             try
             {
                 //根据路径通过已存在的excel来创建HSSFWorkbook，即整个excel表
@@ -77,8 +77,8 @@ namespace GalneNix.Bizlogic
             }
             catch (Exception) //有可能会出现错误：System.IO.IOException: No file type matching header
             {
-                // workbook is still null only if it was null before the call. A workbook left over
-                // from an earlier call keeps this path from running.
+                // workbook is still null here, as it was cleared before the .xls read failed, so
+                // the bytes are read again as .xlsx.
                 if (workbook == null)
                 {
                     fs.Close();
@@ -326,10 +326,12 @@ namespace GalneNix.Bizlogic
                 else
                 {
                     decimal m = 0;
-                    decimal.TryParse(cellval, out m);
-                    // Non-numeric text parses as 0 and is formatted as 0. This branch also covers
-                    // date and other custom formats.
-                    retval = string.Format("{0:" + format + "}", m);
+                    // Non-numeric text, such as a text cell or a date string, is kept as it is.
+                    // This branch also covers date and other custom formats.
+                    if (decimal.TryParse(cellval, out m))
+                        retval = string.Format("{0:" + format + "}", m);
+                    else
+                        retval = cellval;
                 }
             }
             else
