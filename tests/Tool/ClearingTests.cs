@@ -18,6 +18,7 @@ namespace Tests.Tool
     {
         [Fact] public void BillsImportedIntoTheSupplementaryFileAreClearedAndTheResultsEmptied() => AppHost.Run(GetType(), nameof(BillsImportedIntoTheSupplementaryFileAreClearedAndTheResultsEmptiedCase));
         [Fact] public void ClearingWindowCountsTheBiddersResultsAndExportsThem() => AppHost.Run(GetType(), nameof(ClearingWindowCountsTheBiddersResultsAndExportsThemCase));
+        [Fact] public void ExportedLongNumbersAndSheetsWithEmptyCellsReadBack() => AppHost.Run(GetType(), nameof(ExportedLongNumbersAndSheetsWithEmptyCellsReadBackCase));
         [Fact] public void ProjectStructureNamesAndNumbersAreSavedAndReadBack() => AppHost.Run(GetType(), nameof(ProjectStructureNamesAndNumbersAreSavedAndReadBackCase));
         [Fact] public void BillItemsDifferingFromTheTenderGetTheCodesOfTheirFields() => AppHost.Run(GetType(), nameof(BillItemsDifferingFromTheTenderGetTheCodesOfTheirFieldsCase));
         [Fact] public void MeasuresTotalsAndFeesAreCheckedToTheCent() => AppHost.Run(GetType(), nameof(MeasuresTotalsAndFeesAreCheckedToTheCentCase));
@@ -120,6 +121,30 @@ namespace Tests.Tool
             ISheet items = book.GetSheet("清单符合性检查");
             Assert.Equal(4, items.LastRowNum);
             Assert.Equal(new[] { "0101", "土建", "010101002001", "挖一般土方", "单位错误、数量错误", "m2；80", "m3；86" }, items.GetRow(2).Cells.Select(c => c.ToString()));
+        }
+
+        public static void ExportedLongNumbersAndSheetsWithEmptyCellsReadBackCase()
+        {
+            DataTable table = new DataTable("清单");
+            table.Columns.Add("编号", typeof(string));
+            table.Columns.Add("数量", typeof(long));
+            table.Rows.Add("A", 5000000000L);
+            table.Rows.Add("B", 7L);
+            DataSet ds = new DataSet();
+            ds.Tables.Add(table);
+            string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls");
+            ExportToExcel.Export(ds, xls);
+            HSSFWorkbook book = new HSSFWorkbook(new MemoryStream(File.ReadAllBytes(xls)));
+            ISheet sheet = book.GetSheetAt(0);
+            // The user empties a cell and leaves a row blank before the sheet is read back.
+            sheet.GetRow(3).RemoveCell(sheet.GetRow(3).GetCell(1));
+            sheet.CreateRow(5).CreateCell(0).SetCellValue("C");
+            sheet.GetRow(5).CreateCell(1).SetCellValue(9);
+            using (FileStream fs = File.Create(xls)) book.Write(fs);
+
+            DataTable back = ExportToExcel.ExcelToDataTable(xls);
+
+            Assert.Equal(new[] { "A:5000000000", "B:", ":", "C:9" }, back.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]));
         }
 
         public static void ProjectStructureNamesAndNumbersAreSavedAndReadBackCase()

@@ -207,10 +207,8 @@ namespace GalneNix.Bizlogic
                             case "System.Int32":
                             case "System.Int64":
                             case "System.Byte":
-                                int intV = 0;
-                                // Int64 values outside the Int32 range fail TryParse and are
-                                // written as 0.
-                                int.TryParse(drValue, out intV);
+                                long intV = 0;
+                                long.TryParse(drValue, out intV);
                                 newCell.SetCellValue(intV);
                                 break;
 
@@ -311,10 +309,12 @@ namespace GalneNix.Bizlogic
 
                         // The loop runs to colCount inclusive, so the extra GUID column is filled.
                         // Column 0 must be a text cell, and every other column must be parseable
-                        // as a number, or the import throws. A missing row or cell also throws.
+                        // as a number, or the import throws. A missing row or cell stays empty.
                         for (int columnIndex = cellCount; columnIndex < colCount + 1; columnIndex++)
                         {
 
+                            if (columnIndex < colCount && sheet.GetRow(j)?.GetCell(columnIndex) == null)
+                                continue;
                             if (columnIndex == 0)
                                 dataRow[columnIndex] = sheet.GetRow(j).GetCell(columnIndex).StringCellValue;
                             else if (columnIndex == colCount)
