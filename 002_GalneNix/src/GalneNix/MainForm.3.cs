@@ -528,17 +528,17 @@ namespace GalneNix
                     // The path is recorded before validation and cleared if the XSD check fails,
                     // so printing only sees validated output.
                     ConvertContext.Instance.SaveQDPath = dlg.FileName;
-                    if (File.Exists(dlg.FileName))
-                        File.Delete(dlg.FileName);
                     File.WriteAllBytes(Application.StartupPath + "\\清单", array);
                     
                     // The schema check runs on the working copy before anything is written to the
-                    // chosen path.
+                    // chosen path, and before a file already there is deleted.
                     if(!ConvertContext.Instance.XSDCheckQD(Application.StartupPath + "\\清单"))
                     {
                         ConvertContext.Instance.SaveQDPath = "";
                         return;
                     }
+                    if (File.Exists(dlg.FileName))
+                        File.Delete(dlg.FileName);
 
                     // jmfs "0" writes the plain file, "2" writes an encrypted file, and any other
                     // value or a missing key writes a compressed file.
