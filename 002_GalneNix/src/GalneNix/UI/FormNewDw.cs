@@ -80,8 +80,8 @@ namespace GalneNix.UI
 
             if (!IsRepeat()) return;
 
-            // Spaces at either end are trimmed before saving. The empty check tests the raw text,
-            // so an input of only spaces passes it and is saved as an empty string.
+            // Spaces at either end are trimmed before saving; text of only spaces was refused by
+            // the empty check.
             string DsItemCodes = ItemCodesTX.Text.Trim().ToString();
             string DsItemName = ItemNameTX.Text.Trim().ToString();
             GalneNix.Bizlogic.ConvertContext.Instance.AddDw(DsItemCodes, DsItemName, GalneNix.Bizlogic.ConvertContext.Instance.CurrentProjectFilePath, GalneNix.Bizlogic.ConvertContext.Instance.ProjectParent_No);
@@ -169,11 +169,12 @@ namespace GalneNix.UI
 
                 // A row whose ordXH has a fraction takes, as its parent number, the bh of the row
                 // whose ordXH equals its integer part. For example, 2.1 takes the parent of 2.
-                // Whole-number rows get no parent.
+                // Whole-number rows, and dotted rows with no such row, get no parent.
                 if (ordXH.Contains("."))
                 {
                     int dxXH = int.Parse(ordXH.Split('.')[0]);
                     dwgctbl.RowFilter = "ordXH =" + dxXH.ToString();
+                    pno = "";
                     if (dwgctbl.Count > 0)
                         pno = dwgctbl[0]["bh"].ToString();
                     // The filter is cleared so later reads of dwgctbl see every row again.
@@ -230,14 +231,14 @@ namespace GalneNix.UI
         /// <returns></returns>
         public virtual  bool IsEmpty()
         {
-            // Only null or zero-length text counts as empty, so whitespace passes.
-            if (string.IsNullOrEmpty(ItemCodesTX.Text))
+            // Text of only spaces counts as empty, as it is trimmed before saving.
+            if (string.IsNullOrWhiteSpace(ItemCodesTX.Text))
             {
             
                 MessageBox.Show(label1.Text + "不能为空");
                 return false;
             }
-            else if(string.IsNullOrEmpty (ItemNameTX.Text ))
+            else if(string.IsNullOrWhiteSpace (ItemNameTX.Text ))
             {
             
                 MessageBox.Show(label4.Text + "不能为空");
