@@ -611,7 +611,7 @@ namespace GalneNix
             MethodInfo dynMethod = myType.GetMethod(
                 "DelInfo",
                 new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
-            dynMethod.Invoke(myObject, new object[] { ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, db, conn });
+            dynMethod.Invoke(obj, new object[] { ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, db, conn });
             dynMethod = myType.GetMethod(
                    "ImportEco",
                    new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
