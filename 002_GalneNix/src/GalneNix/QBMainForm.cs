@@ -201,6 +201,7 @@ namespace GalneNix
                         printds.Tables.Add(dt1);
                     }
                 }
+                db.CloseConn();
 
                 GalneNix.Bizlogic.ExportToExcel.Export(printds, filepath);
                 MessageBox.Show("清标结果导出完成！");
