@@ -23,6 +23,11 @@ namespace Tests.Tool
         [Fact] public void BatchHeadersMatchByCleanedNameAliasAndAuditedSubColumnMissingOnesByPosition() => AppHost.Run(GetType(), nameof(BatchHeadersMatchByCleanedNameAliasAndAuditedSubColumnMissingOnesByPositionCase));
         [Fact] public void BatchRowsAreTypedAndCategoriesNoRowHasAreReported() => AppHost.Run(GetType(), nameof(BatchRowsAreTypedAndCategoriesNoRowHasAreReportedCase));
         [Fact] public void ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinning() => AppHost.Run(GetType(), nameof(ImportScreenMatchesHeadersByCleanedNameTheLastMatchWinningCase));
+        [Fact] public void ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywords() => AppHost.Run(GetType(), nameof(ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywordsCase));
+        [Fact] public void BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItem() => AppHost.Run(GetType(), nameof(BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItemCase));
+        [Fact] public void GroupedHeaderIsFoundOnEveryCall() => AppHost.Run(GetType(), nameof(GroupedHeaderIsFoundOnEveryCallCase));
+        [Fact] public void BatchImportIntoAUnitWithAPdfTableSucceeds() => AppHost.Run(GetType(), nameof(BatchImportIntoAUnitWithAPdfTableSucceedsCase));
+        [Fact] public void WorkbookBytesReadAfterAnotherWorkbookAndFormattedTextCellsKeepTheirValues() => AppHost.Run(GetType(), nameof(WorkbookBytesReadAfterAnotherWorkbookAndFormattedTextCellsKeepTheirValuesCase));
         [Fact] public void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFields() => AppHost.Run(GetType(), nameof(ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase));
         [Fact] public void ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBack() => AppHost.Run(GetType(), nameof(ExportedSectionWorkbookHidesTheTenderBillThatBatchImportGivesBackCase));
         [Fact] public void BatchImportOfTwoFilesImportsEachSheetOnceAndListsTheTabsNeitherFilled() => AppHost.Run(GetType(), nameof(BatchImportOfTwoFilesImportsEachSheetOnceAndListsTheTabsNeitherFilledCase));
@@ -110,17 +115,37 @@ namespace Tests.Tool
             grid.EndEdit();
         }
 
-        static TabControl Tabs(MainForm main) => Ui.Get<TabControl>(main, "tabControl1");
-
-        /// <summary>A table's header configuration: the names in columns 1, 2 ..., all in the first header row and shown.</summary>
-        static DataView Headers(params string[] names)
+        /// <summary>A table's configuration row, as GetTableInfo gives it.</summary>
+        static DataView Info(string table, string title = "")
         {
-            DataTable header = new DataTable();
+            var info = new DataTable();
+            foreach (string column in new[] { "StartField", "ListText", "ListLb", "SaveDateTable", "TableName", "Where" }) info.Columns.Add(column);
+            info.Rows.Add("1", "", "", table, title, "");
+            return info.DefaultView;
+        }
+
+        /// <summary>A table's header cells, as GetTableHeaderInfo gives them: all in the first header row and shown, "name:column" or "name" in columns 1, 2 ...</summary>
+        static DataView Headers(params string[] cells)
+        {
+            var header = new DataTable();
             header.Columns.Add("CellName");
-            foreach (string column in new[] { "Row", "Col", "ShowLength", "CellOrderNum" }) header.Columns.Add(column, typeof(int));
-            for (int c = 0; c < names.Length; c++) header.Rows.Add(names[c], 1, c + 1, 10, c + 1);
+            foreach (string column in new[] { "Row", "Col", "Colspan", "ShowLength", "CellOrderNum" }) header.Columns.Add(column, typeof(int));
+            for (int c = 0; c < cells.Length; c++) header.Rows.Add(cells[c].Split(':')[0], 1, cells[c].Contains(":") ? int.Parse(cells[c].Split(':')[1]) : c + 1, 1, 10, c + 1);
             return header.DefaultView;
         }
+
+        /// <summary>Sheet rows as the screens type them: the mapping row first (its first mapped columns read as header columns 1, 2 ...), then the type column FF.</summary>
+        static DataTable Rows(int mapped, params string[][] rows)
+        {
+            var sheet = new DataTable();
+            for (int c = 1; c <= rows[0].Length; c++) sheet.Columns.Add("F" + c);
+            sheet.Rows.Add(Enumerable.Range(1, rows[0].Length).Select(c => (object)(c <= mapped ? c.ToString() : "0")).ToArray());
+            foreach (string[] row in rows) sheet.Rows.Add(row);
+            sheet.Columns.Add("FF");
+            return sheet;
+        }
+
+        static TabControl Tabs(MainForm main) => Ui.Get<TabControl>(main, "tabControl1");
 
         /// <summary>Sheet rows under the mapping row (column i holding header i+1, "0" where no header), with the type column FF.</summary>
         static DataTable Typed(string[] mapping, params string[][] rows)
@@ -613,6 +638,99 @@ namespace Tests.Tool
             ctx.ImportTable(rows, header, table, ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out error, out missing);
             ctx.ImportTable(rows, header, table, ctx.BiaoDuanGuid, ctx.DanWeiGuid, "0101", "土建", out error, out missing, out serials);
             Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_TB_QingDanItem where MaterialUnitPrice=40"));
+        }
+
+        public static void ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywordsCase()
+        {
+            var screen = new ExcelImport(); // the tool's own screen, as a region without its plug-in has it
+            string[] Typed(string projectType, DataView info, DataView headers, int mapped, params string[][] rows)
+            {
+                screen.ProjectType = projectType;
+                screen.tableInfo = info;
+                screen.HeaderTbl = headers;
+                DataTable sheet = Rows(mapped, rows);
+                screen.CheckData(sheet);
+                return sheet.Rows.Cast<DataRow>().Skip(1).Select(r => r["FF"].ToString()).ToArray();
+            }
+
+            Assert.Equal(new[] { "1", "1.1", "2", "2.1", "3", "3.1", "4", "4.1" }, Typed("1", Info("PingBiao_TB_OtherItem"), Headers("序号:1", "清单项目名称:2"), 2,
+                new[] { "1", "暂列金额" }, new[] { "1.1", "暂列金额明细" }, new[] { "2", "专业工程暂估价" }, new[] { "2.1", "专业工程暂估价明细" },
+                new[] { "3", "计日工" }, new[] { "3.1", "计日工明细" }, new[] { "4", "总承包服务费" }, new[] { "4.1", "总承包服务费明细" }));
+            Assert.Equal(new[] { "1.1", "1.2", "6", "7", "8" }, Typed("1", Info("PingBiao_TB_FywjMx"), Headers("序号:1", "汇总内容:2"), 2,
+                new[] { "1", "建筑工程" }, new[] { "2", "安装工程" }, new[] { "3", "工程造价" }, new[] { "4", "其他费用（在工程造价内）" }, new[] { "5", "其他费用（不在工程造价内）" }));
+            Assert.Equal(new[] { "0", "-1" }, Typed("1", Info("PingBiao_TB_FbrgyclMx"), Headers("序号:1", "材料名称:2"), 2, new[] { "1", "钢筋" }, new[] { "2", "合计" }));
+            Assert.Equal(new[] { "", "" }, Typed("2", Info("PingBiao_TB_JiRiGMX", "计日工（劳务）"), Headers("编号:1", "子目名称:2"), 1, new[] { "1", "普工" }, new[] { "2", "技工" }));
+        }
+
+        public static void BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItemCase()
+        {
+            var main = new MainForm(); // the tool's own window, as a region without its plug-in has it
+            string[] Typed(string projectType, DataView info, DataView headers, params string[][] rows)
+            {
+                ConvertContext.Instance.ProjectType = projectType;
+                DataTable sheet = Rows(rows[0].Length, rows);
+                main.CheckData(sheet, headers, info);
+                // A row typed "B" after the sheet rows reports the categories no row has.
+                return sheet.Rows.Cast<DataRow>().Skip(1).Select(r => r["FF"].ToString()).Where(t => t != "B").ToArray();
+            }
+
+            Assert.Equal(new[] { "1.2", "1.21", "6", "7", "8" }, Typed("3", Info("PingBiao_TB_FywjMx"), Headers("组 号:1", "项目分组名称:2"),
+                new[] { "1", "安装工程" }, new[] { "2", "金属结构及安装工程" }, new[] { "3", "工程造价" }, new[] { "4", "其他费用（在工程造价内）" }, new[] { "5", "其他费用（不在工程造价内）" }));
+            Assert.Equal(new[] { "1", "11" }, Typed("4", Info("PingBiao_TB_FywjMx"), Headers("汇总内容:1"), new[] { "清单小计" }, new[] { "合计" }));
+            Assert.Equal(new[] { "2", "3.1", "3.6", "5", "6" }, Typed("5", Info("PingBiao_ZB_FywjMx"), Headers("项目名称:1"),
+                new[] { "措施项目" }, new[] { "安全生产措施费" }, new[] { "其他" }, new[] { "其他费用（在工程造价内）" }, new[] { "其他费用（不在工程造价内）" }));
+            Assert.Equal(new[] { "1", "2", "11" }, Typed("9", Info("PingBiao_TB_FywjMx"), Headers("汇总内容:1"),
+                new[] { "清单小计" }, new[] { "清单小计中的材料、工程设备暂估价" }, new[] { "合计" }));
+
+            ConvertContext.Instance.ProjectType = "1";
+            DataTable measures = Rows(1, new[] { "1" }, new[] { "5" }, new[] { "5" }, new[] { "2" }, new[] { "5" });
+            foreach (DataRow row in measures.Rows.Cast<DataRow>().Skip(1)) row["FF"] = row["F1"];
+            main.CheckData4(measures, "PingBiao_ZB_MeasureItem_Main", "", null);
+            Assert.Equal(new[] { "1", "1.1", "1.2", "2", "2.1" }, measures.Rows.Cast<DataRow>().Skip(1).Select(r => r["FB"].ToString()));
+        }
+
+        public static void GroupedHeaderIsFoundOnEveryCallCase()
+        {
+            DataView header = Headers("单价:5", "金额:6");
+            header.Table.Rows.Add("人工费", 2, 5, 2, 0);
+
+            int[] found = { ConvertContext.Instance.GetColIndex("人工费*金额", null, header), ConvertContext.Instance.GetColIndex("人工费*金额", null, header) };
+
+            Assert.Equal(new[] { 6, 6 }, found);
+        }
+
+        public static void BatchImportIntoAUnitWithAPdfTableSucceedsCase()
+        {
+            ConvertContext ctx = Projects.NewProject();
+            string bill = Projects.Workbook(("分部分项工程量清单", Projects.BillSheet));
+            var main = new MainForm(ctx.CurrentProjectFilePath); // the tool's own window, as a region without its plug-in has it
+            Ui.Show(main);
+            Projects.Select(main, "DW*0101");
+            Ui.OnDialog = f => Ui.ChooseFile(f, bill);
+
+            main.Pldrbtn_Click(null, EventArgs.Empty);
+
+            Assert.Equal(new[] { "导入成功！" }, Ui.Messages);
+            Assert.Equal(1, Projects.Count(ctx, "select count(*) from PingBiao_ZBInfoMx where Attribute1='0101'"));
+        }
+
+        public static void WorkbookBytesReadAfterAnotherWorkbookAndFormattedTextCellsKeepTheirValuesCase()
+        {
+            var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            NPOI.SS.UserModel.ICellStyle twoPlaces = book.CreateCellStyle();
+            twoPlaces.DataFormat = book.CreateDataFormat().GetFormat("0.00");
+            NPOI.SS.UserModel.IRow row = book.CreateSheet("楼栋").CreateRow(0);
+            row.CreateCell(0).SetCellValue("1-2号楼");
+            row.CreateCell(1).SetCellValue(2.5);
+            row.Cells.ForEach(c => c.CellStyle = twoPlaces);
+            var bytes = new MemoryStream();
+            book.Write(bytes);
+            var excel = new ImportExcelData();
+            excel.InitWorkbook(File.ReadAllBytes(Projects.Workbook(("说明", Other))), Temp(".xls"));
+
+            excel.InitWorkbook(bytes.ToArray(), Temp(".xlsx"));
+
+            Assert.Equal(new object[] { "1-2号楼", "2.50" }, excel.ExcelToDataTable("楼栋", true).Rows[0].ItemArray);
         }
 
         public static void ImportTableSkipsUntypedRowsAndFillsEachTargetWithItsFieldsCase()
