@@ -1703,16 +1703,17 @@ namespace ObraVan
                 ConvertContext.Instance.SaveQDPath = saveFileDialog.FileName;
                 
 
-                if (File.Exists(saveFileDialog.FileName))
-                    File.Delete(saveFileDialog.FileName);
                 // The bytes are staged in the 清单 file so that XSDCheckQD can check them; a failed
-                // check clears SaveQDPath and stops before compression.
+                // check clears SaveQDPath and stops before a file already at the chosen path is
+                // deleted and before compression.
                 File.WriteAllBytes(Application.StartupPath + "\\清单", o);
                 if (!ConvertContext.Instance.XSDCheckQD(Application.StartupPath + "\\清单"))
                 {
                     ConvertContext.Instance.SaveQDPath = "";
                     return;
                 }
+                if (File.Exists(saveFileDialog.FileName))
+                    File.Delete(saveFileDialog.FileName);
                 try
                 {
                     // The staged file is compressed into the chosen path; on error the full
