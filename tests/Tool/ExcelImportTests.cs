@@ -115,15 +115,6 @@ namespace Tests.Tool
             grid.EndEdit();
         }
 
-        /// <summary>A table's configuration row, as GetTableInfo gives it.</summary>
-        static DataView Info(string table, string title = "")
-        {
-            var info = new DataTable();
-            foreach (string column in new[] { "StartField", "ListText", "ListLb", "SaveDateTable", "TableName", "Where" }) info.Columns.Add(column);
-            info.Rows.Add("1", "", "", table, title, "");
-            return info.DefaultView;
-        }
-
         /// <summary>A table's header cells, as GetTableHeaderInfo gives them: all in the first header row and shown, "name:column" or "name" in columns 1, 2 ...</summary>
         static DataView Headers(params string[] cells)
         {
@@ -132,17 +123,6 @@ namespace Tests.Tool
             foreach (string column in new[] { "Row", "Col", "Colspan", "ShowLength", "CellOrderNum" }) header.Columns.Add(column, typeof(int));
             for (int c = 0; c < cells.Length; c++) header.Rows.Add(cells[c].Split(':')[0], 1, cells[c].Contains(":") ? int.Parse(cells[c].Split(':')[1]) : c + 1, 1, 10, c + 1);
             return header.DefaultView;
-        }
-
-        /// <summary>Sheet rows as the screens type them: the mapping row first (its first mapped columns read as header columns 1, 2 ...), then the type column FF.</summary>
-        static DataTable Rows(int mapped, params string[][] rows)
-        {
-            var sheet = new DataTable();
-            for (int c = 1; c <= rows[0].Length; c++) sheet.Columns.Add("F" + c);
-            sheet.Rows.Add(Enumerable.Range(1, rows[0].Length).Select(c => (object)(c <= mapped ? c.ToString() : "0")).ToArray());
-            foreach (string[] row in rows) sheet.Rows.Add(row);
-            sheet.Columns.Add("FF");
-            return sheet;
         }
 
         static TabControl Tabs(MainForm main) => Ui.Get<TabControl>(main, "tabControl1");
@@ -643,47 +623,47 @@ namespace Tests.Tool
         public static void ImportScreenTypesDetailTotalAndInstallationRowsByTheirOwnKeywordsCase()
         {
             var screen = new ExcelImport(); // the tool's own screen, as a region without its plug-in has it
-            string[] Typed(string projectType, DataView info, DataView headers, int mapped, params string[][] rows)
+            string[] Types(string projectType, DataView info, DataView headers, string[] mapping, params string[][] rows)
             {
                 screen.ProjectType = projectType;
                 screen.tableInfo = info;
                 screen.HeaderTbl = headers;
-                DataTable sheet = Rows(mapped, rows);
+                DataTable sheet = Typed(mapping, rows);
                 screen.CheckData(sheet);
                 return sheet.Rows.Cast<DataRow>().Skip(1).Select(r => r["FF"].ToString()).ToArray();
             }
 
-            Assert.Equal(new[] { "1", "1.1", "2", "2.1", "3", "3.1", "4", "4.1" }, Typed("1", Info("PingBiao_TB_OtherItem"), Headers("序号:1", "清单项目名称:2"), 2,
+            Assert.Equal(new[] { "1", "1.1", "2", "2.1", "3", "3.1", "4", "4.1" }, Types("1", TableInfo("PingBiao_TB_OtherItem", "", "", ""), Headers("序号:1", "清单项目名称:2"), new[] { "1", "2" },
                 new[] { "1", "暂列金额" }, new[] { "1.1", "暂列金额明细" }, new[] { "2", "专业工程暂估价" }, new[] { "2.1", "专业工程暂估价明细" },
                 new[] { "3", "计日工" }, new[] { "3.1", "计日工明细" }, new[] { "4", "总承包服务费" }, new[] { "4.1", "总承包服务费明细" }));
-            Assert.Equal(new[] { "1.1", "1.2", "6", "7", "8" }, Typed("1", Info("PingBiao_TB_FywjMx"), Headers("序号:1", "汇总内容:2"), 2,
+            Assert.Equal(new[] { "1.1", "1.2", "6", "7", "8" }, Types("1", TableInfo("PingBiao_TB_FywjMx", "", "", ""), Headers("序号:1", "汇总内容:2"), new[] { "1", "2" },
                 new[] { "1", "建筑工程" }, new[] { "2", "安装工程" }, new[] { "3", "工程造价" }, new[] { "4", "其他费用（在工程造价内）" }, new[] { "5", "其他费用（不在工程造价内）" }));
-            Assert.Equal(new[] { "0", "-1" }, Typed("1", Info("PingBiao_TB_FbrgyclMx"), Headers("序号:1", "材料名称:2"), 2, new[] { "1", "钢筋" }, new[] { "2", "合计" }));
-            Assert.Equal(new[] { "", "" }, Typed("2", Info("PingBiao_TB_JiRiGMX", "计日工（劳务）"), Headers("编号:1", "子目名称:2"), 1, new[] { "1", "普工" }, new[] { "2", "技工" }));
+            Assert.Equal(new[] { "0", "-1" }, Types("1", TableInfo("PingBiao_TB_FbrgyclMx", "", "", ""), Headers("序号:1", "材料名称:2"), new[] { "1", "2" }, new[] { "1", "钢筋" }, new[] { "2", "合计" }));
+            Assert.Equal(new[] { "", "" }, Types("2", TableInfo("PingBiao_TB_JiRiGMX", "计日工（劳务）", "", ""), Headers("编号:1", "子目名称:2"), new[] { "1", "0" }, new[] { "1", "普工" }, new[] { "2", "技工" }));
         }
 
         public static void BatchSummaryRowsTakeTheirOwnCategoriesAndMeasureRowsNumberUnderTheirItemCase()
         {
             var main = new MainForm(); // the tool's own window, as a region without its plug-in has it
-            string[] Typed(string projectType, DataView info, DataView headers, params string[][] rows)
+            string[] Types(string projectType, DataView info, DataView headers, params string[][] rows)
             {
                 ConvertContext.Instance.ProjectType = projectType;
-                DataTable sheet = Rows(rows[0].Length, rows);
+                DataTable sheet = Typed(rows[0].Select((_, c) => (c + 1).ToString()).ToArray(), rows);
                 main.CheckData(sheet, headers, info);
                 // A row typed "B" after the sheet rows reports the categories no row has.
                 return sheet.Rows.Cast<DataRow>().Skip(1).Select(r => r["FF"].ToString()).Where(t => t != "B").ToArray();
             }
 
-            Assert.Equal(new[] { "1.2", "1.21", "6", "7", "8" }, Typed("3", Info("PingBiao_TB_FywjMx"), Headers("组 号:1", "项目分组名称:2"),
+            Assert.Equal(new[] { "1.2", "1.21", "6", "7", "8" }, Types("3", TableInfo("PingBiao_TB_FywjMx", "", "", ""), Headers("组 号:1", "项目分组名称:2"),
                 new[] { "1", "安装工程" }, new[] { "2", "金属结构及安装工程" }, new[] { "3", "工程造价" }, new[] { "4", "其他费用（在工程造价内）" }, new[] { "5", "其他费用（不在工程造价内）" }));
-            Assert.Equal(new[] { "1", "11" }, Typed("4", Info("PingBiao_TB_FywjMx"), Headers("汇总内容:1"), new[] { "清单小计" }, new[] { "合计" }));
-            Assert.Equal(new[] { "2", "3.1", "3.6", "5", "6" }, Typed("5", Info("PingBiao_ZB_FywjMx"), Headers("项目名称:1"),
+            Assert.Equal(new[] { "1", "11" }, Types("4", TableInfo("PingBiao_TB_FywjMx", "", "", ""), Headers("汇总内容:1"), new[] { "清单小计" }, new[] { "合计" }));
+            Assert.Equal(new[] { "2", "3.1", "3.6", "5", "6" }, Types("5", TableInfo("PingBiao_ZB_FywjMx", "", "", ""), Headers("项目名称:1"),
                 new[] { "措施项目" }, new[] { "安全生产措施费" }, new[] { "其他" }, new[] { "其他费用（在工程造价内）" }, new[] { "其他费用（不在工程造价内）" }));
-            Assert.Equal(new[] { "1", "2", "11" }, Typed("9", Info("PingBiao_TB_FywjMx"), Headers("汇总内容:1"),
+            Assert.Equal(new[] { "1", "2", "11" }, Types("9", TableInfo("PingBiao_TB_FywjMx", "", "", ""), Headers("汇总内容:1"),
                 new[] { "清单小计" }, new[] { "清单小计中的材料、工程设备暂估价" }, new[] { "合计" }));
 
             ConvertContext.Instance.ProjectType = "1";
-            DataTable measures = Rows(1, new[] { "1" }, new[] { "5" }, new[] { "5" }, new[] { "2" }, new[] { "5" });
+            DataTable measures = Typed(new[] { "1" }, new[] { "1" }, new[] { "5" }, new[] { "5" }, new[] { "2" }, new[] { "5" });
             foreach (DataRow row in measures.Rows.Cast<DataRow>().Skip(1)) row["FF"] = row["F1"];
             main.CheckData4(measures, "PingBiao_ZB_MeasureItem_Main", "", null);
             Assert.Equal(new[] { "1", "1.1", "1.2", "2", "2.1" }, measures.Rows.Cast<DataRow>().Skip(1).Select(r => r["FB"].ToString()));
