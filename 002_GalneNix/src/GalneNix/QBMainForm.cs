@@ -175,10 +175,11 @@ namespace GalneNix
         /// </summary>
         public virtual void EptExcel(string filepath)
         {
+            DB db = null;
             try
             {
                 //数据库
-                DB db = new DB(Common.GetConnStr(ConvertContext.Instance.BFCurrentProjectFilePath, ""), DB.ProviderType.Access2007);
+                db = new DB(Common.GetConnStr(ConvertContext.Instance.BFCurrentProjectFilePath, ""), DB.ProviderType.Access2007);
                 // All three tables are queried, but only the list-compliance table becomes a
                 // sheet; the other two results are read and discarded.
                 string[] mergeTables = new string[] { "PingBiao_Eval_QingDanAccordCheck", "PingBiao_Eval_MathErrors", "PingBiao_Eval_MeasureAccordCheck" };
@@ -201,7 +202,6 @@ namespace GalneNix
                         printds.Tables.Add(dt1);
                     }
                 }
-                db.CloseConn();
 
                 GalneNix.Bizlogic.ExportToExcel.Export(printds, filepath);
                 MessageBox.Show("清标结果导出完成！");
@@ -213,6 +213,7 @@ namespace GalneNix
                 try { Process.Start(directorypath); } catch (System.ComponentModel.Win32Exception) { } // no file manager (Mono without one): the file is written
             }
             catch (Exception) { MessageBox.Show("清标结果导出失败"); }
+            finally { if (db != null) db.CloseConn(); }
         }
         /// <summary>
         /// Builds the one-row summary sheet. The count covers the whole list-compliance table, not
