@@ -74,24 +74,24 @@ namespace ZaldaLio.Common
 			// The worker thread reads rbtnBug and the text boxes directly, which relies on
 			// cross-thread checks being off.
 			Control.CheckForIllegalCrossThreadCalls = false;
-			string empty = "";
-			string text = Application.StartupPath + "\\LnTGIjL5ci6TEhDwn3.Pb8Wn";
-			string[] array;
-			if (File.Exists(text))
+			string contacts = "";
+			string contactsFile = Application.StartupPath + "\\LnTGIjL5ci6TEhDwn3.Pb8Wn";
+			string[] contactParts;
+			if (File.Exists(contactsFile))
 			{
-				empty = File.ReadAllText(text);
+				contacts = File.ReadAllText(contactsFile);
 			}
 			// Saved contacts are "name★phone★email". An empty or missing file still gives one
-			// element, so array[0] is always there.
-			array = empty.Split(new char[1] { '★' });
-			txtName.Text = array[0];
-			if (array.Length > 1)
+			// element, so contactParts[0] is always there.
+			contactParts = contacts.Split('★');
+			txtName.Text = contactParts[0];
+			if (contactParts.Length > 1)
 			{
-				txtPhone.Text = array[1];
+				txtPhone.Text = contactParts[1];
 			}
-			if (array.Length > 2)
+			if (contactParts.Length > 2)
 			{
-				txtEmail.Text = array[2];
+				txtEmail.Text = contactParts[2];
 			}
 			txtBody.Text = ErrorInfo;
 			txtEnv.Text = SysNameAndVersion;
@@ -110,42 +110,42 @@ namespace ZaldaLio.Common
 				return;
 			}
 			// A '★' typed into a field would shift the saved parts on the next load.
-			string empty = txtName.Text + "★" + txtPhone.Text + "★" + txtEmail.Text;
-			string text = Application.StartupPath + "\\LnTGIjL5ci6TEhDwn3.Pb8Wn";
-			if (File.Exists(text))
+			string contacts = txtName.Text + "★" + txtPhone.Text + "★" + txtEmail.Text;
+			string contactsFile = Application.StartupPath + "\\LnTGIjL5ci6TEhDwn3.Pb8Wn";
+			if (File.Exists(contactsFile))
 			{
-				File.Delete(text);
+				File.Delete(contactsFile);
 			}
-			File.WriteAllText(text, empty);
+			File.WriteAllText(contactsFile, contacts);
 			Thread thread = new Thread((ThreadStart)delegate
 			{
 				try
 				{
-					ZTBTools_ErrorInfo zTBTools_ErrorInfo = new ZTBTools_ErrorInfo();
-					zTBTools_ErrorInfo.Url = ErrorSender.Url;
-					string empty2 = ((!rbtnBug.Checked) ? "系统优化" : "系统BUG");
-					string guid = zTBTools_ErrorInfo.InsertErrorBasicInfo(txtName.Text, txtEmail.Text, txtPhone.Text, ErrorInfo, txtOther.Text, empty2, DateTime.Now, SysNameAndVersion);
+					ZTBTools_ErrorInfo service = new ZTBTools_ErrorInfo();
+					service.Url = ErrorSender.Url;
+					string kind = ((!rbtnBug.Checked) ? "系统优化" : "系统BUG");
+					string guid = service.InsertErrorBasicInfo(txtName.Text, txtEmail.Text, txtPhone.Text, ErrorInfo, txtOther.Text, kind, DateTime.Now, SysNameAndVersion);
 					// The project file is sent only for bugs, after the basic record exists, since
 					// its guid ties the chunks to it.
-					if (empty2 == "系统BUG" && File.Exists(ProjectFilePath))
+					if (kind == "系统BUG" && File.Exists(ProjectFilePath))
 					{
 						FileStream fileStream = new FileStream(ProjectFilePath, FileMode.Open, FileAccess.Read);
-						UploadStepPrjFile(guid, Path.GetFileName(ProjectFilePath), fileStream, zTBTools_ErrorInfo);
-						zTBTools_ErrorInfo.InsertPrjFile2Storage(guid, Path.GetFileName(ProjectFilePath));
+						UploadStepPrjFile(guid, Path.GetFileName(ProjectFilePath), fileStream, service);
+						service.InsertPrjFile2Storage(guid, Path.GetFileName(ProjectFilePath));
 					}
 					if (File.Exists(LogFile))
 					{
 						// The log is read through a copy, so a log still held open by the writer
 						// can be read.
-						string text2 = Path.Combine(Path.GetDirectoryName(LogFile), "pretemp");
-						File.Copy(LogFile, text2, overwrite: true);
-						byte[] bytes = File.ReadAllBytes(text2);
-						File.Delete(text2);
+						string logCopy = Path.Combine(Path.GetDirectoryName(LogFile), "pretemp");
+						File.Copy(LogFile, logCopy, overwrite: true);
+						byte[] bytes = File.ReadAllBytes(logCopy);
+						File.Delete(logCopy);
 						// The log is converted from the system ANSI code page to UTF-8 before
 						// upload.
-						string @string = Encoding.Default.GetString(bytes);
-						bytes = Encoding.UTF8.GetBytes(@string);
-						zTBTools_ErrorInfo.SaveLogFile(guid, bytes);
+						string log = Encoding.Default.GetString(bytes);
+						bytes = Encoding.UTF8.GetBytes(log);
+						service.SaveLogFile(guid, bytes);
 					}
 				}
 				catch (Exception)
@@ -170,33 +170,32 @@ namespace ZaldaLio.Common
 		{
 			try
 			{
-				byte[] buffer = null;
-				byte[] array = new byte[131072];
-				int num = 0;
-				int num2 = 131072;
-				long num3 = fs.Length / 131072;
+				byte[] lastChunk = null;
+				byte[] chunk = new byte[131072];
+				int offset = 0;
+				int read = 131072;
 				if (fs.Length < 131072)
 				{
-					num2 = (int)fs.Length;
-					array = new byte[fs.Length];
+					read = (int)fs.Length;
+					chunk = new byte[fs.Length];
 				}
-				while ((num2 = fs.Read(array, 0, num2)) != 0)
+				while ((read = fs.Read(chunk, 0, read)) != 0)
 				{
-					if (num2 != 131072)
+					if (read != 131072)
 					{
-						buffer = new byte[num2];
-						Array.Copy(array, 0, buffer, 0, num2);
-						childSrv.UploadStepPrjFileBytes(guId, fileName, buffer, num);
+						lastChunk = new byte[read];
+						Array.Copy(chunk, 0, lastChunk, 0, read);
+						childSrv.UploadStepPrjFileBytes(guId, fileName, lastChunk, offset);
 						Application.DoEvents();
 					}
 					else
 					{
-						childSrv.UploadStepPrjFileBytes(guId, fileName, array, num);
+						childSrv.UploadStepPrjFileBytes(guId, fileName, chunk, offset);
 					}
-					num += num2;
+					offset += read;
 					// A short read is taken as end of file. A file of exact multiples of 128 KB
 					// ends on the zero-byte read instead.
-					if (num2 != 131072)
+					if (read != 131072)
 					{
 						break;
 					}
