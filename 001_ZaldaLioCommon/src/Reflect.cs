@@ -19,8 +19,7 @@ namespace ZaldaLio.Common
                 //类库路径
                 if (AssemblyName.Contains("ZaldaLio.Common"))
                 {
-                    Assembly assmbly = Assembly.LoadFile(startup_path + @"\ZaldaLio.Common\" + AssemblyName + ".dll");
-                    return assmbly;
+                    return Assembly.LoadFile(startup_path + @"\ZaldaLio.Common\" + AssemblyName + ".dll");
                 }
                 else
                 {
@@ -37,8 +36,7 @@ namespace ZaldaLio.Common
                         strPath = strPath + ".exe";
                     }
 
-                    Assembly assmbly = Assembly.LoadFile(strPath);
-                    return assmbly;
+                    return Assembly.LoadFile(strPath);
                 }
             }
             catch (Exception ex)
@@ -52,43 +50,43 @@ namespace ZaldaLio.Common
 
         public static object GetFormObject(string assemblyName, string formName)
         {
-            object obj2 = null;
+            object formObject = null;
 
             try
             {
                 // Loads by name via Assembly.Load, not LoadAssembly; an unknown type name yields
                 // null, which CreateInstance rejects into the catch.
-                obj2 = Activator.CreateInstance(Assembly.Load(assemblyName).GetType(formName));
+                formObject = Activator.CreateInstance(Assembly.Load(assemblyName).GetType(formName));
             }
             catch (Exception exception)
             {
                 MsgBox.ShowError("加载出错！\n" + exception.Message, exception);
             }
 
-            return obj2;
+            return formObject;
         }
 
         public static object GetFormObject(string assemblyName, string formName, object[] args)
         {
-            object obj2 = null;
+            object formObject = null;
 
             try
             {
                 // A null from LoadAssembly throws here, so this dialog follows the error
                 // LoadAssembly already reported.
-                obj2 = Activator.CreateInstance(LoadAssembly(assemblyName).GetType(formName),args);
+                formObject = Activator.CreateInstance(LoadAssembly(assemblyName).GetType(formName),args);
             }
             catch (Exception exception)
             {
                 MsgBox.ShowError("加载出错！\n" + exception.Message, exception);
             }
 
-            return obj2;
+            return formObject;
         }
 
         public static object GetFormObject_FromUrl(string FormUrl,object[] args)
         {
-            object obj2 = null;
+            object formObject = null;
             string formName;
             string assemblyName;
 
@@ -101,14 +99,14 @@ namespace ZaldaLio.Common
                 Assembly assmbly = Assembly.Load(assemblyName);
                 Type typ = assmbly.GetType(formName);
 
-                obj2 = Activator.CreateInstance(typ,args);
+                formObject = Activator.CreateInstance(typ,args);
             }
             catch (Exception exception)
             {
                 MsgBox.ShowError("加载出错！\n" + exception.Message, exception);
             }
 
-            return obj2;
+            return formObject;
         }
 	}
 	

@@ -22,7 +22,7 @@ namespace ZaldaLio.Common
         {
             try
             {
-                return xn.Attributes[attName].InnerText; ;
+                return xn.Attributes[attName].InnerText;
             }
             catch
             {
@@ -49,8 +49,7 @@ namespace ZaldaLio.Common
         /// </summary>
         public static bool ExistsNode(XmlDocument xmlDoc, string nodePath)
         {
-            bool flag = xmlDoc.CreateNavigator().Select(nodePath).MoveNext();
-            return flag;
+            return xmlDoc.CreateNavigator().Select(nodePath).MoveNext();
         }
 
 
@@ -142,11 +141,11 @@ namespace ZaldaLio.Common
         /// </summary>
         public static XmlDocument StringToXml(string strXml)
         {
-            XmlDocument obj = new XmlDocument();
+            XmlDocument xmlDoc = new XmlDocument();
             // With no resolver, external DTDs and entities are not fetched while loading.
-            obj.XmlResolver = null;
-            obj.LoadXml(strXml);
-            return obj;
+            xmlDoc.XmlResolver = null;
+            xmlDoc.LoadXml(strXml);
+            return xmlDoc;
         }
 
 
@@ -198,10 +197,9 @@ namespace ZaldaLio.Common
         /// </summary>
         public static DataSet XmlToDataSet(string fileName)
         {
-            String m_strFilePath = fileName;
-            DataSet m_DataSet = new DataSet();
+            DataSet dataSet = new DataSet();
 
-            if (File.Exists(m_strFilePath))
+            if (File.Exists(fileName))
             {
                 FileStream fs = new FileStream(fileName, FileMode.Open);
                 try
@@ -213,7 +211,7 @@ namespace ZaldaLio.Common
                     if (xmldata.DataSet.Tables.Count > 0)
                     {
                         if (xmldata.DataSet.Tables[0].Rows.Count > 0)
-                            m_DataSet = xmldata.DataSet;
+                            dataSet = xmldata.DataSet;
                     }
 
 
@@ -228,7 +226,7 @@ namespace ZaldaLio.Common
                 { fs.Close(); }
             }
 
-            return m_DataSet;
+            return dataSet;
         }
 
         public enum ActionResult

@@ -72,17 +72,16 @@ namespace ZaldaLio.Common.Web
         {
             try
             {
-                string param2 = "";
+                string paramStr = "";
                 foreach (DictionaryEntry dr in param)
                 {
-                    string str3 = dr.Value.ToString();
-                    param2 = param2 + dr.Key.ToString() + "=" + str3 + "&";
+                    paramStr = paramStr + dr.Key.ToString() + "=" + dr.Value.ToString() + "&";
                 }
-                if (param2.Length > 0)
+                if (paramStr.Length > 0)
                 {
-                    param2 = param2.Substring(0, param2.Length - 1);
+                    paramStr = paramStr.Substring(0, paramStr.Length - 1);
                 }
-                byte[] bytes = Encoding.GetEncoding("gb2312").GetBytes(param2);
+                byte[] bytes = Encoding.GetEncoding("gb2312").GetBytes(paramStr);
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(targetURL);
                 request.Method = "POST";
                 request.ContentType = "application/x-www-form-urlencoded";
