@@ -28,7 +28,7 @@ namespace ZaldaLio.Common
 		private void InitializeComponent()
 		{
 			components = new System.ComponentModel.Container();
-			((Form)this).AutoScaleMode = AutoScaleMode.Font;
+			AutoScaleMode = AutoScaleMode.Font;
 			base.Text = "Form1";
 		}
 	}

@@ -15,9 +15,7 @@ namespace ZaldaLio.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ChangeSkin(SkinType st)
         {
-            // ChangeSkin only reads the executing assembly and applies nothing, so any SkinType
-            // leaves the current look unchanged.
-            System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
+            // ChangeSkin applies nothing, so any SkinType leaves the current look unchanged.
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace ZaldaLio.Common.BaseForm
         public System.Windows.Forms.ToolStripStatusLabel uclblProjectName;
         public System.Windows.Forms.StatusStrip ucStatus;
         public System.Windows.Forms.ToolStripStatusLabel uclblVer;
-        private NotifyIcon t;
+        private NotifyIcon notifyIcon;
         private System.Windows.Forms.Timer tim;
         private SkinPictureBox pictureBox1;
         private SkinMenuStrip ucMenu;
@@ -133,7 +133,7 @@ namespace ZaldaLio.Common.BaseForm
             htAllMenuItems = new Hashtable();
 
             // The designer sets the tray icon visible, and it is hidden again here at startup.
-            t.Visible = false;
+            notifyIcon.Visible = false;
             // The menu XML is read from an embedded resource at run time, so loading is skipped in
             // the designer to keep the form openable there.
             if (!LicenseManager.CurrentContext.UsageMode.Equals(LicenseUsageMode.Designtime))
@@ -220,7 +220,7 @@ namespace ZaldaLio.Common.BaseForm
             // DoEvents lets pending messages run, and the tray icon is hidden so it doesn't stay
             // behind. Environment.Exit then ends the process without further closing events.
             Application.DoEvents();
-            t.Visible = false;
+            notifyIcon.Visible = false;
             Environment.Exit(0);
         }
 
@@ -508,14 +508,14 @@ namespace ZaldaLio.Common.BaseForm
             }
             else
             {
-                EpMenuButton oToolStripButton = new EpMenuButton();
-                this.SetMenuBarStyle(oToolStripButton);
-                oToolStripButton.Tag = item;
-                oToolStripButton.Name = oToolStripButton.Text = oToolStripButton.Title = item.ModuleName;
-                oToolStripButton.Image = oToolStripButton.ClickImage = oToolStripButton.NormalImage =
+                EpMenuButton menuButton = new EpMenuButton();
+                this.SetMenuBarStyle(menuButton);
+                menuButton.Tag = item;
+                menuButton.Name = menuButton.Text = menuButton.Title = item.ModuleName;
+                menuButton.Image = menuButton.ClickImage = menuButton.NormalImage =
                  ResourceHelper.GetImage(item.AssemblyName_Icon, item.ResourceName_Icon);
-                oToolStripButton.Click += new EventHandler(OnToolBarClick);
-                this.navToolLeft.Controls.Add(oToolStripButton);
+                menuButton.Click += new EventHandler(OnToolBarClick);
+                this.navToolLeft.Controls.Add(menuButton);
             }
         }
         /// <summary>
@@ -854,7 +854,7 @@ namespace ZaldaLio.Common.BaseForm
         {
             this.Show();
             this.Activate();
-            t.Visible = false;
+            notifyIcon.Visible = false;
         }
 
         /// <summary>
@@ -981,7 +981,7 @@ namespace ZaldaLio.Common.BaseForm
             this.ucStatus = new System.Windows.Forms.StatusStrip();
             this.uclblMsg = new System.Windows.Forms.ToolStripStatusLabel();
             this.uclblVer = new System.Windows.Forms.ToolStripStatusLabel();
-            this.t = new System.Windows.Forms.NotifyIcon(this.components);
+            this.notifyIcon = new System.Windows.Forms.NotifyIcon(this.components);
             this.tim = new System.Windows.Forms.Timer(this.components);
             this.pictureBox1 = new CCWin.SkinControl.SkinPictureBox();
             this.ucMenu = new CCWin.SkinControl.SkinMenuStrip();
@@ -1044,10 +1044,10 @@ namespace ZaldaLio.Common.BaseForm
             this.uclblVer.Size = new System.Drawing.Size(48, 21);
             this.uclblVer.Text = "Version1";
             // 
-            // t
+            // notifyIcon
             // 
-            this.t.Text = "电子惠民消费系统客户端";
-            this.t.Visible = true;
+            this.notifyIcon.Text = "电子惠民消费系统客户端";
+            this.notifyIcon.Visible = true;
             // 
             // pictureBox1
             // 
