@@ -18,7 +18,7 @@ namespace GalneNix
   public class SelectSheet : PopupBaseForm
   {
     private string sheetName;
-    private System.ComponentModel.IContainer components = (System.ComponentModel.IContainer) null;
+    private System.ComponentModel.IContainer components = null;
     private ComboBox comboBox1;
     private Label label1;
     private EpButton btnOK;
@@ -71,16 +71,16 @@ namespace GalneNix
         object selectedItem = this.comboBox1.SelectedItem;
         if (this.comboBox1.Items.Count != 0)
           return;
-        foreach (DataRow current in allSheets.Rows)
+        foreach (DataRow row in allSheets.Rows)
         {
-          string str = current["TABLE_NAME"].ToString().TrimEnd('\'').TrimStart('\'');
-          if (str.EndsWith("$"))
+          string name = row["TABLE_NAME"].ToString().TrimEnd('\'').TrimStart('\'');
+          if (name.EndsWith("$"))
           {
-            if (str.Contains("{PDF}"))
-              this.comboBox1.Items.Add((object) str.Remove(str.Length - 1));
+            if (name.Contains("{PDF}"))
+              this.comboBox1.Items.Add(name.Remove(name.Length - 1));
           }
         }
-        this.comboBox1.SelectedItem = (object) this.SheetName;
+        this.comboBox1.SelectedItem = this.SheetName;
         if (this.comboBox1.Items.Count <= 0 || this.comboBox1.SelectedIndex != -1)
           return;
         this.comboBox1.SelectedIndex = 0;
@@ -89,41 +89,41 @@ namespace GalneNix
 
     public virtual bool isExcelOpen(string filename)
     {
-      IntPtr num = SelectSheet._lopen(filename, 66);
-      if (num.ToInt32() == -1)
+      IntPtr fileHandle = SelectSheet._lopen(filename, MainForm.OF_READWRITE | MainForm.OF_SHARE_DENY_NONE);
+      if (fileHandle.ToInt32() == MainForm.HFILE_ERROR)
       {
         MsgBox.ShowWarning("文件已打开");
         return false;
       }
-      SelectSheet.CloseHandle(num);
+      SelectSheet.CloseHandle(fileHandle);
       return true;
     }
 
     public virtual void btnOK_Click(object sender, EventArgs e)
     {
-      int i = 0;
+      int count = 0;
       string errmsg = "";
       string tableName = "";
       string tableGuid = "";
-      string path2 = Application.StartupPath + "\\tmp\\";
-      if (!Directory.Exists(path2))
-        Directory.CreateDirectory(path2);
-      string str1 = path2 + Guid.NewGuid().ToString() + ".pdf";
+      string tmpDir = Application.StartupPath + "\\tmp\\";
+      if (!Directory.Exists(tmpDir))
+        Directory.CreateDirectory(tmpDir);
+      string pdfPath = tmpDir + Guid.NewGuid().ToString() + ".pdf";
       ConvertToPDF convertToPdf = new ConvertToPDF();
       if (this.comboBox1.SelectedItem != null)
       {
         string sheetName = this.comboBox1.SelectedItem.ToString();
-        convertToPdf.ConvertExcel2PDF(this.ExcelPath, str1, ConfigurationManager.AppSettings["PDFPrinterName"], sheetName);
+        convertToPdf.ConvertExcel2PDF(this.ExcelPath, pdfPath, ConfigurationManager.AppSettings["PDFPrinterName"], sheetName);
       }
-      if (System.IO.File.Exists(str1))
-        this.PDFPath = str1;
+      if (System.IO.File.Exists(pdfPath))
+        this.PDFPath = pdfPath;
       else
         this.PDFPath = "";
       if (this.PDFPath != "")
         ConvertContext.Instance.ClearData("QingDan_ZTB_Pdffile", this.DanWeiGCNo, "TableGuid='单项工程汇总表'");
       tableName = "QingDan_ZTB_Pdffile";
       tableGuid = "单项工程汇总表";
-      i = ConvertContext.Instance.ImportPDF(this.PDFPath, tableName, tableGuid, ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, this.DanWeiGCNo, this.DanWeiGCName, out errmsg);
+      count = ConvertContext.Instance.ImportPDF(this.PDFPath, tableName, tableGuid, ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, this.DanWeiGCNo, this.DanWeiGCName, out errmsg);
       MsgBox.ShowInformation(!string.IsNullOrEmpty(errmsg) ? "导入失败！出错信息:" + errmsg : "成功导入");
       this.DialogResult = DialogResult.OK;
     }
@@ -142,7 +142,7 @@ namespace GalneNix
 
     private void InitializeComponent()
     {
-      this.components = (System.ComponentModel.IContainer) new System.ComponentModel.Container();
+      this.components = new System.ComponentModel.Container();
       this.comboBox1 = new ComboBox();
       this.label1 = new Label();
       this.btnOK = new EpButton(this.components);
@@ -178,10 +178,10 @@ namespace GalneNix
       this.AutoScaleDimensions = new SizeF(6f, 12f);
       this.AutoScaleMode = AutoScaleMode.Font;
       this.ClientSize = new Size(374, 120);
-      this.Controls.Add((Control) this.btnCanel);
-      this.Controls.Add((Control) this.btnOK);
-      this.Controls.Add((Control) this.label1);
-      this.Controls.Add((Control) this.comboBox1);
+      this.Controls.Add(this.btnCanel);
+      this.Controls.Add(this.btnOK);
+      this.Controls.Add(this.label1);
+      this.Controls.Add(this.comboBox1);
       this.FormBorderStyle = FormBorderStyle.FixedSingle;
       this.MaximizeBox = false;
       this.MinimizeBox = false;
