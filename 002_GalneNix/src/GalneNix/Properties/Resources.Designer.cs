@@ -29,7 +29,7 @@ namespace GalneNix.Properties
         {
           ResourceManager resourceManager = new ResourceManager("GalneNix.Properties.Resources", typeof (Resources).Assembly);
           Resources.resourceMan = resourceManager;
-          obj = (object) resourceManager;
+          obj = resourceManager;
         }
         return (ResourceManager) obj;
       }
