@@ -107,15 +107,15 @@ namespace GalneNix
                         // DanWeiGuid columns, or the count query fails.
                         count = db.ExecuteToInt("select count(*) from " + ((LinkLabel)c).Tag?.ToString() + " where BiaoDuanGuid='" + SqlText(ConvertContext.Instance.BiaoDuanGuid) + "' and DanWeiGuid='" + SqlText(ConvertContext.Instance.DanWeiGuid) + "'");
                     }
-                    string num = "0";
+                    string countText = "0";
                     try
                     {
-                        num = count.ToString();
+                        countText = count.ToString();
                     }
                     catch
                     {
                     }
-                    ((LinkLabel)c).Text = num + "条";
+                    ((LinkLabel)c).Text = countText + "条";
                 }
             }
 
@@ -408,10 +408,10 @@ namespace GalneNix
 
                         // The cell type comes from the runtime value, so a DBNull in any column
                         // falls through to an empty cell.
-                        string drValue = row[column].GetType().FullName.ToString();
+                        string typeName = row[column].GetType().FullName.ToString();
                         // Values are always written as strings, so numbers and dates land in Excel
                         // as text and the date style above is never applied.
-                        newCell.SetCellValue(GetValue(row[column].ToString(), drValue));
+                        newCell.SetCellValue(GetValue(row[column].ToString(), typeName));
                     }
                     r++;
                 }
