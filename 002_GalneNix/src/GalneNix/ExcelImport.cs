@@ -401,7 +401,7 @@ namespace GalneNix
             // For the bill-of-quantities table of ProjectType 2 with Xmbm='tb1', the sheets named
             // 100 to 900 are merged into one table.
             string[] arr = { "100", "200", "300", "400", "500", "600", "700", "800", "900" };
-            ArrayList obj = new ArrayList();
+            ArrayList sheetNames = new ArrayList();
             if (this.ProjectType == "2" && (SaveDataTable == "PingBiao_ZB_QingDanItem" || SaveDataTable == "PingBiao_TB_QingDanItem") && Where == "Xmbm='tb1'")
             {
                 foreach (DataRowView drv in this.sheets.DefaultView)
@@ -410,11 +410,11 @@ namespace GalneNix
                     {
                         if (drv["Name"].ToString() == i)
                         {
-                            obj.Add(drv["Name"].ToString());
+                            sheetNames.Add(drv["Name"].ToString());
                         }
                     }
                 }
-                this.data = this.Getexcel(obj);//先获得excel数据
+                this.data = this.Getexcel(sheetNames);//先获得excel数据
                 // If no sheet has one of those names, the selected sheet is read on its own.
                 if (this.data.Rows.Count == 0)
                 {
@@ -506,7 +506,7 @@ namespace GalneNix
                     // Bracketed parts are dropped, so "单价(元)" and "单价（元）" both compare as "单价".
                     newColumnName = Regex.Replace(newColumnName.Replace("（", "(").Replace("）", ")"), @"\([^\(]*\)", "");
                     int exindex = -1;
-                    string newexceltablename = "";
+                    string newCellText = "";
                     for (int i = 0; i < excelTable.Rows.Count; i++)
                     {
                         DataRow edr = excelTable.Rows[i];
@@ -517,12 +517,12 @@ namespace GalneNix
                             if (j == exindex)
                                 continue;
 
-                            newexceltablename = edr[excelTable.Columns[j].ToString()].ToString().Trim().Replace("（", "(").Replace("）", ")");
-                            newexceltablename = Regex.Replace(newexceltablename.Replace("（", "(").Replace("）", ")"), @"\([^\(]*\)", "");
+                            newCellText = edr[excelTable.Columns[j].ToString()].ToString().Trim().Replace("（", "(").Replace("）", ")");
+                            newCellText = Regex.Replace(newCellText.Replace("（", "(").Replace("）", ")"), @"\([^\(]*\)", "");
                             // Line breaks and tabs inside a cell are removed, so a header split
                             // over lines still matches.
-                            newexceltablename = newexceltablename.Replace("\n", "").Replace(" ", "").Replace("\t", "").Replace("\r", "");
-                            if (newexceltablename == newColumnName)//有的excel表格中是用换行把名称隔开的所以要替换
+                            newCellText = newCellText.Replace("\n", "").Replace(" ", "").Replace("\t", "").Replace("\r", "");
+                            if (newCellText == newColumnName)//有的excel表格中是用换行把名称隔开的所以要替换
                             {
                                 // The search does not stop at the first match. The last matching
                                 // column in the last matching row wins.
@@ -736,19 +736,19 @@ namespace GalneNix
                     int xhindex = GetColIndex("序号", dt);
                     if (bmindex > 0 && xhindex > 0)
                     {
-                        string filss = "";
+                        string groupText = "";
                         for (int i = 1; i < dt.Rows.Count; i++)
                         {
                             string bmvalue = dt.Rows[i]["F" + bmindex.ToString()].ToString().Trim();
                             string xhvalue = dt.Rows[i]["F" + xhindex.ToString()].ToString().Trim();
                             // A row with a code but no sequence number is a group row (11). Its F3
-                            // text is carried in filss, and the detail rows after it store that
+                            // text is carried in groupText, and the detail rows after it store that
                             // text in FRemark.
                             if (string.IsNullOrEmpty(xhvalue) && !string.IsNullOrEmpty(bmvalue) && bmvalue != "项目名称")
                             {
                                 dt.Rows[i]["FF"] = 11;
-                                filss = dt.Rows[i]["F3"].ToString();
-                                dt.Rows[i]["FRemark"] = filss;
+                                groupText = dt.Rows[i]["F3"].ToString();
+                                dt.Rows[i]["FRemark"] = groupText;
                             }
                             else if (!string.IsNullOrEmpty(xhvalue) && !string.IsNullOrEmpty(bmvalue) && bmvalue != "项目名称")
                             {
@@ -766,7 +766,7 @@ namespace GalneNix
                                     dt.Rows[i]["FF"] = "1.4";
                                 else
                                     dt.Rows[i]["FF"] = 0;
-                                dt.Rows[i]["FRemark"] = filss;
+                                dt.Rows[i]["FRemark"] = groupText;
                             }
                             else
                                 dt.Rows[i]["FF"] = -1;
@@ -941,7 +941,7 @@ namespace GalneNix
                     int xhindex = GetColIndex("序号", dt);
                     if (xmindex > 0 && xhindex > 0)
                     {
-                        // This loop includes row 0. Line 1750 clears row 0's FF again afterwards.
+                        // This loop includes row 0. CheckData clears its FF again at the end.
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
                             string value1 = dt.Rows[i]["F" + xmindex.ToString()].ToString().Replace(" ", "");
@@ -1240,7 +1240,7 @@ namespace GalneNix
                     }
                     if (xhindex > -1)
                     {
-                        // Row 0 is included, and line 1750 clears it afterwards.
+                        // Row 0 is included, and CheckData clears it again at the end.
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
                             string value1 = dt.Rows[i]["F" + xhindex.ToString()].ToString().Replace(" ", "");
@@ -1464,19 +1464,19 @@ namespace GalneNix
             {
                 if (tablename == "PingBiao_ZB_QingDanItem_BiaoTi" || tablename == "PingBiao_TB_QdFb")
                 {
-                    int byl = GetColIndex("章次", dt);
+                    int chapterIndex = GetColIndex("章次", dt);
                     // For these DQInfo values, the chapter title is read from the "科目名称" column
                     // instead of "章次".
                     if (ConvertContext.Instance.DQInfo == "13" || ConvertContext.Instance.DQInfo == "97" || ConvertContext.Instance.DQInfo == "30")
                     { //河北省类型的需要取科目名称那一列
-                        byl = GetColIndex("科目名称", dt);
+                        chapterIndex = GetColIndex("科目名称", dt);
                     }
 
-                    if (byl > 0)
+                    if (chapterIndex > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
-                            string value1 = dt.Rows[i]["F" + byl.ToString()].ToString();
+                            string value1 = dt.Rows[i]["F" + chapterIndex.ToString()].ToString();
                             if (string.IsNullOrEmpty(value1)) //如果是空行
                                 dt.Rows[i]["FF"] = -1;
                             else if (value1.Contains("第") && value1.Contains("章") && value1.Contains("合计"))
@@ -1645,12 +1645,12 @@ namespace GalneNix
                 }
                 else if ((tablename == "PingBiao_ZB_RcjhzMx" || tablename == "PingBiao_TB_RcjhzMx") && where == "Pblb='CL'")
                 {
-                    int numindex = GetColIndex("名称", dt);
-                    if (numindex > 0)
+                    int nameindex = GetColIndex("名称", dt);
+                    if (nameindex > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
-                            string value = dt.Rows[i]["F" + numindex.ToString()].ToString();
+                            string value = dt.Rows[i]["F" + nameindex.ToString()].ToString();
                             if (string.IsNullOrEmpty(value) == false)
                                 dt.Rows[i]["FF"] = 2;
                             else
@@ -1660,13 +1660,13 @@ namespace GalneNix
                 }
                 else if ((tablename == "PingBiao_ZB_RcjhzMx" || tablename == "PingBiao_TB_RcjhzMx") && where == "Pblb='RCJ'")
                 {
-                    int numindex = GetColIndex("名称", dt);
+                    int nameindex = GetColIndex("名称", dt);
                     int danweiindex = GetColIndex("单位", dt);
-                    if (numindex > 0 && danweiindex > 0)
+                    if (nameindex > 0 && danweiindex > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
-                            string value = dt.Rows[i]["F" + numindex.ToString()].ToString();
+                            string value = dt.Rows[i]["F" + nameindex.ToString()].ToString();
                             string dvalue = dt.Rows[i]["F" + danweiindex.ToString()].ToString();
                             if (string.IsNullOrEmpty(value) == false && string.IsNullOrEmpty(dvalue) == false)
                             {
@@ -1691,12 +1691,12 @@ namespace GalneNix
                 }
                 else if ((tablename == "PingBiao_ZB_RcjhzMx" || tablename == "PingBiao_TB_RcjhzMx") && where == "Pblb='GC'")
                 {
-                    int numindex = GetColIndex("名称", dt);
-                    if (numindex > 0)
+                    int nameindex = GetColIndex("名称", dt);
+                    if (nameindex > 0)
                     {
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
-                            string value = dt.Rows[i]["F" + numindex.ToString()].ToString();
+                            string value = dt.Rows[i]["F" + nameindex.ToString()].ToString();
                             if (string.IsNullOrEmpty(value) == false)
                                 dt.Rows[i]["FF"] = 5;
                             else
