@@ -33,15 +33,15 @@ namespace ObraVan
         /// </summary>
         public bool hasDigit(string content)
         {
-            bool isSpecialCharsRegion = false;
+            bool containsDigit = false;
             // Regex.Matches throws on a null input, so callers must pass a string. Only the count
             // of matches is used, so one digit is enough: "-a" gives 0 and "-1" gives 1.
             int count = System.Text.RegularExpressions.Regex.Matches(content, @"\d").Count;
             if (count != 0)
             {
-                isSpecialCharsRegion = true;
+                containsDigit = true;
             }
-            return isSpecialCharsRegion;
+            return containsDigit;
         }
 
         /// <summary>
@@ -2403,39 +2403,39 @@ namespace ObraVan
                 dataGridView1.Columns.Insert(0, btnCol);
             }
 
-            // A ★ in ListText means several tag columns. Each ★-separated group "c:v1,v2" becomes
-            // a combo bound to data column F{c}, with keys from the matching group of ListLb.
+            // A ★ in ListText means several tag columns. Each ★-separated group "column:v1,v2" becomes
+            // a combo bound to data column F{column}, with keys from the matching group of ListLb.
             if (tableInfo[0]["ListText"].ToString().Contains("★"))
             {
-                string[] ch = tableInfo[0]["ListText"].ToString().Split(new char[] { '★' });
-                string[] ly = tableInfo[0]["ListLb"].ToString().Split(new char[] { '★' });
-                for (int i = 0; i < ch.Length; i++)
+                string[] textGroups = tableInfo[0]["ListText"].ToString().Split(new char[] { '★' });
+                string[] keyGroups = tableInfo[0]["ListLb"].ToString().Split(new char[] { '★' });
+                for (int i = 0; i < textGroups.Length; i++)
                 {
-                    string aa = ch[i];
-                    string bb = ly[i];
+                    string textGroup = textGroups[i];
+                    string keyGroup = keyGroups[i];
                     // Example: ListText "3:A,B★5:C" with ListLb "1,2★7" gives a combo on F3
                     // offering A (stored 1) and B (stored 2), and one on F5 offering C (stored 7).
-                    string[] b = aa.Split(new char[] { ':' });
-                    string c = b[0];
-                    string d = b[1];
-                    string[] e = d.Split(new char[] { ',' });
-                    string[] f = bb.Split(new char[] { ',' });
+                    string[] groupParts = textGroup.Split(new char[] { ':' });
+                    string column = groupParts[0];
+                    string textList = groupParts[1];
+                    string[] itemTexts = textList.Split(new char[] { ',' });
+                    string[] itemKeys = keyGroup.Split(new char[] { ',' });
                     DataGridViewComboBoxColumn GCDLColumn = new DataGridViewComboBoxColumn();
                     DataTable tbl = new DataTable();
                     tbl.Columns.Add("Key");
                     tbl.Columns.Add("Value");
                     // The item count comes from the texts, so ListLb needs at least as many keys
                     // per group.
-                    for (int k = 0; k < e.Length; k++)
+                    for (int k = 0; k < itemTexts.Length; k++)
                     {
                         DataRow dr = tbl.NewRow();
-                        dr["Key"] = f[k];
-                        dr["Value"] = e[k];
+                        dr["Key"] = itemKeys[k];
+                        dr["Value"] = itemTexts[k];
                         tbl.Rows.Add(dr);
                     }
-                    // Binding to F{c} lets these combos edit sheet cells directly, in place of the
+                    // Binding to F{column} lets these combos edit sheet cells directly, in place of the
                     // FF column.
-                    GCDLColumn.DataPropertyName = "F" + c;
+                    GCDLColumn.DataPropertyName = "F" + column;
                     GCDLColumn.DisplayMember = "Value";
                     GCDLColumn.ValueMember = "Key";
                     GCDLColumn.DisplayStyle = DataGridViewComboBoxDisplayStyle.ComboBox;
