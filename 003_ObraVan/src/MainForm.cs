@@ -593,37 +593,37 @@ namespace ObraVan
             {
                 fsz.Read(b, 0, (int)fsz.Length);
             }
-            string  strstr= Convert.ToBase64String(b);
+            string  base64Text= Convert.ToBase64String(b);
             // The base64 text is cut into 2000-character pieces, one per row in column A, which
-            // Pldrbtn_Click joins back in row order. num = Length/2000 + 1, so a 4500-character
+            // Pldrbtn_Click joins back in row order. pieceCount = Length/2000 + 1, so a 4500-character
             // string gives three rows of 2000, 2000 and 500 characters. An exact 4000 gives a
             // third row holding an empty string.
             int cellLength = 2000;
-            int num = strstr.Length / cellLength + 1;
-            for (int i = 0; i < num; i++)
+            int pieceCount = base64Text.Length / cellLength + 1;
+            for (int i = 0; i < pieceCount; i++)
             {
-                string strNEW = "";
-                // Text shorter than one piece goes out whole in row 0, since num is then 1.
-                if (cellLength > strstr.Length)
+                string piece = "";
+                // Text shorter than one piece goes out whole in row 0, since pieceCount is then 1.
+                if (cellLength > base64Text.Length)
                 {
-                    strNEW = strstr.Substring(cellLength * i, strstr.Length);
+                    piece = base64Text.Substring(cellLength * i, base64Text.Length);
                 }
                 else
                 {
                     // The last piece takes whatever remains after i full pieces.
-                    if ((strstr.Length - cellLength * i) < cellLength)
+                    if ((base64Text.Length - cellLength * i) < cellLength)
                     {
-                        strNEW = strstr.Substring(cellLength * i, strstr.Length - cellLength * i);
+                        piece = base64Text.Substring(cellLength * i, base64Text.Length - cellLength * i);
                     }
                     else
                     {
-                        strNEW = strstr.Substring(cellLength * i, cellLength);
+                        piece = base64Text.Substring(cellLength * i, cellLength);
                     }
                 }
 
                 IRow row1 = sheet.CreateRow(i);
                 ICell cell = row1.CreateCell(0);
-                cell.SetCellValue(strNEW);
+                cell.SetCellValue(piece);
 
             }
             // Sheets are protected with a fixed password string; the loop protects every sheet,
@@ -677,7 +677,7 @@ namespace ObraVan
                     // Assumes a tree node is selected and that its tag contains '*'; otherwise the
                     // split or the index throws.
                     TreeNode node = treeView1.SelectedNode;
-                    string type = node.Tag.ToString().Split('*')[1];
+                    string danweigcno = node.Tag.ToString().Split('*')[1];
                     string danweinName = node.Text.Split(new char[] { '(' })[0];
 
                     btnSave.Text = "保存";
@@ -685,7 +685,7 @@ namespace ObraVan
 
                     // A stored row with a QuFeiLB value hides clear and import. A stored row
                     // without one leaves both buttons as they were, and no row at all shows both.
-                    DataView dw = ConvertContext.Instance.IsEpointexcel(danweinName, type, "select");
+                    DataView dw = ConvertContext.Instance.IsEpointexcel(danweinName, danweigcno, "select");
                     if (dw.Count > 0)
                     {
                         if (dw.Table.Rows[0]["QuFeiLB"].ToString() != "")
@@ -706,17 +706,17 @@ namespace ObraVan
                 // without a Tag loads it by the tab title instead.
                 if (node1.Tag.ToString().Contains("DW*") && tabControl1.SelectedTab.Tag != null)
                 {
-                    string type = node1.Tag.ToString().Split('*')[1];
+                    string danweigcno = node1.Tag.ToString().Split('*')[1];
                     string danweinName = node1.Text.Split(new char[] { '(' })[0];
-                    dockPanelSideBottom2.DanWeiGCNo = type;
+                    dockPanelSideBottom2.DanWeiGCNo = danweigcno;
                     dockPanelSideBottom2.TableGuid = tabControl1.SelectedTab.Tag.ToString();
                     dockPanelSideBottom2.LoadInfo();
 
                 }
                 else if (tabControl1.SelectedTab.Tag == null)
                 {
-                    string type = node1.Tag.ToString().Split('*')[1];
-                    dockPanelSideBottom2.DanWeiGCNo = type;
+                    string danweigcno = node1.Tag.ToString().Split('*')[1];
+                    dockPanelSideBottom2.DanWeiGCNo = danweigcno;
                     dockPanelSideBottom2.LoadInfo(tabControl1.SelectedTab.Text.ToString());
                 }
             }
@@ -743,9 +743,9 @@ namespace ObraVan
                 return;
             }
             string inErrTable = "";
-            // Despite its name, strPath is the part of the node tag after '*', the unit project
+            // danweigcno is the part of the node tag after '*', the unit project
             // number passed to every later call.
-            string strPath = node.Tag.ToString().Split('*')[1];
+            string danweigcno = node.Tag.ToString().Split('*')[1];
             string danweinName = "";
             TreeNode hj = treeView1.SelectedNode;
             // A node text containing '(' is resolved to a stored DanWeiGCName by requiring both
@@ -781,8 +781,8 @@ namespace ObraVan
                     }
                     // Existing data for this unit project is cleared before reading, so the import
                     // replaces rather than adds.
-                    clearTab(strPath, danweinName);
-                    clearZBInfoMx(strPath, danweinName);
+                    clearTab(danweigcno, danweinName);
+                    clearZBInfoMx(danweigcno, danweinName);
                     DataTable dtTalk = new DataTable();
                     dtTalk.Columns.Add("TableName");
                     dtTalk.Columns.Add("TableGuid");
@@ -817,7 +817,7 @@ namespace ObraVan
                             {
                             
                                IsZjExcel = true;
-                                ConvertContext.Instance.IsEpointexcel(danweinName, strPath, "update");
+                                ConvertContext.Instance.IsEpointexcel(danweinName, danweigcno, "update");
                                DataTable dtEpExc = imExcel.ExcelToDataTable("AlvorioZtb", false);
                                 // Each such file's pieces are joined on their own; a later file's
                                 // text replaces an earlier one's.
@@ -838,7 +838,7 @@ namespace ObraVan
                                 fileStream.Close();
                                 // xmlcontent receives the joined base64 text, not the decoded
                                 // bytes.
-                                ConvertContext.Instance.xmlcontent(danweinName, strPath, epEx);
+                                ConvertContext.Instance.xmlcontent(danweinName, danweigcno, epEx);
                                 
                                     DelSole.DotZLibCompressor.DotZLib.Decompress(Application.StartupPath + "\\AlvorioTb",
                                         Application.StartupPath + "\\清单");
@@ -961,14 +961,14 @@ namespace ObraVan
                             // and any A or B error rows. It also gets the header table, the target
                             // table name, the current section and unit GUIDs, and the unit project
                             // number and name.
-                            ConvertContext.Instance.ImportTable(dtContent, hdr.Table, saveTable, ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, strPath, danweinName, out errmeg, out RHnm);
+                            ConvertContext.Instance.ImportTable(dtContent, hdr.Table, saveTable, ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, danweigcno, danweinName, out errmeg, out RHnm);
                         }
                         // After each file, every tab's grid (a PDF tab has none) is refreshed and
                         // SaveBinFile gets the tab's GUID, the last matched file path and the node
                         // tag; the success message also appears once per file.
                         foreach (TabPage tab in tabControl1.TabPages)
                         {
-                            if (tab.Controls[0] is DataGridView) RefreshGridData(tab.Controls[0] as DataGridView, tab, strPath);
+                            if (tab.Controls[0] is DataGridView) RefreshGridData(tab.Controls[0] as DataGridView, tab, danweigcno);
 
                             ConvertContext.Instance.SaveBinFile(tab.Tag.ToString(), Erropath, treeView1.SelectedNode.Tag.ToString());
                         }
@@ -983,14 +983,14 @@ namespace ObraVan
                     OleDbCommand comm1 = new OleDbCommand(sql, db.connection_oledb);
                     comm1.Parameters.AddWithValue("@BookMarkName", inErrTable);
                     comm1.Parameters.AddWithValue("@BiaoDuanGuid", ConvertContext.Instance.BiaoDuanGuid ?? "");
-                    comm1.Parameters.AddWithValue("@Attribute1", strPath);
+                    comm1.Parameters.AddWithValue("@Attribute1", danweigcno);
                     comm1.Parameters.AddWithValue("@Attribute2", danweinName);
                     comm1.ExecuteNonQuery();
                     db.CloseConn();
 
                     // Same visibility rule as the tab handler, except that an empty QuFeiLB here
                     // shows both buttons, as no stored row does.
-                    DataView dw = ConvertContext.Instance.IsEpointexcel(danweinName, strPath, "select");
+                    DataView dw = ConvertContext.Instance.IsEpointexcel(danweinName, danweigcno, "select");
                     if (dw.Count > 0 && dw.Table.Rows[0]["QuFeiLB"].ToString() != "")
                     {
                         btnClear.Visible = false;
@@ -1004,8 +1004,8 @@ namespace ObraVan
                     }
                     // Both lower panels are reloaded for this unit project, the second also for
                     // the selected tab's table GUID.
-                    dockPanelSideBottom.DanWeiGCNo = strPath;
-                    dockPanelSideBottom2.DanWeiGCNo = strPath;
+                    dockPanelSideBottom.DanWeiGCNo = danweigcno;
+                    dockPanelSideBottom2.DanWeiGCNo = danweigcno;
                     dockPanelSideBottom2.TableGuid = tabControl1.SelectedTab.Tag.ToString();
                     dockPanelSideBottom.LoadInfo();
                     dockPanelSideBottom2.LoadInfo();
@@ -1014,7 +1014,7 @@ namespace ObraVan
                 {
                     // Any failure, including an exception passed on from CheckData3, clears what
                     // was already imported for this unit project.
-                    clearTab(strPath, danweinName);
+                    clearTab(danweigcno, danweinName);
                     MsgBox.ShowError("导入失败！");
                 }
             }
@@ -1032,13 +1032,13 @@ namespace ObraVan
             string ProjectType = ConvertContext.Instance.ProjectType;
             string saveTable = tableInfo[0]["SaveDateTable"].ToString();
             string tableName = tableInfo[0]["TableName"].ToString();
-            string text = tableInfo[0]["ListText"].ToString();
-            string summation = tableInfo[0]["ListLb"].ToString();
+            string listtext = tableInfo[0]["ListText"].ToString();
+            string listlb = tableInfo[0]["ListLb"].ToString();
             string Where = tableInfo[0]["Where"].ToString();
             // rcj and cname are parallel lists; cname must have at least as many entries as rcj,
             // or the lookup below throws.
-            string[] rcj = summation.Split(',');
-            string[] cname = text.Split(',');
+            string[] rcj = listlb.Split(',');
+            string[] cname = listtext.Split(',');
             // htrcj collects each distinct code seen, except -1, which marks rows that are not
             // data.
             Hashtable htrcj = new Hashtable();
@@ -1662,15 +1662,15 @@ namespace ObraVan
                 }
             }
 
-            byte[] o = null;
+            byte[] qdBytes = null;
             try
             {
                 if (IsZjExcel && File.Exists(Application.StartupPath + "\\清单"))
-                    o = File.ReadAllBytes(Application.StartupPath + "\\清单");
+                    qdBytes = File.ReadAllBytes(Application.StartupPath + "\\清单");
                 else
-                    o = ConvertContext.Instance.ExortEco();
+                    qdBytes = ConvertContext.Instance.ExortEco();
 
-                if (o == null)
+                if (qdBytes == null)
                 {
                     MsgBox.ShowWarning("编码重复！");
                     return;
@@ -1688,8 +1688,8 @@ namespace ObraVan
             {
                 if (File.Exists(ConvertContext.Instance.SaveQDPath))
                     File.Delete(ConvertContext.Instance.SaveQDPath);
-                File.WriteAllBytes(ConvertContext.Instance.SaveQDPath, o);
-                File.WriteAllBytes(Application.StartupPath + "\\清单", o);
+                File.WriteAllBytes(ConvertContext.Instance.SaveQDPath, qdBytes);
+                File.WriteAllBytes(Application.StartupPath + "\\清单", qdBytes);
                 return;
             }
             SaveFileDialog saveFileDialog = new SaveFileDialog();
@@ -1706,7 +1706,7 @@ namespace ObraVan
                 // The bytes are staged in the 清单 file so that XSDCheckQD can check them; a failed
                 // check clears SaveQDPath and stops before a file already at the chosen path is
                 // deleted and before compression.
-                File.WriteAllBytes(Application.StartupPath + "\\清单", o);
+                File.WriteAllBytes(Application.StartupPath + "\\清单", qdBytes);
                 if (!ConvertContext.Instance.XSDCheckQD(Application.StartupPath + "\\清单"))
                 {
                     ConvertContext.Instance.SaveQDPath = "";
