@@ -536,8 +536,8 @@ namespace ObraVan
             // number in F1 is checked, and the outcome is reported through imortXhname.
             int i = 0;
             string QingDanNO = "";
-            // io counts serial numbers replaced by "0" in the computer-project check below.
-            int io = 0;
+            // badSerials counts serial numbers replaced by "0" in the computer-project check below.
+            int badSerials = 0;
             ErrorInfo = "";
             // Stays empty unless at least one serial number was rejected.
             imortXhname = "";
@@ -856,7 +856,7 @@ namespace ObraVan
                                 {//微机项目：序号须以数字开头，否则记为0并计入序号问题
                                     // Computer projects: F1 must start with one or more digits.
                                     // Example: "12" and "3a" are kept, while "a3" becomes "0" and
-                                    // raises io. This branch bypasses the numeric check below, and
+                                    // raises badSerials. This branch bypasses the numeric check below, and
                                     // a missing F1 column throws and counts as a failed row.
                                     if (Regex.IsMatch(dr[Value.TrimStart('@')].ToString(), @"^\d+"))
                                    {
@@ -865,7 +865,7 @@ namespace ObraVan
                                     else
                                     {
                                         dataObj = "0";
-                                        io++;
+                                        badSerials++;
                                     }
                                 }
                                 else
@@ -924,7 +924,7 @@ namespace ObraVan
 
             // A single rejected serial number is enough to set the warning; how many there were is
             // not reported.
-            if (io > 0)
+            if (badSerials > 0)
                 imortXhname = "此表序号存在问题请修改！";
             if (iError > 0)
                 ErrorInfo = iError.ToString() + "条出错:" + ErrorInfo;

@@ -700,12 +700,12 @@ namespace ObraVan
                         {
 
                             string CL = dt.Rows[i]["F" + CLIndex.ToString()].ToString().Replace(" ", "");
-                            string zz = "";
+                            string leftCell = "";
                             // The cell just left of the material column must also be filled, and
                             // rows named 合计 (total) are ignored. Example: Col 4 checks F4 and F3.
-                            // When Col is 0, zz stays empty and every row gets -1.
-                            if (CLIndex > 0) zz = dt.Rows[i]["F" + (CLIndex - 1).ToString()].ToString().Replace(" ", "");
-                            if (!string.IsNullOrEmpty(CL) && !string.IsNullOrEmpty(zz))
+                            // When Col is 0, leftCell stays empty and every row gets -1.
+                            if (CLIndex > 0) leftCell = dt.Rows[i]["F" + (CLIndex - 1).ToString()].ToString().Replace(" ", "");
+                            if (!string.IsNullOrEmpty(CL) && !string.IsNullOrEmpty(leftCell))
                             {
                                 if (CL.Contains("合计"))
                                 {
@@ -1256,9 +1256,9 @@ namespace ObraVan
                         {
 
                             string CL = dt.Rows[i]["F" + CLIndex.ToString()].ToString().Replace(" ", "");
-                            string zz = "";
-                            if (CLIndex > 0) zz = dt.Rows[i]["F" + (CLIndex - 1).ToString()].ToString().Replace(" ", "");
-                            if (!string.IsNullOrEmpty(CL) && !string.IsNullOrEmpty(zz))
+                            string leftCell = "";
+                            if (CLIndex > 0) leftCell = dt.Rows[i]["F" + (CLIndex - 1).ToString()].ToString().Replace(" ", "");
+                            if (!string.IsNullOrEmpty(CL) && !string.IsNullOrEmpty(leftCell))
                             {
                                 if (CL.Contains("合计"))
                                 {

@@ -114,16 +114,16 @@ namespace ObraVan
                     // part, so a template name such as 金额（元） is compared as 金额. The same cleaning
                     // is applied to each cell below.
                     CellName = Regex.Replace(CellName.Replace("（", "(").Replace("）", ")"), @"\([^\(]*\)", "");
-                    string s = "";
+                    string aliasName = "";
                     // Any header that mentions 单位 switches to alias mode, where a cell reading
                     // 计量单位 or just 单位 counts as a match. Every other header needs an exact match
                     // after cleaning.
                     if (CellName.Contains("单位"))
-                        s = "计量单位";
-                    // l is the chosen Excel column index, and -1 while nothing has matched. The
-                    // scan visits every cell of every row and keeps overwriting l, so the last
+                        aliasName = "计量单位";
+                    // matchCol is the chosen Excel column index, and -1 while nothing has matched. The
+                    // scan visits every cell of every row and keeps overwriting matchCol, so the last
                     // matching cell in row-major order wins.
-                    int l = -1;
+                    int matchCol = -1;
                     //每一行数据
                     for (int i = 0; i < excelTable.Rows.Count; i++)
                     {
@@ -131,8 +131,8 @@ namespace ObraVan
                         for (int j = 0; j < excelTable.Columns.Count; j++)
                         {
                             // Cells in the column already chosen are not looked at again, so later
-                            // rows of that same column cannot move l.
-                            if (j == l)
+                            // rows of that same column cannot move matchCol.
+                            if (j == matchCol)
                                 continue;
 
                             strCell = row[excelTable.Columns[j].ToString()].ToString().Trim().Replace("（", "(").Replace("）", ")");
@@ -140,33 +140,33 @@ namespace ObraVan
                             // Line breaks, tabs and spaces are removed, so a wrapped heading such
                             // as "项目\n名称" compares equal to 项目名称.
                             strCell = strCell.Replace("\n", "").Replace(" ", "").Replace("\t", "").Replace("\r", "");
-                            if (s == "")
+                            if (aliasName == "")
                             {
                                 if (strCell == CellName)
                                 {
                                     // These three headings can sit over a two-level heading. The
                                     // next row is searched from the matched column rightwards,
-                                    // stopping before the last column, for 审定, and l moves to that
+                                    // stopping before the last column, for 审定, and matchCol moves to that
                                     // sub-column when it is found. Example: 合价 at column 5 with 审定
-                                    // under column 7 gives l = 7; with no 审定 found, l stays 5.
+                                    // under column 7 gives matchCol = 7; with no 审定 found, matchCol stays 5.
                                     if (strCell == "合价" || strCell == "数量" || strCell == "结算金额")
                                     {
                                         int nn = j;
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                         DataRow rowDS = excelTable.Rows[i + 1];
                                         for (int nnn = nn; nnn < excelTable.Columns.Count - 1; nnn++)
                                         {
                                             if (rowDS[excelTable.Columns[nnn].ToString()].ToString() == "审定")
                                             {
-                                                l = nnn;
+                                                matchCol = nnn;
                                                 break;
                                             }
                                         }
                                     }
                                     else
                                     {
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                     }
                                 }
@@ -175,123 +175,123 @@ namespace ObraVan
                             {
                                 // In alias mode a cell equal to 计量单位 matches directly here; a cell
                                 // reading only 单位 is caught by the 计量单位 branch further down.
-                                if (strCell == s)
+                                if (strCell == aliasName)
                                 {
-                                    l = j;
+                                    matchCol = j;
                                     A = "";
                                 }
-                                else if (s == "名称")
+                                else if (aliasName == "名称")
                                 {
                                     string strx = "";
                                     if (strCell == "项目名称" || strCell == "名称及规格")
                                         strx = "名称";
-                                    if (strx.Contains(s))
+                                    if (strx.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                     }
                                 }
-                                else if (s == "合同/确认价")
+                                else if (aliasName == "合同/确认价")
                                 {
                                     string strx = "";
                                     if (strCell == "合同单价")
                                         strx = "合同/确认价";
-                                    if (strx.Contains(s))
+                                    if (strx.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                     }
                                 }
-                                else if (s == "审定结算合价")
+                                else if (aliasName == "审定结算合价")
                                 {
                                     if (strCell.Trim() == "审定")
                                     {
                                         int nn = j;
-                                        l = j;
+                                        matchCol = j;
 
                                         DataRow rowDS = excelTable.Rows[i + 1];
                                         for (int nnn = nn; nnn < excelTable.Columns.Count - 1; nnn++)
                                         {
                                             if (rowDS[excelTable.Columns[nnn].ToString()].ToString() == "合价")
                                             {
-                                                l = nnn;
+                                                matchCol = nnn;
                                                 break;
                                             }
                                         }
                                     }
                                 }
-                                else if (s == "综合单价")
+                                else if (aliasName == "综合单价")
                                 {
                                     string strx = "";
                                     if (strCell == "单价/费率")
                                         strx = "综合单价";
-                                    if (strx.Contains(s))
+                                    if (strx.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
 
                                     }
                                 }
-                                else if (s == "计量单位" || s == "单位")
+                                else if (aliasName == "计量单位" || aliasName == "单位")
                                 {
                                     string strx = "";
-                                    // Maps the short heading 单位 onto 计量单位, so strx.Contains(s)
+                                    // Maps the short heading 单位 onto 计量单位, so strx.Contains(aliasName)
                                     // holds and the column is taken.
                                     if (strCell == "单位")
                                         strx = "计量单位";
-                                    if (strx.Contains(s))
+                                    if (strx.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                     }
                                 }
-                                else if (s == "编码")
+                                else if (aliasName == "编码")
                                 {
                                     string strx = "";
                                     if (strCell == "项目编码")
                                         strx = "编码";
-                                    if (strx.Contains(s))
+                                    if (strx.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                     }
                                 }
-                                else if (s == "结算数量" || s == "合同单价" || s == "结算合价")
+                                else if (aliasName == "结算数量" || aliasName == "合同单价" || aliasName == "结算合价")
                                 {
-                                    if (strCell.Contains(s))
+                                    if (strCell.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                     }
 
                                 }
-                                else if (s == "工程量")
+                                else if (aliasName == "工程量")
                                 {
 
                                     if (strCell == "工程数量")
                                     {
                                         int nn = j;
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                         DataRow rowDS = excelTable.Rows[i + 1];
                                         for (int nnn = nn; nnn < excelTable.Columns.Count - 1; nnn++)
                                         {
                                             if (rowDS[excelTable.Columns[nnn].ToString()].ToString() == "审定")
                                             {
-                                                l = nnn;
+                                                matchCol = nnn;
                                                 break;
                                             }
                                         }
                                     }
                                     else if (strCell == "数量")
                                     {
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                     }
 
                                 }
-                                else if (s == "结算金额")
+                                else if (aliasName == "结算金额")
                                 {
                                     if (dv["CellName"].ToString() == "金额（元）" && strCell == "金额")
                                     {
-                                        l = j;
+                                        matchCol = j;
 
                                     }
 
@@ -302,11 +302,11 @@ namespace ObraVan
                     }
                     // Found: the template Col is written into dr at that Excel column, and its
                     // position is recorded; the first position recorded for a Col is kept.
-                    if (l != -1)
+                    if (matchCol != -1)
                     {
-                        dr[l] = dv["Col"];
+                        dr[matchCol] = dv["Col"];
                         if (!_htC.ContainsKey(dv["Col"].ToString()))
-                            _htC.Add(dv["Col"], l + 1);
+                            _htC.Add(dv["Col"], matchCol + 1);
                     }
                     else
                     {
