@@ -261,11 +261,11 @@ namespace ObraVan
                     string upstr = "";
                     foreach (DataRowView dr in dt.DefaultView)
                     {
-                        int currow;
+                        int curLevel;
                         // A tag that is not a number parses as 0, so it is skipped in the same way
                         // as -1 and the mapping row.
-                        Int32.TryParse(dr["FF"].ToString(), out currow);
-                        if (currow <= 0)
+                        Int32.TryParse(dr["FF"].ToString(), out curLevel);
+                        if (curLevel <= 0)
                         {
                             continue;
                         }
@@ -273,24 +273,24 @@ namespace ObraVan
                         {
                             // Level 20 is treated as 10 and 40 as 20. Because 20 is turned into 10
                             // first, an original 20 is not changed again by the 40 check.
-                            if (currow == 20)
+                            if (curLevel == 20)
                             {
-                                currow = 10;
+                                curLevel = 10;
                             }
-                            if (currow == 40)
+                            if (curLevel == 40)
                             {
-                                currow = 20;
+                                curLevel = 20;
                             }
                             // A level above 10 that follows a level of 10 or less starts a fresh
                             // dictionary, and so does a first row above 10, since up starts at 0.
-                            if (up <= 10 && currow > 10)
+                            if (up <= 10 && curLevel > 10)
                             {
                                 dic = new Dictionary<int, string>();
                             }
                             // The first counted row after a reset gets "1", whatever its level.
                             if (dic.Count == 0)
                             {
-                                dic.Add(currow, "1");
+                                dic.Add(curLevel, "1");
                                 dr["FJSGZ"] = "1";
                             }
                             else
@@ -298,15 +298,15 @@ namespace ObraVan
                                 // First item under a heading: it takes the heading's number plus
                                 // ".1", for example heading "1.2" gives "1.2.1". dic is not
                                 // changed.
-                                if ((up != 20 && up != 10) && (currow == 10 || currow == 20))
+                                if ((up != 20 && up != 10) && (curLevel == 10 || curLevel == 20))
                                 {
                                     dr["FJSGZ"] = upstr + "." + (1).ToString();
-                                    up = currow;
+                                    up = curLevel;
                                     upstr = dr["FJSGZ"].ToString();
                                     continue;
 
                                 }//下一个是相邻的数值
-                                else if ((up == 20 || up == 10) && (currow == 10 || currow == 20))
+                                else if ((up == 20 || up == 10) && (curLevel == 10 || curLevel == 20))
                                 {
                                     string newstr = "";
                                     if (upstr.Contains("."))
@@ -326,7 +326,7 @@ namespace ObraVan
                                         newstr = (iupstr + 1).ToString();
                                     }
                                     dr["FJSGZ"] = newstr;
-                                    up = currow;
+                                    up = curLevel;
                                     upstr = dr["FJSGZ"].ToString();
                                     continue;
                                 }
@@ -335,18 +335,18 @@ namespace ObraVan
                                     // A heading row: search downward from the level just above it
                                     // for the nearest level present in dic, which is used as the
                                     // parent.
-                                    int parcch = currow - 1;
-                                    while (parcch > 0)
+                                    int parentLevel = curLevel - 1;
+                                    while (parentLevel > 0)
                                     {
-                                        if (dic.ContainsKey(parcch))
+                                        if (dic.ContainsKey(parentLevel))
                                         {
                                             break;
                                         }
-                                        parcch -= 1;
+                                        parentLevel -= 1;
                                     }
                                     // With no parent level in dic, the row becomes a new top-level
                                     // number, one more than the largest dotted-free value in dic.
-                                    if (parcch == 0)
+                                    if (parentLevel == 0)
                                     {
                                         // Max on strings compares text, not numbers. On an empty
                                         // sequence Max returns null, TryParse then gives 0, and
@@ -354,8 +354,8 @@ namespace ObraVan
                                         string ss = dic.Values.Where(key => !key.Contains(".")).Max(); //取最大值
                                         int isss;
                                         Int32.TryParse(ss, out isss);
-                                        dic[currow] = (isss + 1).ToString();
-                                        dr["FJSGZ"] = dic[currow];
+                                        dic[curLevel] = (isss + 1).ToString();
+                                        dr["FJSGZ"] = dic[curLevel];
                                     }
                                     else
                                     {
@@ -363,9 +363,9 @@ namespace ObraVan
                                         // plus one more than the largest last part, as a number,
                                         // among dic values directly under that parent (deeper
                                         // numbers left out). With no such values the part becomes 1.
-                                        int isss = dic.Values.Where(key => key.StartsWith(dic[parcch] + ".") && key.LastIndexOf('.') == dic[parcch].Length).Select(s => Int32.Parse(s.Substring(s.LastIndexOf('.') + 1))).DefaultIfEmpty(0).Max(); //取最大值
-                                        dic[currow] = dic[parcch] + "." + (isss + 1).ToString();
-                                        dr["FJSGZ"] = dic[currow];
+                                        int isss = dic.Values.Where(key => key.StartsWith(dic[parentLevel] + ".") && key.LastIndexOf('.') == dic[parentLevel].Length).Select(s => Int32.Parse(s.Substring(s.LastIndexOf('.') + 1))).DefaultIfEmpty(0).Max(); //取最大值
+                                        dic[curLevel] = dic[parentLevel] + "." + (isss + 1).ToString();
+                                        dr["FJSGZ"] = dic[curLevel];
                                     }
                                 }
                             }
@@ -374,7 +374,7 @@ namespace ObraVan
                             // parent search, the 20s become items of level 10 numbered from upstr,
                             // and the second level-2 row finds "1.1" under parent "1" and takes
                             // "1.2".
-                            up = currow;
+                            up = curLevel;
                             upstr = dr["FJSGZ"].ToString();
                         }
 
@@ -2462,13 +2462,13 @@ namespace ObraVan
                 tbl.Columns.Add("Value");
                 // Example: ListText "Heading,Item" with ListLb "0,1" shows "Heading" for FF "0"
                 // and "Item" for FF "1". The keys are what CheckData writes and the import reads.
-                string[] baol = tableInfo[0]["ListText"].ToString().Split(new char[] { ',' });
-                string[] baolb = tableInfo[0]["ListLb"].ToString().Split(new char[] { ',' });
-                for (int i = 0; i < baol.Length; i++)
+                string[] itemTexts = tableInfo[0]["ListText"].ToString().Split(new char[] { ',' });
+                string[] itemKeys = tableInfo[0]["ListLb"].ToString().Split(new char[] { ',' });
+                for (int i = 0; i < itemTexts.Length; i++)
                 {
                     DataRow dr = tbl.NewRow();
-                    dr["Key"] = baolb[i];
-                    dr["Value"] = baol[i];
+                    dr["Key"] = itemKeys[i];
+                    dr["Value"] = itemTexts[i];
                     tbl.Rows.Add(dr);
                 }
                 GCDLColumn.DataPropertyName = "FF";
@@ -2535,7 +2535,7 @@ namespace ObraVan
             {
                 int col = Convert.ToInt32(dtrow2.Rows[i]["Col"]);
                 int Colspan = Convert.ToInt32(dtrow2.Rows[i]["Colspan"]);
-                string hz = dtrow2.Rows[i]["CellName"].ToString();
+                string groupCaption = dtrow2.Rows[i]["CellName"].ToString();
                 // Example: a group "G" at Col 5 with Colspan 2 selects Col 5 to 6, so those
                 // choices read "G|name".
                 dtview.RowFilter = "Col>=" + col + " and Col<=" + (col + Colspan - 1);
@@ -2543,7 +2543,7 @@ namespace ObraVan
                 {
                     // dtrow1 is a copy made by ToTable, so the prefixes change only the choices
                     // and not HeaderTbl.
-                    drv["CellName"] = hz + "|" + drv["CellName"];
+                    drv["CellName"] = groupCaption + "|" + drv["CellName"];
                 }
             }
             dtview.RowFilter = "";

@@ -747,16 +747,16 @@ namespace ObraVan
             // number passed to every later call.
             string danweigcno = node.Tag.ToString().Split('*')[1];
             string danweinName = "";
-            TreeNode hj = treeView1.SelectedNode;
+            TreeNode unitNode = treeView1.SelectedNode;
             // A node text containing '(' is resolved to a stored DanWeiGCName by requiring both
             // the name and the number in the text. If several rows qualify, the last in Row_ID
             // order wins; if none does, danweinName stays empty.
-            if (hj.Text.Contains("("))
+            if (unitNode.Text.Contains("("))
             {
                 DataView dw1 = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
                 foreach (DataRowView dv in dw1)
                 {
-                    if (hj.Text.Contains(dv["DanWeiGCName"].ToString()) && hj.Text.Contains(dv["DanWeiGCNo"].ToString()))
+                    if (unitNode.Text.Contains(dv["DanWeiGCName"].ToString()) && unitNode.Text.Contains(dv["DanWeiGCNo"].ToString()))
                     {
                         danweinName = dv["DanWeiGCName"].ToString();
                     }
@@ -764,7 +764,7 @@ namespace ObraVan
             }
             else
             {
-                danweinName = hj.Text;
+                danweinName = unitNode.Text;
             }
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Multiselect = true;
@@ -799,8 +799,8 @@ namespace ObraVan
                         dtTalk.Rows.Add(datarow);
                     }
 
-                    string Erropath = "";
-                    string epEx = "";
+                    string lastMatchedPath = "";
+                    string base64Text = "";
                     foreach (string FilePath in openFileDialog.FileNames)//遍历选中文件,数据分类存储
                     {
                         imExcel.InitWorkbook(FilePath);
@@ -821,10 +821,10 @@ namespace ObraVan
                                DataTable dtEpExc = imExcel.ExcelToDataTable("AlvorioZtb", false);
                                 // Each such file's pieces are joined on their own; a later file's
                                 // text replaces an earlier one's.
-                                epEx = "";
+                                base64Text = "";
                                 foreach (DataRow dr1 in dtEpExc.Rows)
                                 {
-                                    epEx += dr1.ItemArray[0].ToString();
+                                    base64Text += dr1.ItemArray[0].ToString();
                                 }
 
                                 // The decoded bytes go to a fixed file in the program folder. That
@@ -832,13 +832,13 @@ namespace ObraVan
                                 // reads while IsZjExcel is true.
                                 if (File.Exists(Application.StartupPath + "\\AlvorioTb"))
                                     File.Delete(Application.StartupPath + "\\AlvorioTb");
-                                byte[] bytes = Convert.FromBase64String(epEx);
+                                byte[] bytes = Convert.FromBase64String(base64Text);
                                 var fileStream = new FileStream(Application.StartupPath + "\\AlvorioTb", FileMode.Create);
                                 fileStream.Write(bytes, 0, bytes.Length);
                                 fileStream.Close();
                                 // xmlcontent receives the joined base64 text, not the decoded
                                 // bytes.
-                                ConvertContext.Instance.xmlcontent(danweinName, danweigcno, epEx);
+                                ConvertContext.Instance.xmlcontent(danweinName, danweigcno, base64Text);
                                 
                                     DelSole.DotZLibCompressor.DotZLib.Decompress(Application.StartupPath + "\\AlvorioTb",
                                         Application.StartupPath + "\\清单");
@@ -874,7 +874,7 @@ namespace ObraVan
 
                           
                             // A worksheet is assigned to the first tab whose title it contains, so
-                            // a sheet named 表-08 分部分项工程 fills the tab 分部分项工程. Erropath keeps the
+                            // a sheet named 表-08 分部分项工程 fills the tab 分部分项工程. lastMatchedPath keeps the
                             // last file that matched any tab.
                             string tableName = datarow["TableName"].ToString();
                             foreach (DataRow dataRow in dtTalk.Rows)
@@ -884,7 +884,7 @@ namespace ObraVan
                                 {
                                     dataRow["ExcelPath"] = datarow["ExcelPath"];
                                     dataRow["ExcelName"] = datarow["TableName"];
-                                    Erropath = datarow["ExcelPath"].ToString();
+                                    lastMatchedPath = datarow["ExcelPath"].ToString();
                                     break;
                                 }
                             } 
@@ -970,7 +970,7 @@ namespace ObraVan
                         {
                             if (tab.Controls[0] is DataGridView) RefreshGridData(tab.Controls[0] as DataGridView, tab, danweigcno);
 
-                            ConvertContext.Instance.SaveBinFile(tab.Tag.ToString(), Erropath, treeView1.SelectedNode.Tag.ToString());
+                            ConvertContext.Instance.SaveBinFile(tab.Tag.ToString(), lastMatchedPath, treeView1.SelectedNode.Tag.ToString());
                         }
                         MsgBox.ShowInformation("导入成功！");
                     }
