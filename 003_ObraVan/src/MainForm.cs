@@ -114,16 +114,16 @@ namespace ObraVan
                     // part, so a template name such as 金额（元） is compared as 金额. The same cleaning
                     // is applied to each cell below.
                     CellName = Regex.Replace(CellName.Replace("（", "(").Replace("）", ")"), @"\([^\(]*\)", "");
-                    string s = "";
+                    string aliasName = "";
                     // Any header that mentions 单位 switches to alias mode, where a cell reading
                     // 计量单位 or just 单位 counts as a match. Every other header needs an exact match
                     // after cleaning.
                     if (CellName.Contains("单位"))
-                        s = "计量单位";
-                    // l is the chosen Excel column index, and -1 while nothing has matched. The
-                    // scan visits every cell of every row and keeps overwriting l, so the last
+                        aliasName = "计量单位";
+                    // matchCol is the chosen Excel column index, and -1 while nothing has matched. The
+                    // scan visits every cell of every row and keeps overwriting matchCol, so the last
                     // matching cell in row-major order wins.
-                    int l = -1;
+                    int matchCol = -1;
                     //每一行数据
                     for (int i = 0; i < excelTable.Rows.Count; i++)
                     {
@@ -131,8 +131,8 @@ namespace ObraVan
                         for (int j = 0; j < excelTable.Columns.Count; j++)
                         {
                             // Cells in the column already chosen are not looked at again, so later
-                            // rows of that same column cannot move l.
-                            if (j == l)
+                            // rows of that same column cannot move matchCol.
+                            if (j == matchCol)
                                 continue;
 
                             strCell = row[excelTable.Columns[j].ToString()].ToString().Trim().Replace("（", "(").Replace("）", ")");
@@ -140,33 +140,33 @@ namespace ObraVan
                             // Line breaks, tabs and spaces are removed, so a wrapped heading such
                             // as "项目\n名称" compares equal to 项目名称.
                             strCell = strCell.Replace("\n", "").Replace(" ", "").Replace("\t", "").Replace("\r", "");
-                            if (s == "")
+                            if (aliasName == "")
                             {
                                 if (strCell == CellName)
                                 {
                                     // These three headings can sit over a two-level heading. The
                                     // next row is searched from the matched column rightwards,
-                                    // stopping before the last column, for 审定, and l moves to that
+                                    // stopping before the last column, for 审定, and matchCol moves to that
                                     // sub-column when it is found. Example: 合价 at column 5 with 审定
-                                    // under column 7 gives l = 7; with no 审定 found, l stays 5.
+                                    // under column 7 gives matchCol = 7; with no 审定 found, matchCol stays 5.
                                     if (strCell == "合价" || strCell == "数量" || strCell == "结算金额")
                                     {
                                         int nn = j;
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                         DataRow rowDS = excelTable.Rows[i + 1];
                                         for (int nnn = nn; nnn < excelTable.Columns.Count - 1; nnn++)
                                         {
                                             if (rowDS[excelTable.Columns[nnn].ToString()].ToString() == "审定")
                                             {
-                                                l = nnn;
+                                                matchCol = nnn;
                                                 break;
                                             }
                                         }
                                     }
                                     else
                                     {
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                     }
                                 }
@@ -175,123 +175,123 @@ namespace ObraVan
                             {
                                 // In alias mode a cell equal to 计量单位 matches directly here; a cell
                                 // reading only 单位 is caught by the 计量单位 branch further down.
-                                if (strCell == s)
+                                if (strCell == aliasName)
                                 {
-                                    l = j;
+                                    matchCol = j;
                                     A = "";
                                 }
-                                else if (s == "名称")
+                                else if (aliasName == "名称")
                                 {
                                     string strx = "";
                                     if (strCell == "项目名称" || strCell == "名称及规格")
                                         strx = "名称";
-                                    if (strx.Contains(s))
+                                    if (strx.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                     }
                                 }
-                                else if (s == "合同/确认价")
+                                else if (aliasName == "合同/确认价")
                                 {
                                     string strx = "";
                                     if (strCell == "合同单价")
                                         strx = "合同/确认价";
-                                    if (strx.Contains(s))
+                                    if (strx.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                     }
                                 }
-                                else if (s == "审定结算合价")
+                                else if (aliasName == "审定结算合价")
                                 {
                                     if (strCell.Trim() == "审定")
                                     {
                                         int nn = j;
-                                        l = j;
+                                        matchCol = j;
 
                                         DataRow rowDS = excelTable.Rows[i + 1];
                                         for (int nnn = nn; nnn < excelTable.Columns.Count - 1; nnn++)
                                         {
                                             if (rowDS[excelTable.Columns[nnn].ToString()].ToString() == "合价")
                                             {
-                                                l = nnn;
+                                                matchCol = nnn;
                                                 break;
                                             }
                                         }
                                     }
                                 }
-                                else if (s == "综合单价")
+                                else if (aliasName == "综合单价")
                                 {
                                     string strx = "";
                                     if (strCell == "单价/费率")
                                         strx = "综合单价";
-                                    if (strx.Contains(s))
+                                    if (strx.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
 
                                     }
                                 }
-                                else if (s == "计量单位" || s == "单位")
+                                else if (aliasName == "计量单位" || aliasName == "单位")
                                 {
                                     string strx = "";
-                                    // Maps the short heading 单位 onto 计量单位, so strx.Contains(s)
+                                    // Maps the short heading 单位 onto 计量单位, so strx.Contains(aliasName)
                                     // holds and the column is taken.
                                     if (strCell == "单位")
                                         strx = "计量单位";
-                                    if (strx.Contains(s))
+                                    if (strx.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                     }
                                 }
-                                else if (s == "编码")
+                                else if (aliasName == "编码")
                                 {
                                     string strx = "";
                                     if (strCell == "项目编码")
                                         strx = "编码";
-                                    if (strx.Contains(s))
+                                    if (strx.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                     }
                                 }
-                                else if (s == "结算数量" || s == "合同单价" || s == "结算合价")
+                                else if (aliasName == "结算数量" || aliasName == "合同单价" || aliasName == "结算合价")
                                 {
-                                    if (strCell.Contains(s))
+                                    if (strCell.Contains(aliasName))
                                     {
-                                        l = j;
+                                        matchCol = j;
                                     }
 
                                 }
-                                else if (s == "工程量")
+                                else if (aliasName == "工程量")
                                 {
 
                                     if (strCell == "工程数量")
                                     {
                                         int nn = j;
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                         DataRow rowDS = excelTable.Rows[i + 1];
                                         for (int nnn = nn; nnn < excelTable.Columns.Count - 1; nnn++)
                                         {
                                             if (rowDS[excelTable.Columns[nnn].ToString()].ToString() == "审定")
                                             {
-                                                l = nnn;
+                                                matchCol = nnn;
                                                 break;
                                             }
                                         }
                                     }
                                     else if (strCell == "数量")
                                     {
-                                        l = j;
+                                        matchCol = j;
                                         A = "";
                                     }
 
                                 }
-                                else if (s == "结算金额")
+                                else if (aliasName == "结算金额")
                                 {
                                     if (dv["CellName"].ToString() == "金额（元）" && strCell == "金额")
                                     {
-                                        l = j;
+                                        matchCol = j;
 
                                     }
 
@@ -302,11 +302,11 @@ namespace ObraVan
                     }
                     // Found: the template Col is written into dr at that Excel column, and its
                     // position is recorded; the first position recorded for a Col is kept.
-                    if (l != -1)
+                    if (matchCol != -1)
                     {
-                        dr[l] = dv["Col"];
+                        dr[matchCol] = dv["Col"];
                         if (!_htC.ContainsKey(dv["Col"].ToString()))
-                            _htC.Add(dv["Col"], l + 1);
+                            _htC.Add(dv["Col"], matchCol + 1);
                     }
                     else
                     {
@@ -593,37 +593,37 @@ namespace ObraVan
             {
                 fsz.Read(b, 0, (int)fsz.Length);
             }
-            string  strstr= Convert.ToBase64String(b);
+            string  base64Text= Convert.ToBase64String(b);
             // The base64 text is cut into 2000-character pieces, one per row in column A, which
-            // Pldrbtn_Click joins back in row order. num = Length/2000 + 1, so a 4500-character
+            // Pldrbtn_Click joins back in row order. pieceCount = Length/2000 + 1, so a 4500-character
             // string gives three rows of 2000, 2000 and 500 characters. An exact 4000 gives a
             // third row holding an empty string.
             int cellLength = 2000;
-            int num = strstr.Length / cellLength + 1;
-            for (int i = 0; i < num; i++)
+            int pieceCount = base64Text.Length / cellLength + 1;
+            for (int i = 0; i < pieceCount; i++)
             {
-                string strNEW = "";
-                // Text shorter than one piece goes out whole in row 0, since num is then 1.
-                if (cellLength > strstr.Length)
+                string piece = "";
+                // Text shorter than one piece goes out whole in row 0, since pieceCount is then 1.
+                if (cellLength > base64Text.Length)
                 {
-                    strNEW = strstr.Substring(cellLength * i, strstr.Length);
+                    piece = base64Text.Substring(cellLength * i, base64Text.Length);
                 }
                 else
                 {
                     // The last piece takes whatever remains after i full pieces.
-                    if ((strstr.Length - cellLength * i) < cellLength)
+                    if ((base64Text.Length - cellLength * i) < cellLength)
                     {
-                        strNEW = strstr.Substring(cellLength * i, strstr.Length - cellLength * i);
+                        piece = base64Text.Substring(cellLength * i, base64Text.Length - cellLength * i);
                     }
                     else
                     {
-                        strNEW = strstr.Substring(cellLength * i, cellLength);
+                        piece = base64Text.Substring(cellLength * i, cellLength);
                     }
                 }
 
                 IRow row1 = sheet.CreateRow(i);
                 ICell cell = row1.CreateCell(0);
-                cell.SetCellValue(strNEW);
+                cell.SetCellValue(piece);
 
             }
             // Sheets are protected with a fixed password string; the loop protects every sheet,
@@ -677,7 +677,7 @@ namespace ObraVan
                     // Assumes a tree node is selected and that its tag contains '*'; otherwise the
                     // split or the index throws.
                     TreeNode node = treeView1.SelectedNode;
-                    string type = node.Tag.ToString().Split('*')[1];
+                    string danweigcno = node.Tag.ToString().Split('*')[1];
                     string danweinName = node.Text.Split(new char[] { '(' })[0];
 
                     btnSave.Text = "保存";
@@ -685,7 +685,7 @@ namespace ObraVan
 
                     // A stored row with a QuFeiLB value hides clear and import. A stored row
                     // without one leaves both buttons as they were, and no row at all shows both.
-                    DataView dw = ConvertContext.Instance.IsEpointexcel(danweinName, type, "select");
+                    DataView dw = ConvertContext.Instance.IsEpointexcel(danweinName, danweigcno, "select");
                     if (dw.Count > 0)
                     {
                         if (dw.Table.Rows[0]["QuFeiLB"].ToString() != "")
@@ -706,17 +706,17 @@ namespace ObraVan
                 // without a Tag loads it by the tab title instead.
                 if (node1.Tag.ToString().Contains("DW*") && tabControl1.SelectedTab.Tag != null)
                 {
-                    string type = node1.Tag.ToString().Split('*')[1];
+                    string danweigcno = node1.Tag.ToString().Split('*')[1];
                     string danweinName = node1.Text.Split(new char[] { '(' })[0];
-                    dockPanelSideBottom2.DanWeiGCNo = type;
+                    dockPanelSideBottom2.DanWeiGCNo = danweigcno;
                     dockPanelSideBottom2.TableGuid = tabControl1.SelectedTab.Tag.ToString();
                     dockPanelSideBottom2.LoadInfo();
 
                 }
                 else if (tabControl1.SelectedTab.Tag == null)
                 {
-                    string type = node1.Tag.ToString().Split('*')[1];
-                    dockPanelSideBottom2.DanWeiGCNo = type;
+                    string danweigcno = node1.Tag.ToString().Split('*')[1];
+                    dockPanelSideBottom2.DanWeiGCNo = danweigcno;
                     dockPanelSideBottom2.LoadInfo(tabControl1.SelectedTab.Text.ToString());
                 }
             }
@@ -743,20 +743,20 @@ namespace ObraVan
                 return;
             }
             string inErrTable = "";
-            // Despite its name, strPath is the part of the node tag after '*', the unit project
+            // danweigcno is the part of the node tag after '*', the unit project
             // number passed to every later call.
-            string strPath = node.Tag.ToString().Split('*')[1];
+            string danweigcno = node.Tag.ToString().Split('*')[1];
             string danweinName = "";
-            TreeNode hj = treeView1.SelectedNode;
+            TreeNode unitNode = treeView1.SelectedNode;
             // A node text containing '(' is resolved to a stored DanWeiGCName by requiring both
             // the name and the number in the text. If several rows qualify, the last in Row_ID
             // order wins; if none does, danweinName stays empty.
-            if (hj.Text.Contains("("))
+            if (unitNode.Text.Contains("("))
             {
                 DataView dw1 = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
                 foreach (DataRowView dv in dw1)
                 {
-                    if (hj.Text.Contains(dv["DanWeiGCName"].ToString()) && hj.Text.Contains(dv["DanWeiGCNo"].ToString()))
+                    if (unitNode.Text.Contains(dv["DanWeiGCName"].ToString()) && unitNode.Text.Contains(dv["DanWeiGCNo"].ToString()))
                     {
                         danweinName = dv["DanWeiGCName"].ToString();
                     }
@@ -764,7 +764,7 @@ namespace ObraVan
             }
             else
             {
-                danweinName = hj.Text;
+                danweinName = unitNode.Text;
             }
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Multiselect = true;
@@ -781,8 +781,8 @@ namespace ObraVan
                     }
                     // Existing data for this unit project is cleared before reading, so the import
                     // replaces rather than adds.
-                    clearTab(strPath, danweinName);
-                    clearZBInfoMx(strPath, danweinName);
+                    clearTab(danweigcno, danweinName);
+                    clearZBInfoMx(danweigcno, danweinName);
                     DataTable dtTalk = new DataTable();
                     dtTalk.Columns.Add("TableName");
                     dtTalk.Columns.Add("TableGuid");
@@ -799,8 +799,8 @@ namespace ObraVan
                         dtTalk.Rows.Add(datarow);
                     }
 
-                    string Erropath = "";
-                    string epEx = "";
+                    string lastMatchedPath = "";
+                    string base64Text = "";
                     foreach (string FilePath in openFileDialog.FileNames)//遍历选中文件,数据分类存储
                     {
                         imExcel.InitWorkbook(FilePath);
@@ -817,14 +817,14 @@ namespace ObraVan
                             {
                             
                                IsZjExcel = true;
-                                ConvertContext.Instance.IsEpointexcel(danweinName, strPath, "update");
+                                ConvertContext.Instance.IsEpointexcel(danweinName, danweigcno, "update");
                                DataTable dtEpExc = imExcel.ExcelToDataTable("AlvorioZtb", false);
                                 // Each such file's pieces are joined on their own; a later file's
                                 // text replaces an earlier one's.
-                                epEx = "";
+                                base64Text = "";
                                 foreach (DataRow dr1 in dtEpExc.Rows)
                                 {
-                                    epEx += dr1.ItemArray[0].ToString();
+                                    base64Text += dr1.ItemArray[0].ToString();
                                 }
 
                                 // The decoded bytes go to a fixed file in the program folder. That
@@ -832,13 +832,13 @@ namespace ObraVan
                                 // reads while IsZjExcel is true.
                                 if (File.Exists(Application.StartupPath + "\\AlvorioTb"))
                                     File.Delete(Application.StartupPath + "\\AlvorioTb");
-                                byte[] bytes = Convert.FromBase64String(epEx);
+                                byte[] bytes = Convert.FromBase64String(base64Text);
                                 var fileStream = new FileStream(Application.StartupPath + "\\AlvorioTb", FileMode.Create);
                                 fileStream.Write(bytes, 0, bytes.Length);
                                 fileStream.Close();
                                 // xmlcontent receives the joined base64 text, not the decoded
                                 // bytes.
-                                ConvertContext.Instance.xmlcontent(danweinName, strPath, epEx);
+                                ConvertContext.Instance.xmlcontent(danweinName, danweigcno, base64Text);
                                 
                                     DelSole.DotZLibCompressor.DotZLib.Decompress(Application.StartupPath + "\\AlvorioTb",
                                         Application.StartupPath + "\\清单");
@@ -874,7 +874,7 @@ namespace ObraVan
 
                           
                             // A worksheet is assigned to the first tab whose title it contains, so
-                            // a sheet named 表-08 分部分项工程 fills the tab 分部分项工程. Erropath keeps the
+                            // a sheet named 表-08 分部分项工程 fills the tab 分部分项工程. lastMatchedPath keeps the
                             // last file that matched any tab.
                             string tableName = datarow["TableName"].ToString();
                             foreach (DataRow dataRow in dtTalk.Rows)
@@ -884,7 +884,7 @@ namespace ObraVan
                                 {
                                     dataRow["ExcelPath"] = datarow["ExcelPath"];
                                     dataRow["ExcelName"] = datarow["TableName"];
-                                    Erropath = datarow["ExcelPath"].ToString();
+                                    lastMatchedPath = datarow["ExcelPath"].ToString();
                                     break;
                                 }
                             } 
@@ -961,16 +961,16 @@ namespace ObraVan
                             // and any A or B error rows. It also gets the header table, the target
                             // table name, the current section and unit GUIDs, and the unit project
                             // number and name.
-                            ConvertContext.Instance.ImportTable(dtContent, hdr.Table, saveTable, ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, strPath, danweinName, out errmeg, out RHnm);
+                            ConvertContext.Instance.ImportTable(dtContent, hdr.Table, saveTable, ConvertContext.Instance.BiaoDuanGuid, ConvertContext.Instance.DanWeiGuid, danweigcno, danweinName, out errmeg, out RHnm);
                         }
                         // After each file, every tab's grid (a PDF tab has none) is refreshed and
                         // SaveBinFile gets the tab's GUID, the last matched file path and the node
                         // tag; the success message also appears once per file.
                         foreach (TabPage tab in tabControl1.TabPages)
                         {
-                            if (tab.Controls[0] is DataGridView) RefreshGridData(tab.Controls[0] as DataGridView, tab, strPath);
+                            if (tab.Controls[0] is DataGridView) RefreshGridData(tab.Controls[0] as DataGridView, tab, danweigcno);
 
-                            ConvertContext.Instance.SaveBinFile(tab.Tag.ToString(), Erropath, treeView1.SelectedNode.Tag.ToString());
+                            ConvertContext.Instance.SaveBinFile(tab.Tag.ToString(), lastMatchedPath, treeView1.SelectedNode.Tag.ToString());
                         }
                         MsgBox.ShowInformation("导入成功！");
                     }
@@ -983,14 +983,14 @@ namespace ObraVan
                     OleDbCommand comm1 = new OleDbCommand(sql, db.connection_oledb);
                     comm1.Parameters.AddWithValue("@BookMarkName", inErrTable);
                     comm1.Parameters.AddWithValue("@BiaoDuanGuid", ConvertContext.Instance.BiaoDuanGuid ?? "");
-                    comm1.Parameters.AddWithValue("@Attribute1", strPath);
+                    comm1.Parameters.AddWithValue("@Attribute1", danweigcno);
                     comm1.Parameters.AddWithValue("@Attribute2", danweinName);
                     comm1.ExecuteNonQuery();
                     db.CloseConn();
 
                     // Same visibility rule as the tab handler, except that an empty QuFeiLB here
                     // shows both buttons, as no stored row does.
-                    DataView dw = ConvertContext.Instance.IsEpointexcel(danweinName, strPath, "select");
+                    DataView dw = ConvertContext.Instance.IsEpointexcel(danweinName, danweigcno, "select");
                     if (dw.Count > 0 && dw.Table.Rows[0]["QuFeiLB"].ToString() != "")
                     {
                         btnClear.Visible = false;
@@ -1004,8 +1004,8 @@ namespace ObraVan
                     }
                     // Both lower panels are reloaded for this unit project, the second also for
                     // the selected tab's table GUID.
-                    dockPanelSideBottom.DanWeiGCNo = strPath;
-                    dockPanelSideBottom2.DanWeiGCNo = strPath;
+                    dockPanelSideBottom.DanWeiGCNo = danweigcno;
+                    dockPanelSideBottom2.DanWeiGCNo = danweigcno;
                     dockPanelSideBottom2.TableGuid = tabControl1.SelectedTab.Tag.ToString();
                     dockPanelSideBottom.LoadInfo();
                     dockPanelSideBottom2.LoadInfo();
@@ -1014,7 +1014,7 @@ namespace ObraVan
                 {
                     // Any failure, including an exception passed on from CheckData3, clears what
                     // was already imported for this unit project.
-                    clearTab(strPath, danweinName);
+                    clearTab(danweigcno, danweinName);
                     MsgBox.ShowError("导入失败！");
                 }
             }
@@ -1032,13 +1032,13 @@ namespace ObraVan
             string ProjectType = ConvertContext.Instance.ProjectType;
             string saveTable = tableInfo[0]["SaveDateTable"].ToString();
             string tableName = tableInfo[0]["TableName"].ToString();
-            string text = tableInfo[0]["ListText"].ToString();
-            string summation = tableInfo[0]["ListLb"].ToString();
+            string listtext = tableInfo[0]["ListText"].ToString();
+            string listlb = tableInfo[0]["ListLb"].ToString();
             string Where = tableInfo[0]["Where"].ToString();
             // rcj and cname are parallel lists; cname must have at least as many entries as rcj,
             // or the lookup below throws.
-            string[] rcj = summation.Split(',');
-            string[] cname = text.Split(',');
+            string[] rcj = listlb.Split(',');
+            string[] cname = listtext.Split(',');
             // htrcj collects each distinct code seen, except -1, which marks rows that are not
             // data.
             Hashtable htrcj = new Hashtable();
@@ -1662,15 +1662,15 @@ namespace ObraVan
                 }
             }
 
-            byte[] o = null;
+            byte[] qdBytes = null;
             try
             {
                 if (IsZjExcel && File.Exists(Application.StartupPath + "\\清单"))
-                    o = File.ReadAllBytes(Application.StartupPath + "\\清单");
+                    qdBytes = File.ReadAllBytes(Application.StartupPath + "\\清单");
                 else
-                    o = ConvertContext.Instance.ExortEco();
+                    qdBytes = ConvertContext.Instance.ExortEco();
 
-                if (o == null)
+                if (qdBytes == null)
                 {
                     MsgBox.ShowWarning("编码重复！");
                     return;
@@ -1688,8 +1688,8 @@ namespace ObraVan
             {
                 if (File.Exists(ConvertContext.Instance.SaveQDPath))
                     File.Delete(ConvertContext.Instance.SaveQDPath);
-                File.WriteAllBytes(ConvertContext.Instance.SaveQDPath, o);
-                File.WriteAllBytes(Application.StartupPath + "\\清单", o);
+                File.WriteAllBytes(ConvertContext.Instance.SaveQDPath, qdBytes);
+                File.WriteAllBytes(Application.StartupPath + "\\清单", qdBytes);
                 return;
             }
             SaveFileDialog saveFileDialog = new SaveFileDialog();
@@ -1706,7 +1706,7 @@ namespace ObraVan
                 // The bytes are staged in the 清单 file so that XSDCheckQD can check them; a failed
                 // check clears SaveQDPath and stops before a file already at the chosen path is
                 // deleted and before compression.
-                File.WriteAllBytes(Application.StartupPath + "\\清单", o);
+                File.WriteAllBytes(Application.StartupPath + "\\清单", qdBytes);
                 if (!ConvertContext.Instance.XSDCheckQD(Application.StartupPath + "\\清单"))
                 {
                     ConvertContext.Instance.SaveQDPath = "";
