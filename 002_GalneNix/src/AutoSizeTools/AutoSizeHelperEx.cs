@@ -54,7 +54,7 @@ namespace AutoSizeTools
         public override void SetContainer(Control container)
         {
             // Null input keeps the previously set container and its recorded ratios.
-            if (container == null || container == null) { return; }
+            if (container == null) { return; }
             _container = container;
 
             if (container is ListView)

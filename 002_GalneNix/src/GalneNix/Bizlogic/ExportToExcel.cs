@@ -85,7 +85,7 @@ namespace GalneNix.Bizlogic
                     // Column width is measured in code-page 936 (GBK) bytes, so a Chinese
                     // character counts as 2 and an ASCII character as 1. For example, "单价" counts
                     // as 4.
-                    arrColWidth[item.Ordinal] = Encoding.GetEncoding(936).GetBytes(item.ColumnName.ToString()).Length;
+                    arrColWidth[item.Ordinal] = Encoding.GetEncoding(936).GetBytes(item.ColumnName).Length;
                 }
 
                 //依次比较每条数据的每列的长度，将每列最大的长度保存到arrColWidth数组中

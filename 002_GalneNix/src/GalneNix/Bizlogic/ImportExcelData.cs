@@ -352,7 +352,7 @@ namespace GalneNix.Bizlogic
             decimal val = 0.0000M;
             if (strData.Contains("E"))
             {
-                val = Convert.ToDecimal(decimal.Parse(strData.ToString(), System.Globalization.NumberStyles.Float));
+                val = decimal.Parse(strData, System.Globalization.NumberStyles.Float);
             }
             else
             {

@@ -19,13 +19,13 @@ namespace GalneNix.Component
     /// Created once and then reused for every later PDF; FileClose closes the document but keeps
     /// the viewer.
     /// </summary>
-    public BasePdf PDF = (BasePdf) null;
+    public BasePdf PDF = null;
     /// <summary>
     /// Read only when the viewer is first created, so changing it later does not affect an existing
     /// viewer.
     /// </summary>
     public int PDFViewMode = 6;
-    private IContainer components = (IContainer) null;
+    private IContainer components = null;
 
     public FileShowCtl()
     {
@@ -57,10 +57,10 @@ namespace GalneNix.Component
           this.PDF.InitPDF();
           this.PDF.SetPDFViewMode((FOXIT_VIEWMODE) this.PDFViewMode);
         }
-        this.showCtl = (Control) this.PDF;
+        this.showCtl = this.PDF;
       }
       else
-        return (Control) null;
+        return null;
       if (!this.Controls.Contains(this.showCtl) && this.showCtl != null)
       {
         this.showCtl.Dock = DockStyle.Fill;
@@ -105,7 +105,7 @@ namespace GalneNix.Component
 
     private void InitializeComponent()
     {
-      this.components = (IContainer) new Container();
+      this.components = new Container();
       this.AutoScaleMode = AutoScaleMode.Font;
     }
   }
