@@ -234,8 +234,8 @@ namespace GalneNix.Bizlogic
 
         public virtual int GetColIndex(string ColHeadName, DataTable dt, DataView HeaderTbl)
         {
-            int result = 0;
-            int result1 = 0; //列索引
+            int headerCol = 0;
+            int colIndex = 0; //列索引
             int LastTopRowIndex = 0; //上一列的列索引
             int mcolspan = 0;
             DataView d = new DataView(HeaderTbl.Table);
@@ -253,7 +253,7 @@ namespace GalneNix.Bizlogic
                         {
                             if (dr1["CellName"].ToString().Trim().Equals(ColHeadName.Split('*')[1]))
                             {
-                                result1 = int.Parse(dr1["Col"].ToString());
+                                colIndex = int.Parse(dr1["Col"].ToString());
                             }
                         }
 
@@ -267,23 +267,23 @@ namespace GalneNix.Bizlogic
                 {
                     if (dr["CellName"].ToString().Trim().Equals(ColHeadName))
                     {
-                        result = int.Parse(dr["Col"].ToString());
+                        headerCol = int.Parse(dr["Col"].ToString());
                     }
                 }
-                if (result == 0)
+                if (headerCol == 0)
                 {
                     return 0;
                 }
 
                 for (int j = 0; j < dt.Columns.Count; j++)
                 {
-                    if (dt.Rows[0][j].ToString() == result.ToString()) //列的第一行指的列/行索引
+                    if (dt.Rows[0][j].ToString() == headerCol.ToString()) //列的第一行指的列/行索引
                     {
-                        result1 = j + 1;   //计算真正的列/行索引
+                        colIndex = j + 1;   //计算真正的列/行索引
                     }
                 }
             }
-            return result1;
+            return colIndex;
         }
 
 
@@ -2359,7 +2359,7 @@ namespace GalneNix.Bizlogic
         {
 
             #region "入库"
-            int num = 0;
+            int importedCount = 0;
 
             string qdNo = "";
             ErrorInfo = "";
@@ -2534,7 +2534,7 @@ namespace GalneNix.Bizlogic
                         if (TableName == "PingBiao_TB_QingDanItemDEZJ" && dr["FF"].ToString() == "2" && Instance.ProjectType == "1")
                         {
                             dr["F2"] = qdNo;
-                            dr["F1"] = num + 1;
+                            dr["F1"] = importedCount + 1;
                         }
 
                         try
@@ -2578,7 +2578,7 @@ namespace GalneNix.Bizlogic
                                 oleDbp.Value = obj.ToString().Trim();
                             }
                             oleDbCommand.ExecuteNonQuery();
-                            num++;
+                            importedCount++;
 
                         }
                         catch (Exception exp)
@@ -2594,7 +2594,7 @@ namespace GalneNix.Bizlogic
 
             if (errorCount > 0) ErrorInfo = errorCount + "条出错:" + ErrorInfo;
             db.CloseConn();
-            return num;
+            return importedCount;
 
             #endregion
         }
@@ -2609,7 +2609,7 @@ namespace GalneNix.Bizlogic
         {
 
             #region "入库"
-            int num = 0;
+            int importedCount = 0;
             ErrorInfo = "";
             int errorCount = 0;
             //根据第一行表头查询对应的列，导入数据
@@ -2753,7 +2753,7 @@ namespace GalneNix.Bizlogic
                             i++;
                         }
                         oleDbCommand.ExecuteNonQuery();
-                        num++;
+                        importedCount++;
 
                     }
                     catch (Exception exp)
@@ -2769,7 +2769,7 @@ namespace GalneNix.Bizlogic
 
             if (errorCount > 0) ErrorInfo = errorCount + "条出错:" + ErrorInfo;
             db.CloseConn();
-            return num;
+            return importedCount;
 
             #endregion
         }
@@ -2784,7 +2784,7 @@ namespace GalneNix.Bizlogic
         {
 
             #region "入库"
-            int num = 0;
+            int importedCount = 0;
 
             string qdNo = "";
             ErrorInfo = "";
@@ -3077,7 +3077,7 @@ namespace GalneNix.Bizlogic
                                 oleDbp.Value = obj.ToString().Trim();
                             }
                             oleDbCommand.ExecuteNonQuery();
-                            num++;
+                            importedCount++;
 
                         }
                         catch (Exception exp)
@@ -3095,7 +3095,7 @@ namespace GalneNix.Bizlogic
 
             if (errorCount > 0) ErrorInfo = errorCount + "条出错:" + ErrorInfo;
             db.CloseConn();
-            return num;
+            return importedCount;
 
             #endregion
         }
@@ -3110,7 +3110,7 @@ namespace GalneNix.Bizlogic
         {
 
             #region "入库"
-            int num = 0;
+            int importedCount = 0;
 
             string qdNo = "";
             ErrorInfo = "";
@@ -3376,7 +3376,7 @@ namespace GalneNix.Bizlogic
                                 oleDbp.Value = obj.ToString().Trim();
                             }
                             oleDbCommand.ExecuteNonQuery();
-                            num++;
+                            importedCount++;
 
                         }
                         catch (Exception exp)
@@ -3391,7 +3391,7 @@ namespace GalneNix.Bizlogic
             }
             if (errorCount > 0) ErrorInfo = errorCount + "条出错:" + ErrorInfo;
             db.CloseConn();
-            return num;
+            return importedCount;
 
             #endregion
         }
@@ -3461,7 +3461,7 @@ namespace GalneNix.Bizlogic
         {
 
             #region "入库"
-            int num = 0;
+            int importedCount = 0;
 
             ErrorInfo = "";
             int errorCount = 0;
@@ -3541,7 +3541,7 @@ namespace GalneNix.Bizlogic
                         oleDbp.Value = obj;
                     }
                     oleDbCommand.ExecuteNonQuery();
-                    num++;
+                    importedCount++;
 
                 }
                 catch (Exception exp)
@@ -3555,7 +3555,7 @@ namespace GalneNix.Bizlogic
 
             if (errorCount > 0) ErrorInfo = errorCount + "条出错:" + ErrorInfo;
             db.CloseConn();
-            return num;
+            return importedCount;
 
             #endregion
         }
@@ -3975,10 +3975,10 @@ namespace GalneNix.Bizlogic
 
             //连接目标Access文件
             var db = new DB(Common.GetConnStr(ConnStr, ""), DB.ProviderType.Access2007);
-            string Str = "";
+            string rootPath = "";
             XPathNodeIterator xpathNodeIterator = xpathNavigator.Select("/上海市工程量清单电子文件");
             if (xpathNodeIterator.Count > 0)
-                Str = "/上海市工程量清单电子文件";
+                rootPath = "/上海市工程量清单电子文件";
 
             string versionStr = "";
             if (xpathNodeIterator.MoveNext())
@@ -3989,9 +3989,9 @@ namespace GalneNix.Bizlogic
 
             if (versionStr == "1.1(2016)")
             {
-                long lineNumber = Alvorio.ZTB.Core.ImportCommon.GetStartTick();
+                long startTick = Alvorio.ZTB.Core.ImportCommon.GetStartTick();
 
-                XPathNodeIterator node_xiangmugcb = xpathNavigator.Select(Str + "/正文/项目基本信息");
+                XPathNodeIterator node_xiangmugcb = xpathNavigator.Select(rootPath + "/正文/项目基本信息");
                 node_xiangmugcb.MoveNext();
                 XPathNodeIterator bh_Xmbh = node_xiangmugcb.Current.Select("工程报建号");
                 bh_Xmbh.MoveNext();
@@ -4003,7 +4003,7 @@ namespace GalneNix.Bizlogic
                 //项目名称
                 string xmmc = bh_Xmbh.Current.Value;
 
-                XPathNodeIterator node_QDType = xpathNavigator.Select(Str + "/正文/清单文件编制属性信息");
+                XPathNodeIterator node_QDType = xpathNavigator.Select(rootPath + "/正文/清单文件编制属性信息");
                 node_QDType.MoveNext();
 
                 XPathNodeIterator node_xmInfo = node_QDType.Current.Select("招标清单编制信息");
@@ -4014,7 +4014,7 @@ namespace GalneNix.Bizlogic
                 //招标人
                 string UnitName = node_xmInfo.Current.Value;
 
-                XPathNodeIterator node_DanWeiGC = xpathNavigator.Select(Str + "/正文/工程量清单/单项工程");
+                XPathNodeIterator node_DanWeiGC = xpathNavigator.Select(rootPath + "/正文/工程量清单/单项工程");
                 while (node_DanWeiGC.MoveNext())
                 {
                     try
@@ -4850,17 +4850,17 @@ namespace GalneNix.Bizlogic
             try
             {
                 string WinRarPath = System.Windows.Forms.Application.StartupPath + "\\Driver\\" + "WinRAR.exe";
-                string video_name = String.Format("X \"" + rarName + "\" \"" + patch + "\"");
+                string arguments = String.Format("X \"" + rarName + "\" \"" + patch + "\"");
 
-                System.Diagnostics.ProcessStartInfo procinfo_video = new System.Diagnostics.ProcessStartInfo();
-                procinfo_video.FileName = WinRarPath;
-                procinfo_video.Arguments = video_name;
-                procinfo_video.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
-                System.Diagnostics.Process proc_video = new System.Diagnostics.Process();
-                proc_video.StartInfo = procinfo_video;
-                proc_video.Start();
-                proc_video.WaitForExit();//阻塞进程，解压完成以后继续
-                proc_video.Close();
+                System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo();
+                startInfo.FileName = WinRarPath;
+                startInfo.Arguments = arguments;
+                startInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
+                System.Diagnostics.Process process = new System.Diagnostics.Process();
+                process.StartInfo = startInfo;
+                process.Start();
+                process.WaitForExit();//阻塞进程，解压完成以后继续
+                process.Close();
             }
             catch (Exception er)
             {
