@@ -23,8 +23,7 @@ namespace GalneNix.Bizlogic
         }
         public static string GetConnStr(string AccessPath,string Password="")
         {
-            string connectionString = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source="+AccessPath+";Jet OLEDB:Database Password="+Password+";";
-            return connectionString;
+            return "Provider=Microsoft.ACE.OLEDB.12.0;Data Source="+AccessPath+";Jet OLEDB:Database Password="+Password+";";
         }
         public static bool IsNumber(string strNumber)
         {

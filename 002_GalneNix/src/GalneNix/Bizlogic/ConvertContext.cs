@@ -1172,7 +1172,7 @@ namespace GalneNix.Bizlogic
             switch (Czzt)
             {
                 case "update":
-                    int number = db.ExecuteNoQuery_Access("update PingBiao_ZB_DanWeiGC set QuFeiLB = '1'  where   DanWeiGCName=? and DanWeiGCNo=?", DanWeiGCName, DanWeiGCNo);
+                    db.ExecuteNoQuery_Access("update PingBiao_ZB_DanWeiGC set QuFeiLB = '1'  where   DanWeiGCName=? and DanWeiGCNo=?", DanWeiGCName, DanWeiGCNo);
                     break;
                 case "select":
                     dv = db.ExecuteDataView_Access("select  QuFeiLB  from PingBiao_ZB_DanWeiGC   where   DanWeiGCName=? and DanWeiGCNo=?", DanWeiGCName, DanWeiGCNo);
@@ -1205,7 +1205,7 @@ namespace GalneNix.Bizlogic
             oleDbCommand.Parameters["@content"].Value = content;
             oleDbCommand.Parameters["@DanWeiGCName"].Value = DanWeiGCName;
             oleDbCommand.Parameters["@DanWeiGCNo"].Value = DanWeiGCNo;
-            int number = oleDbCommand.ExecuteNonQuery();
+            oleDbCommand.ExecuteNonQuery();
             db.CloseConn();
             return dv;
         }
@@ -1222,7 +1222,7 @@ namespace GalneNix.Bizlogic
             switch (Czzt)
             {
                 case "update":
-                    int number = db.ExecuteNoQuery_Access(strSql);
+                    db.ExecuteNoQuery_Access(strSql);
                     break;
                 case "select":
                     dv = db.ExecuteDataView_Access(strSql);
@@ -1243,7 +1243,7 @@ namespace GalneNix.Bizlogic
             switch (Czzt)
             {
                 case "update":
-                    int number = db.ExecuteNoQuery_Access(strSql);
+                    db.ExecuteNoQuery_Access(strSql);
                     break;
                 case "select":
                     dv = db.ExecuteDataView_Access(strSql);
@@ -4049,7 +4049,7 @@ namespace GalneNix.Bizlogic
                         System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(sql, db.connection_oledb);
                         cmd.Parameters.AddWithValue("@DanWeiGCNO", dwbh);
                         cmd.Parameters.AddWithValue("@DanWeiGcName", dwmc);
-                        int result = cmd.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
 
 
                         //单项工程下的单位工程
@@ -4100,7 +4100,7 @@ namespace GalneNix.Bizlogic
                             cmd1.Parameters.AddWithValue("@SpecialtyName", zymc);
                             cmd1.Parameters.AddWithValue("@Gcmc", xmmc);
                             cmd1.Parameters.AddWithValue("@Parent_No", dwbh);
-                            int result1 = cmd1.ExecuteNonQuery();
+                            cmd1.ExecuteNonQuery();
 
                         }
 
@@ -4125,7 +4125,7 @@ namespace GalneNix.Bizlogic
                 sql_xmsj = sql_xmsj + ")values(" + vales_xmsj + ")";
 
                 System.Data.OleDb.OleDbCommand cmd_xmsj = new System.Data.OleDb.OleDbCommand(sql_xmsj, db.connection_oledb);
-                int result_xmsj = cmd_xmsj.ExecuteNonQuery();
+                cmd_xmsj.ExecuteNonQuery();
             }
         }
 
@@ -4428,8 +4428,7 @@ namespace GalneNix.Bizlogic
             string strMsg = "";
             foreach (string s in errors)
             {
-                string ss = s;
-                strMsg += ss + "\r\n";
+                strMsg += s + "\r\n";
             }
             if (strMsg != "")
             {
@@ -4521,8 +4520,7 @@ namespace GalneNix.Bizlogic
 
             Type t = assem.GetType("QDPDFWriterDlg.QDCheck");
             if (t == null) return null;
-            MethodInfo mi = t.GetMethod("GetXSDCheckDesc");
-            return mi;
+            return t.GetMethod("GetXSDCheckDesc");
 
         }
 

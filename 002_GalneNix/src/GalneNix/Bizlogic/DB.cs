@@ -108,8 +108,7 @@ namespace GalneNix.Bizlogic
             {
                 try
                 {
-                    int rows = cmd.ExecuteNonQuery();
-                    return rows;
+                    return cmd.ExecuteNonQuery();
 
                 }
                 catch (OleDbException E)
@@ -180,8 +179,7 @@ namespace GalneNix.Bizlogic
                 object result = myCommand.ExecuteScalar();
                 // Convert.ToInt32 maps a null result to 0. A DBNull result or a value outside the
                 // Int32 range throws.
-                int iResult = Convert.ToInt32(result);
-                return iResult;
+                return Convert.ToInt32(result);
             }
             catch (OleDbException E)
             { 
@@ -201,8 +199,7 @@ namespace GalneNix.Bizlogic
                 object result = myCommand.ExecuteScalar();
                 // A null result becomes an empty string, and a DBNull result becomes an empty
                 // string as well.
-                string strResult = Convert.ToString(result);
-                return strResult;
+                return Convert.ToString(result);
             }
             catch (OleDbException E)
             { 
@@ -233,8 +230,7 @@ namespace GalneNix.Bizlogic
         { 
             OracleCommand myCommand = new OracleCommand(strSql, connection_oracle);
             object result = myCommand.ExecuteScalar();
-            int iResult = Convert.ToInt32(result);
-            return iResult;
+            return Convert.ToInt32(result);
         }
 
         /// <summary>
@@ -246,8 +242,7 @@ namespace GalneNix.Bizlogic
         { 
             OracleCommand myCommand = new OracleCommand(strSql, connection_oracle);
             object result = myCommand.ExecuteScalar();
-            string strResult = Convert.ToString(result);
-            return strResult;
+            return Convert.ToString(result);
         }
 
         /// <summary>
@@ -313,8 +308,7 @@ namespace GalneNix.Bizlogic
 
             SqlCommand myCommand = new SqlCommand(strSql, connection_sql);
             object result = myCommand.ExecuteScalar();
-            int iResult = Convert.ToInt32(result);
-            return iResult;
+            return Convert.ToInt32(result);
         }
 
         /// <summary>
@@ -326,8 +320,7 @@ namespace GalneNix.Bizlogic
         { 
             SqlCommand myCommand = new SqlCommand(strSql, connection_sql);
             object result = myCommand.ExecuteScalar();
-            string strResult = Convert.ToString(result);
-            return strResult;
+            return Convert.ToString(result);
         }
 
         /// <summary>
@@ -442,8 +435,7 @@ namespace GalneNix.Bizlogic
 
             DataTable dt = new DataTable();
             sqlAdapter.Fill(dt);
-            DataView dv = dt.DefaultView;
-            return dv;
+            return dt.DefaultView;
         }
         /// <summary>
         /// 获取Sybase表结构
