@@ -1630,7 +1630,7 @@ namespace GalneNix.Bizlogic
         /// <param name="where">查询条件</param>
         /// <param name="HeaderTbl">表头列表数据</param>
         /// <returns></returns>
-        public virtual DataView GetSCProjectData(string TableName, string @where, DataTable HeaderTbl, string DanWeiGCNo, string Typelb)
+        public virtual DataView GetSCProjectData(string TableName, string where, DataTable HeaderTbl, string DanWeiGCNo, string Typelb)
         {
             var connStr = Common.GetConnStr(Instance.CurrentProjectFilePath, "");
 
@@ -1677,7 +1677,7 @@ namespace GalneNix.Bizlogic
                 {
                     sql += " and " + coltemp + " not in ('B','A','C','D')";
                 }
-                if (!string.IsNullOrEmpty(where)) sql += " and (" + @where + ")";
+                if (!string.IsNullOrEmpty(where)) sql += " and (" + where + ")";
                 if (!(sql.Contains("union")))
                 {
                     sql += " Order by  Row_ID ";
@@ -3568,7 +3568,7 @@ namespace GalneNix.Bizlogic
         /// <param name="HeaderTbl"></param>
         /// <param name="DanWeiGCNo"></param>
         /// <returns></returns>
-        public virtual DataView GetProjectData(string TableName, string @where, DataTable HeaderTbl, string DanWeiGCNo)
+        public virtual DataView GetProjectData(string TableName, string where, DataTable HeaderTbl, string DanWeiGCNo)
         {
             var connStr = Common.GetConnStr(Instance.CurrentProjectFilePath, "");
             var db = new DB(connStr, DB.ProviderType.Access2007);
@@ -3610,7 +3610,7 @@ namespace GalneNix.Bizlogic
                 if (SysType == "2")
                     sql += " and DanWeiGuid='" + DanWeiGuid + "' and len(DanWeiGuid)=" + DanWeiGuid.Length;
                 sql += " and DanWeiGCNo='" + DanWeiGCNo + "' and len(DanWeiGCNo)=" + DanWeiGCNo.Length;
-                if (!string.IsNullOrEmpty(where)) sql += " and (" + @where + ")";
+                if (!string.IsNullOrEmpty(where)) sql += " and (" + where + ")";
                 if (!string.IsNullOrEmpty(coltemp))
                 {
                     sql += " and " + coltemp + " not in ('B','A','C','D')";
@@ -3640,7 +3640,7 @@ namespace GalneNix.Bizlogic
             return dv;
         }
 
-        public DataView GetProjectData(string TableName, string @where, DataTable HeaderTbl, string DanWeiGCNo, string ZTBType)
+        public DataView GetProjectData(string TableName, string where, DataTable HeaderTbl, string DanWeiGCNo, string ZTBType)
         {
             var connStr = Common.GetConnStr(Instance.CurrentProjectFilePath, "");
             var db = new DB(connStr, DB.ProviderType.Access2007);
@@ -3766,7 +3766,7 @@ namespace GalneNix.Bizlogic
         /// <param name="TableName"></param>
         /// <param name="DanWeiGCNo"></param>
         /// <param name="where"></param>
-        public virtual void ClearData(string TableName, string DanWeiGCNo, string @where)
+        public virtual void ClearData(string TableName, string DanWeiGCNo, string where)
         {
             var connStr = Common.GetConnStr(CurrentProjectFilePath, "");
 
@@ -3777,8 +3777,8 @@ namespace GalneNix.Bizlogic
                 if (s.Split(':').Length > 1) sSource = s.Split(':')[1]; else sSource = s;
                 if (string.IsNullOrEmpty(sSource)) continue;
                 string sql = "DELETE FROM  " + sSource + " Where DanWeiGCNo = '" + DanWeiGCNo + "'";
-                if (!string.IsNullOrEmpty(@where))
-                    sql = sql + " and " + @where;
+                if (!string.IsNullOrEmpty(where))
+                    sql = sql + " and " + where;
                 db.ExecuteNonQuery(sql);
             }
             db.CloseConn();
@@ -3791,7 +3791,7 @@ namespace GalneNix.Bizlogic
         /// <param name="TableName"></param>
         /// <param name="DanWeiGCName"></param>
         /// <param name="where"></param>
-        public virtual void ClearDataxm(string TableName, string DanWeiGCName, string @where)
+        public virtual void ClearDataxm(string TableName, string DanWeiGCName, string where)
         {
             var connStr = Common.GetConnStr(CurrentProjectFilePath, "");
 
@@ -3802,8 +3802,8 @@ namespace GalneNix.Bizlogic
                 if (s.Split(':').Length > 1) sSource = s.Split(':')[1]; else sSource = s;
                 if (string.IsNullOrEmpty(sSource)) continue;
                 string sql = "DELETE FROM  " + sSource + " Where DanWeiGCName = ?";
-                if (!string.IsNullOrEmpty(@where))
-                    sql = sql + " and " + @where;
+                if (!string.IsNullOrEmpty(where))
+                    sql = sql + " and " + where;
                 db.ExecuteNoQuery_Access(sql, DanWeiGCName);
             }
             db.CloseConn();
@@ -3816,7 +3816,7 @@ namespace GalneNix.Bizlogic
         /// <param name="DanWeiGCName"></param>
         /// <param name="where"></param>
         /// <param name="OperateUserName"></param>
-        public virtual void ClearDataxm(string TableName, string DanWeiGCName, string @where, string OperateUserName)
+        public virtual void ClearDataxm(string TableName, string DanWeiGCName, string where, string OperateUserName)
         {
             var connStr = Common.GetConnStr(CurrentProjectFilePath, "");
 
@@ -3827,8 +3827,8 @@ namespace GalneNix.Bizlogic
                 if (s.Split(':').Length > 1) sSource = s.Split(':')[1]; else sSource = s;
                 if (string.IsNullOrEmpty(sSource)) continue;
                 string sql = "DELETE FROM  " + sSource + " Where DanWeiGCName = ?";
-                if (!string.IsNullOrEmpty(@where))
-                    sql = sql + " and " + @where;
+                if (!string.IsNullOrEmpty(where))
+                    sql = sql + " and " + where;
                 if (!string.IsNullOrEmpty(OperateUserName))
                     sql = sql + " and OperateUserName = '" + OperateUserName + "'";
                 db.ExecuteNoQuery_Access(sql, DanWeiGCName);
@@ -3855,7 +3855,7 @@ namespace GalneNix.Bizlogic
         /// <param name="DanWeiGCNo"></param>
         /// <param name="where"></param>
         /// <param name="OperateUserName"></param>
-        public void ClearData(string TableName, string DanWeiGCNo, string @where, string OperateUserName)
+        public void ClearData(string TableName, string DanWeiGCNo, string where, string OperateUserName)
         {
             var connStr = Common.GetConnStr(CurrentProjectFilePath, "");
 
@@ -3866,8 +3866,8 @@ namespace GalneNix.Bizlogic
                 if (s.Split(':').Length > 1) sSource = s.Split(':')[1]; else sSource = s;
                 if (string.IsNullOrEmpty(sSource)) continue;
                 string sql = "DELETE FROM  " + sSource + " Where DanWeiGCNo = '" + DanWeiGCNo + "'";
-                if (!string.IsNullOrEmpty(@where))
-                    sql = sql + " and " + @where;
+                if (!string.IsNullOrEmpty(where))
+                    sql = sql + " and " + where;
                 if (!string.IsNullOrEmpty(OperateUserName))
                     sql = sql + " and OperateUserName = '" + OperateUserName + "'";
                 db.ExecuteNonQuery(sql);
