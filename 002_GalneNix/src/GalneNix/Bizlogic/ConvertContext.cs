@@ -234,8 +234,8 @@ namespace GalneNix.Bizlogic
 
         public virtual int GetColIndex(string ColHeadName, DataTable dt, DataView HeaderTbl)
         {
-            int result = 0;
-            int result1 = 0; //列索引
+            int headerCol = 0;
+            int colIndex = 0; //列索引
             int LastTopRowIndex = 0; //上一列的列索引
             int mcolspan = 0;
             DataView d = new DataView(HeaderTbl.Table);
@@ -253,7 +253,7 @@ namespace GalneNix.Bizlogic
                         {
                             if (dr1["CellName"].ToString().Trim().Equals(ColHeadName.Split('*')[1]))
                             {
-                                result1 = int.Parse(dr1["Col"].ToString());
+                                colIndex = int.Parse(dr1["Col"].ToString());
                             }
                         }
 
@@ -267,23 +267,23 @@ namespace GalneNix.Bizlogic
                 {
                     if (dr["CellName"].ToString().Trim().Equals(ColHeadName))
                     {
-                        result = int.Parse(dr["Col"].ToString());
+                        headerCol = int.Parse(dr["Col"].ToString());
                     }
                 }
-                if (result == 0)
+                if (headerCol == 0)
                 {
                     return 0;
                 }
 
                 for (int j = 0; j < dt.Columns.Count; j++)
                 {
-                    if (dt.Rows[0][j].ToString() == result.ToString()) //列的第一行指的列/行索引
+                    if (dt.Rows[0][j].ToString() == headerCol.ToString()) //列的第一行指的列/行索引
                     {
-                        result1 = j + 1;   //计算真正的列/行索引
+                        colIndex = j + 1;   //计算真正的列/行索引
                     }
                 }
             }
-            return result1;
+            return colIndex;
         }
 
 
@@ -1172,7 +1172,7 @@ namespace GalneNix.Bizlogic
             switch (Czzt)
             {
                 case "update":
-                    int number = db.ExecuteNoQuery_Access("update PingBiao_ZB_DanWeiGC set QuFeiLB = '1'  where   DanWeiGCName=? and DanWeiGCNo=?", DanWeiGCName, DanWeiGCNo);
+                    db.ExecuteNoQuery_Access("update PingBiao_ZB_DanWeiGC set QuFeiLB = '1'  where   DanWeiGCName=? and DanWeiGCNo=?", DanWeiGCName, DanWeiGCNo);
                     break;
                 case "select":
                     dv = db.ExecuteDataView_Access("select  QuFeiLB  from PingBiao_ZB_DanWeiGC   where   DanWeiGCName=? and DanWeiGCNo=?", DanWeiGCName, DanWeiGCNo);
@@ -1205,7 +1205,7 @@ namespace GalneNix.Bizlogic
             oleDbCommand.Parameters["@content"].Value = content;
             oleDbCommand.Parameters["@DanWeiGCName"].Value = DanWeiGCName;
             oleDbCommand.Parameters["@DanWeiGCNo"].Value = DanWeiGCNo;
-            int number = oleDbCommand.ExecuteNonQuery();
+            oleDbCommand.ExecuteNonQuery();
             db.CloseConn();
             return dv;
         }
@@ -1222,7 +1222,7 @@ namespace GalneNix.Bizlogic
             switch (Czzt)
             {
                 case "update":
-                    int number = db.ExecuteNoQuery_Access(strSql);
+                    db.ExecuteNoQuery_Access(strSql);
                     break;
                 case "select":
                     dv = db.ExecuteDataView_Access(strSql);
@@ -1243,7 +1243,7 @@ namespace GalneNix.Bizlogic
             switch (Czzt)
             {
                 case "update":
-                    int number = db.ExecuteNoQuery_Access(strSql);
+                    db.ExecuteNoQuery_Access(strSql);
                     break;
                 case "select":
                     dv = db.ExecuteDataView_Access(strSql);
@@ -1630,7 +1630,7 @@ namespace GalneNix.Bizlogic
         /// <param name="where">查询条件</param>
         /// <param name="HeaderTbl">表头列表数据</param>
         /// <returns></returns>
-        public virtual DataView GetSCProjectData(string TableName, string @where, DataTable HeaderTbl, string DanWeiGCNo, string Typelb)
+        public virtual DataView GetSCProjectData(string TableName, string where, DataTable HeaderTbl, string DanWeiGCNo, string Typelb)
         {
             var connStr = Common.GetConnStr(Instance.CurrentProjectFilePath, "");
 
@@ -1677,7 +1677,7 @@ namespace GalneNix.Bizlogic
                 {
                     sql += " and " + coltemp + " not in ('B','A','C','D')";
                 }
-                if (!string.IsNullOrEmpty(where)) sql += " and (" + @where + ")";
+                if (!string.IsNullOrEmpty(where)) sql += " and (" + where + ")";
                 if (!(sql.Contains("union")))
                 {
                     sql += " Order by  Row_ID ";
@@ -2359,7 +2359,7 @@ namespace GalneNix.Bizlogic
         {
 
             #region "入库"
-            int num = 0;
+            int importedCount = 0;
 
             string qdNo = "";
             ErrorInfo = "";
@@ -2534,7 +2534,7 @@ namespace GalneNix.Bizlogic
                         if (TableName == "PingBiao_TB_QingDanItemDEZJ" && dr["FF"].ToString() == "2" && Instance.ProjectType == "1")
                         {
                             dr["F2"] = qdNo;
-                            dr["F1"] = num + 1;
+                            dr["F1"] = importedCount + 1;
                         }
 
                         try
@@ -2578,7 +2578,7 @@ namespace GalneNix.Bizlogic
                                 oleDbp.Value = obj.ToString().Trim();
                             }
                             oleDbCommand.ExecuteNonQuery();
-                            num++;
+                            importedCount++;
 
                         }
                         catch (Exception exp)
@@ -2594,7 +2594,7 @@ namespace GalneNix.Bizlogic
 
             if (errorCount > 0) ErrorInfo = errorCount + "条出错:" + ErrorInfo;
             db.CloseConn();
-            return num;
+            return importedCount;
 
             #endregion
         }
@@ -2609,7 +2609,7 @@ namespace GalneNix.Bizlogic
         {
 
             #region "入库"
-            int num = 0;
+            int importedCount = 0;
             ErrorInfo = "";
             int errorCount = 0;
             //根据第一行表头查询对应的列，导入数据
@@ -2753,7 +2753,7 @@ namespace GalneNix.Bizlogic
                             i++;
                         }
                         oleDbCommand.ExecuteNonQuery();
-                        num++;
+                        importedCount++;
 
                     }
                     catch (Exception exp)
@@ -2769,7 +2769,7 @@ namespace GalneNix.Bizlogic
 
             if (errorCount > 0) ErrorInfo = errorCount + "条出错:" + ErrorInfo;
             db.CloseConn();
-            return num;
+            return importedCount;
 
             #endregion
         }
@@ -2784,7 +2784,7 @@ namespace GalneNix.Bizlogic
         {
 
             #region "入库"
-            int num = 0;
+            int importedCount = 0;
 
             string qdNo = "";
             ErrorInfo = "";
@@ -3077,7 +3077,7 @@ namespace GalneNix.Bizlogic
                                 oleDbp.Value = obj.ToString().Trim();
                             }
                             oleDbCommand.ExecuteNonQuery();
-                            num++;
+                            importedCount++;
 
                         }
                         catch (Exception exp)
@@ -3095,7 +3095,7 @@ namespace GalneNix.Bizlogic
 
             if (errorCount > 0) ErrorInfo = errorCount + "条出错:" + ErrorInfo;
             db.CloseConn();
-            return num;
+            return importedCount;
 
             #endregion
         }
@@ -3110,7 +3110,7 @@ namespace GalneNix.Bizlogic
         {
 
             #region "入库"
-            int num = 0;
+            int importedCount = 0;
 
             string qdNo = "";
             ErrorInfo = "";
@@ -3376,7 +3376,7 @@ namespace GalneNix.Bizlogic
                                 oleDbp.Value = obj.ToString().Trim();
                             }
                             oleDbCommand.ExecuteNonQuery();
-                            num++;
+                            importedCount++;
 
                         }
                         catch (Exception exp)
@@ -3391,7 +3391,7 @@ namespace GalneNix.Bizlogic
             }
             if (errorCount > 0) ErrorInfo = errorCount + "条出错:" + ErrorInfo;
             db.CloseConn();
-            return num;
+            return importedCount;
 
             #endregion
         }
@@ -3461,7 +3461,7 @@ namespace GalneNix.Bizlogic
         {
 
             #region "入库"
-            int num = 0;
+            int importedCount = 0;
 
             ErrorInfo = "";
             int errorCount = 0;
@@ -3541,7 +3541,7 @@ namespace GalneNix.Bizlogic
                         oleDbp.Value = obj;
                     }
                     oleDbCommand.ExecuteNonQuery();
-                    num++;
+                    importedCount++;
 
                 }
                 catch (Exception exp)
@@ -3555,7 +3555,7 @@ namespace GalneNix.Bizlogic
 
             if (errorCount > 0) ErrorInfo = errorCount + "条出错:" + ErrorInfo;
             db.CloseConn();
-            return num;
+            return importedCount;
 
             #endregion
         }
@@ -3568,7 +3568,7 @@ namespace GalneNix.Bizlogic
         /// <param name="HeaderTbl"></param>
         /// <param name="DanWeiGCNo"></param>
         /// <returns></returns>
-        public virtual DataView GetProjectData(string TableName, string @where, DataTable HeaderTbl, string DanWeiGCNo)
+        public virtual DataView GetProjectData(string TableName, string where, DataTable HeaderTbl, string DanWeiGCNo)
         {
             var connStr = Common.GetConnStr(Instance.CurrentProjectFilePath, "");
             var db = new DB(connStr, DB.ProviderType.Access2007);
@@ -3610,7 +3610,7 @@ namespace GalneNix.Bizlogic
                 if (SysType == "2")
                     sql += " and DanWeiGuid='" + DanWeiGuid + "' and len(DanWeiGuid)=" + DanWeiGuid.Length;
                 sql += " and DanWeiGCNo='" + DanWeiGCNo + "' and len(DanWeiGCNo)=" + DanWeiGCNo.Length;
-                if (!string.IsNullOrEmpty(where)) sql += " and (" + @where + ")";
+                if (!string.IsNullOrEmpty(where)) sql += " and (" + where + ")";
                 if (!string.IsNullOrEmpty(coltemp))
                 {
                     sql += " and " + coltemp + " not in ('B','A','C','D')";
@@ -3640,7 +3640,7 @@ namespace GalneNix.Bizlogic
             return dv;
         }
 
-        public DataView GetProjectData(string TableName, string @where, DataTable HeaderTbl, string DanWeiGCNo, string ZTBType)
+        public DataView GetProjectData(string TableName, string where, DataTable HeaderTbl, string DanWeiGCNo, string ZTBType)
         {
             var connStr = Common.GetConnStr(Instance.CurrentProjectFilePath, "");
             var db = new DB(connStr, DB.ProviderType.Access2007);
@@ -3766,7 +3766,7 @@ namespace GalneNix.Bizlogic
         /// <param name="TableName"></param>
         /// <param name="DanWeiGCNo"></param>
         /// <param name="where"></param>
-        public virtual void ClearData(string TableName, string DanWeiGCNo, string @where)
+        public virtual void ClearData(string TableName, string DanWeiGCNo, string where)
         {
             var connStr = Common.GetConnStr(CurrentProjectFilePath, "");
 
@@ -3777,8 +3777,8 @@ namespace GalneNix.Bizlogic
                 if (s.Split(':').Length > 1) sSource = s.Split(':')[1]; else sSource = s;
                 if (string.IsNullOrEmpty(sSource)) continue;
                 string sql = "DELETE FROM  " + sSource + " Where DanWeiGCNo = '" + DanWeiGCNo + "'";
-                if (!string.IsNullOrEmpty(@where))
-                    sql = sql + " and " + @where;
+                if (!string.IsNullOrEmpty(where))
+                    sql = sql + " and " + where;
                 db.ExecuteNonQuery(sql);
             }
             db.CloseConn();
@@ -3791,7 +3791,7 @@ namespace GalneNix.Bizlogic
         /// <param name="TableName"></param>
         /// <param name="DanWeiGCName"></param>
         /// <param name="where"></param>
-        public virtual void ClearDataxm(string TableName, string DanWeiGCName, string @where)
+        public virtual void ClearDataxm(string TableName, string DanWeiGCName, string where)
         {
             var connStr = Common.GetConnStr(CurrentProjectFilePath, "");
 
@@ -3802,8 +3802,8 @@ namespace GalneNix.Bizlogic
                 if (s.Split(':').Length > 1) sSource = s.Split(':')[1]; else sSource = s;
                 if (string.IsNullOrEmpty(sSource)) continue;
                 string sql = "DELETE FROM  " + sSource + " Where DanWeiGCName = ?";
-                if (!string.IsNullOrEmpty(@where))
-                    sql = sql + " and " + @where;
+                if (!string.IsNullOrEmpty(where))
+                    sql = sql + " and " + where;
                 db.ExecuteNoQuery_Access(sql, DanWeiGCName);
             }
             db.CloseConn();
@@ -3816,7 +3816,7 @@ namespace GalneNix.Bizlogic
         /// <param name="DanWeiGCName"></param>
         /// <param name="where"></param>
         /// <param name="OperateUserName"></param>
-        public virtual void ClearDataxm(string TableName, string DanWeiGCName, string @where, string OperateUserName)
+        public virtual void ClearDataxm(string TableName, string DanWeiGCName, string where, string OperateUserName)
         {
             var connStr = Common.GetConnStr(CurrentProjectFilePath, "");
 
@@ -3827,8 +3827,8 @@ namespace GalneNix.Bizlogic
                 if (s.Split(':').Length > 1) sSource = s.Split(':')[1]; else sSource = s;
                 if (string.IsNullOrEmpty(sSource)) continue;
                 string sql = "DELETE FROM  " + sSource + " Where DanWeiGCName = ?";
-                if (!string.IsNullOrEmpty(@where))
-                    sql = sql + " and " + @where;
+                if (!string.IsNullOrEmpty(where))
+                    sql = sql + " and " + where;
                 if (!string.IsNullOrEmpty(OperateUserName))
                     sql = sql + " and OperateUserName = '" + OperateUserName + "'";
                 db.ExecuteNoQuery_Access(sql, DanWeiGCName);
@@ -3855,7 +3855,7 @@ namespace GalneNix.Bizlogic
         /// <param name="DanWeiGCNo"></param>
         /// <param name="where"></param>
         /// <param name="OperateUserName"></param>
-        public void ClearData(string TableName, string DanWeiGCNo, string @where, string OperateUserName)
+        public void ClearData(string TableName, string DanWeiGCNo, string where, string OperateUserName)
         {
             var connStr = Common.GetConnStr(CurrentProjectFilePath, "");
 
@@ -3866,8 +3866,8 @@ namespace GalneNix.Bizlogic
                 if (s.Split(':').Length > 1) sSource = s.Split(':')[1]; else sSource = s;
                 if (string.IsNullOrEmpty(sSource)) continue;
                 string sql = "DELETE FROM  " + sSource + " Where DanWeiGCNo = '" + DanWeiGCNo + "'";
-                if (!string.IsNullOrEmpty(@where))
-                    sql = sql + " and " + @where;
+                if (!string.IsNullOrEmpty(where))
+                    sql = sql + " and " + where;
                 if (!string.IsNullOrEmpty(OperateUserName))
                     sql = sql + " and OperateUserName = '" + OperateUserName + "'";
                 db.ExecuteNonQuery(sql);
@@ -3975,10 +3975,10 @@ namespace GalneNix.Bizlogic
 
             //连接目标Access文件
             var db = new DB(Common.GetConnStr(ConnStr, ""), DB.ProviderType.Access2007);
-            string Str = "";
+            string rootPath = "";
             XPathNodeIterator xpathNodeIterator = xpathNavigator.Select("/上海市工程量清单电子文件");
             if (xpathNodeIterator.Count > 0)
-                Str = "/上海市工程量清单电子文件";
+                rootPath = "/上海市工程量清单电子文件";
 
             string versionStr = "";
             if (xpathNodeIterator.MoveNext())
@@ -3989,9 +3989,9 @@ namespace GalneNix.Bizlogic
 
             if (versionStr == "1.1(2016)")
             {
-                long lineNumber = Alvorio.ZTB.Core.ImportCommon.GetStartTick();
+                long startTick = Alvorio.ZTB.Core.ImportCommon.GetStartTick();
 
-                XPathNodeIterator node_xiangmugcb = xpathNavigator.Select(Str + "/正文/项目基本信息");
+                XPathNodeIterator node_xiangmugcb = xpathNavigator.Select(rootPath + "/正文/项目基本信息");
                 node_xiangmugcb.MoveNext();
                 XPathNodeIterator bh_Xmbh = node_xiangmugcb.Current.Select("工程报建号");
                 bh_Xmbh.MoveNext();
@@ -4003,7 +4003,7 @@ namespace GalneNix.Bizlogic
                 //项目名称
                 string xmmc = bh_Xmbh.Current.Value;
 
-                XPathNodeIterator node_QDType = xpathNavigator.Select(Str + "/正文/清单文件编制属性信息");
+                XPathNodeIterator node_QDType = xpathNavigator.Select(rootPath + "/正文/清单文件编制属性信息");
                 node_QDType.MoveNext();
 
                 XPathNodeIterator node_xmInfo = node_QDType.Current.Select("招标清单编制信息");
@@ -4014,7 +4014,7 @@ namespace GalneNix.Bizlogic
                 //招标人
                 string UnitName = node_xmInfo.Current.Value;
 
-                XPathNodeIterator node_DanWeiGC = xpathNavigator.Select(Str + "/正文/工程量清单/单项工程");
+                XPathNodeIterator node_DanWeiGC = xpathNavigator.Select(rootPath + "/正文/工程量清单/单项工程");
                 while (node_DanWeiGC.MoveNext())
                 {
                     try
@@ -4049,7 +4049,7 @@ namespace GalneNix.Bizlogic
                         System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(sql, db.connection_oledb);
                         cmd.Parameters.AddWithValue("@DanWeiGCNO", dwbh);
                         cmd.Parameters.AddWithValue("@DanWeiGcName", dwmc);
-                        int result = cmd.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
 
 
                         //单项工程下的单位工程
@@ -4100,7 +4100,7 @@ namespace GalneNix.Bizlogic
                             cmd1.Parameters.AddWithValue("@SpecialtyName", zymc);
                             cmd1.Parameters.AddWithValue("@Gcmc", xmmc);
                             cmd1.Parameters.AddWithValue("@Parent_No", dwbh);
-                            int result1 = cmd1.ExecuteNonQuery();
+                            cmd1.ExecuteNonQuery();
 
                         }
 
@@ -4125,7 +4125,7 @@ namespace GalneNix.Bizlogic
                 sql_xmsj = sql_xmsj + ")values(" + vales_xmsj + ")";
 
                 System.Data.OleDb.OleDbCommand cmd_xmsj = new System.Data.OleDb.OleDbCommand(sql_xmsj, db.connection_oledb);
-                int result_xmsj = cmd_xmsj.ExecuteNonQuery();
+                cmd_xmsj.ExecuteNonQuery();
             }
         }
 
@@ -4428,8 +4428,7 @@ namespace GalneNix.Bizlogic
             string strMsg = "";
             foreach (string s in errors)
             {
-                string ss = s;
-                strMsg += ss + "\r\n";
+                strMsg += s + "\r\n";
             }
             if (strMsg != "")
             {
@@ -4521,8 +4520,7 @@ namespace GalneNix.Bizlogic
 
             Type t = assem.GetType("QDPDFWriterDlg.QDCheck");
             if (t == null) return null;
-            MethodInfo mi = t.GetMethod("GetXSDCheckDesc");
-            return mi;
+            return t.GetMethod("GetXSDCheckDesc");
 
         }
 
@@ -4850,17 +4848,17 @@ namespace GalneNix.Bizlogic
             try
             {
                 string WinRarPath = System.Windows.Forms.Application.StartupPath + "\\Driver\\" + "WinRAR.exe";
-                string video_name = String.Format("X \"" + rarName + "\" \"" + patch + "\"");
+                string arguments = String.Format("X \"" + rarName + "\" \"" + patch + "\"");
 
-                System.Diagnostics.ProcessStartInfo procinfo_video = new System.Diagnostics.ProcessStartInfo();
-                procinfo_video.FileName = WinRarPath;
-                procinfo_video.Arguments = video_name;
-                procinfo_video.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
-                System.Diagnostics.Process proc_video = new System.Diagnostics.Process();
-                proc_video.StartInfo = procinfo_video;
-                proc_video.Start();
-                proc_video.WaitForExit();//阻塞进程，解压完成以后继续
-                proc_video.Close();
+                System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo();
+                startInfo.FileName = WinRarPath;
+                startInfo.Arguments = arguments;
+                startInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
+                System.Diagnostics.Process process = new System.Diagnostics.Process();
+                process.StartInfo = startInfo;
+                process.Start();
+                process.WaitForExit();//阻塞进程，解压完成以后继续
+                process.Close();
             }
             catch (Exception er)
             {
