@@ -8,8 +8,8 @@ namespace AccessEngine
     /// <summary>
     /// One pass over the statement, leaving quoted text and [bracketed] names as they are (SQLite takes brackets):
     /// <list type="bullet">
-    /// <item>"DELETE * FROM t" loses the '*' (ConvertContext.DeleteDw, the MeasureItem deletes, MainForm.3
-    /// ClearFhxCheck, MainForm.7, 003 ConvertContext).</item>
+    /// <item>"DELETE * FROM t" loses the '*' (ConvertContext.DeleteDw, the MeasureItem deletes, MainForm's
+    /// ClearFhxCheck and clearZBInfoMx, 003 ConvertContext).</item>
     /// <item>Len(x) becomes length(x) (ConvertContext.GetData/GetProjectData: "len(BiaoDuanGuid)=").</item>
     /// <item>Every placeholder, '?' or '@name', becomes @p0, @p1, ... in order of occurrence: Access binds
     /// parameters by position and ignores their names, so a name used twice takes two parameters.</item>
