@@ -283,7 +283,7 @@ namespace GalneNix
                 string strBookMarkName = dv_ZBInfoMx2[0]["BookMarkName"].ToString();
                 if (isImport)
                 {
-                    DataGridView dGridView = ((TabControl)tabControl1).SelectedTab.Controls[0] as DataGridView;
+                    DataGridView dGridView = tabControl1.SelectedTab.Controls[0] as DataGridView;
                     if (dGridView != null && dGridView.Rows.Count > 0)
                     {
                         strBookMarkName = updateCwxx(strBookMarkName, Tablebm, true);
@@ -382,7 +382,7 @@ namespace GalneNix
         {
             if (MsgBox.ShowQuestionOKCancel("是否要清除所有记录？"))
             {
-                foreach (TabPage tabObj in ((TabControl)tabControl1).TabPages)
+                foreach (TabPage tabObj in tabControl1.TabPages)
                 {
                     //清除附件信息
                     string TableGuid = tabObj.Tag.ToString();
@@ -661,14 +661,14 @@ namespace GalneNix
 
         public virtual void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (((TabControl)tabControl1).SelectedTab == null) return;
-            if (((TabControl)tabControl1).SelectedTab.Text == "单项工程汇总表")
+            if (tabControl1.SelectedTab == null) return;
+            if (tabControl1.SelectedTab.Text == "单项工程汇总表")
             {
-                ((System.Windows.Forms.Control)btnSave).Text = "导入";
+                btnSave.Text = "导入";
             }
             else
             {
-                ((System.Windows.Forms.Control)btnSave).Text = "保存";
+                btnSave.Text = "保存";
                 
             }
         }
@@ -688,8 +688,8 @@ namespace GalneNix
         #region 左侧树形菜单切换事件
         public virtual void treeView1_BeforeSelect(object sender, TreeViewCancelEventArgs e)
         {
-            if (((TabControl)tabControl1).SelectedTab == null) return;
-            if (((TabControl)tabControl1).SelectedTab.Text == "工程信息")
+            if (tabControl1.SelectedTab == null) return;
+            if (tabControl1.SelectedTab.Text == "工程信息")
             {
                 bool bSave = SaveProjectInfo();
                 e.Cancel = !bSave;
