@@ -68,13 +68,13 @@ namespace GalneNix
             _dbConnection.Open();
 
             // ExecuteScalar is used only to run each delete; the returned values are not read.
-            object o1 = db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_QingDanAccordCheck");
-            object o2 = db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_OtherAccordCheck");
-            object o3 = db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_MathErrors");
-            object o4 = db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_QuFeiCheck");
-            object o5 = db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_QuFeiErrors");
-            object o6 = db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eve_Resource");
-            object o7 = db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_MeasureAccordCheck");
+            db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_QingDanAccordCheck");
+            db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_OtherAccordCheck");
+            db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_MathErrors");
+            db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_QuFeiCheck");
+            db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_QuFeiErrors");
+            db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eve_Resource");
+            db.ExecuteScalar(CommandType.Text, "delete * from  PingBiao_Eval_MeasureAccordCheck");
             _dbConnection.Close();
         
         }

@@ -184,7 +184,6 @@ namespace GalneNix
             FileShowCtl fsc = new FileShowCtl();
             fsc.Dock = DockStyle.Fill;
             tbg.Controls.Add(fsc);
-            string tbguid = tbg.Tag.ToString();
             string filepath = "";
             filepath = ConvertContext.Instance.GetPDFData("QingDan_ZTB_Pdffile", "单项工程汇总表", "");
             fsc.ShowFile(filepath, "1", false);
@@ -575,12 +574,12 @@ namespace GalneNix
                 string myBiaoduanguid = ConvertContext.Instance.BiaoDuanGuid;
                 // The section's existing data is deleted before ImportEco reads the file.
                 // Reversing this order would have the delete remove freshly imported rows.
-                object result = dynMethod.Invoke(obj, new object[] { myBiaoduanguid, db, conn });
+                dynMethod.Invoke(obj, new object[] { myBiaoduanguid, db, conn });
                 dynMethod = myType.GetMethod(
                        "ImportEco",
                        new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string),typeof(string) });
 
-                result = dynMethod.Invoke(obj, new object[] { myBiaoduanguid, File.ReadAllBytes(filePathXml), db, conn, ConvertContext.Instance.ProjectType, ConvertContext.Instance.BiaoDuanType });
+                dynMethod.Invoke(obj, new object[] { myBiaoduanguid, File.ReadAllBytes(filePathXml), db, conn, ConvertContext.Instance.ProjectType, ConvertContext.Instance.BiaoDuanType });
                 conn.Close();
             }
             catch (Exception)
@@ -643,12 +642,12 @@ namespace GalneNix
                 "DelInfo",
                 new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
             string myBiaoduanguid = ConvertContext.Instance.BiaoDuanGuid;
-            object result = dynMethod.Invoke(obj, new object[] { myBiaoduanguid, db, conn });
+            dynMethod.Invoke(obj, new object[] { myBiaoduanguid, db, conn });
             dynMethod = myType.GetMethod(
                    "ImportEco",
                    new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
 
-            result = dynMethod.Invoke(obj, new object[] { myBiaoduanguid, File.ReadAllBytes(filePathXml), db, conn, ConvertContext.Instance.ProjectType, ConvertContext.Instance.BiaoDuanType });
+            dynMethod.Invoke(obj, new object[] { myBiaoduanguid, File.ReadAllBytes(filePathXml), db, conn, ConvertContext.Instance.ProjectType, ConvertContext.Instance.BiaoDuanType });
 
             conn.Close();
 
@@ -684,7 +683,7 @@ namespace GalneNix
                     typeof(String)
                 });
                 // sthje is passed as an empty string to both calls.
-                object result = dynMethod.Invoke(myObject, new Object[] { ConvertContext.Instance.BiaoDuanGuid, db, conn, sthje, ConvertContext.Instance.ProjectType });
+                dynMethod.Invoke(myObject, new Object[] { ConvertContext.Instance.BiaoDuanGuid, db, conn, sthje, ConvertContext.Instance.ProjectType });
 
                 dynMethod = myType.GetMethod(
                     "CheckItem",
@@ -698,7 +697,7 @@ namespace GalneNix
                     typeof(string),
                 });
 
-                result = dynMethod.Invoke(myObject, new Object[] {  ConvertContext.Instance.BiaoDuanGuid,  ConvertContext.Instance.DanWeiGuid,  ConvertContext.Instance.DanWeiName, db, conn, sthje, ConvertContext.Instance.ProjectType});
+                dynMethod.Invoke(myObject, new Object[] {  ConvertContext.Instance.BiaoDuanGuid,  ConvertContext.Instance.DanWeiGuid,  ConvertContext.Instance.DanWeiName, db, conn, sthje, ConvertContext.Instance.ProjectType});
 
                 conn.Close();
             }

@@ -200,8 +200,6 @@ namespace GalneNix
                                 CheckData(dt, TableHeaderInfo, TableInfo);
                                 string errorInfo = "";
                                 int successCount = 0;
-                                int failCount = 0;
-                                int isPingshenSetValueCount = 0;
                             // errorInfo and successCount are not used after this call.
                             GalneNix.Bizlogic.ConvertContext.Instance.ImportTable(dt, TableHeaderInfo.Table, ToTableName, GalneNix.Bizlogic.ConvertContext.Instance.BiaoDuanGuid, GalneNix.Bizlogic.ConvertContext.Instance.DanWeiGuid, Attribute1, Attribute2,  out errorInfo, out successCount);
                                 #endregion

@@ -107,7 +107,6 @@ namespace GalneNix
             DataView heDingGS = ConvertContext.Instance.GetDwInfo("select * from PingBiao_ZB_DanWeiGC", Parent_No);
             if (heDingGS.Count > 0)
             {
-                string strCom = "";
                 Hashtable rows = new Hashtable();
                 foreach (DataRowView row in heDingGS)
                 {
@@ -530,7 +529,6 @@ namespace GalneNix
             }
             catch (Exception e)
             {
-                Type t = e.GetType();
                 FileStream fs = null;
                 string excelPath1 = "";
                 try
