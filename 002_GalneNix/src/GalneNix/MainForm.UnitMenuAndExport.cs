@@ -28,9 +28,9 @@ namespace GalneNix
                 MsgBox.ShowWarning("请先生成清单文件");
                 return;
             }
-            BurnFile f2 = new Common().GetFrm("BurnFile") as BurnFile;
-            f2.xmlFilePath = ConvertContext.Instance.SaveQDPath;
-            f2.ShowDialog();
+            BurnFile burnForm = new Common().GetFrm("BurnFile") as BurnFile;
+            burnForm.xmlFilePath = ConvertContext.Instance.SaveQDPath;
+            burnForm.ShowDialog();
         }
 
         private void btnExit_Click(object sender, EventArgs e)
@@ -43,15 +43,15 @@ namespace GalneNix
         {
             string temp = "";
 
-            DataView baoDuanInfo = db.ExecuteDataView("Select * from PingBiao_ZB_DanWeiGC");
-            baoDuanInfo.RowFilter ="Parent_No <> ''" ;
-            foreach (DataRowView drv in baoDuanInfo)
+            DataView dvUnits = db.ExecuteDataView("Select * from PingBiao_ZB_DanWeiGC");
+            dvUnits.RowFilter ="Parent_No <> ''" ;
+            foreach (DataRowView drv in dvUnits)
             {
-               string danWeiGuid=drv["DanWeiGCNO"].ToString();
-                string baoBiao = "Select * from " + tblName+" where DanWeiGCNO='"+danWeiGuid.Replace("'", "''")+"'";
+               string danWeiGCNo=drv["DanWeiGCNO"].ToString();
+                string sql = "Select * from " + tblName+" where DanWeiGCNO='"+danWeiGCNo.Replace("'", "''")+"'";
                 if (!string.IsNullOrEmpty(where_condition))
-                    baoBiao = baoBiao + " and " + where_condition;
-                DataView dv = db.ExecuteDataView(baoBiao);
+                    sql = sql + " and " + where_condition;
+                DataView dv = db.ExecuteDataView(sql);
                 if (dv.Count == 0)
                 {
                     temp += "\n" + drv["DanWeiGCName"].ToString() + "的" + tblname + "未上传，请上传excel清单后再进行生成!";
@@ -72,8 +72,8 @@ namespace GalneNix
            if (rootNode.Text.IndexOf("(") != -1)
             {
                 //路查询是否是招标获取短呗信息
-                DataView dv3 = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
-                foreach (DataRowView drv in dv3)
+                DataView dvAllUnits = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
+                foreach (DataRowView drv in dvAllUnits)
                 {
                     if (rootNode.Text.Contains(drv["DanWeiGCName"].ToString()) && rootNode.Text.Contains(drv["DanWeiGCNo"].ToString()))
                     {
@@ -82,8 +82,8 @@ namespace GalneNix
                 }
             }
             //查询单位信息
-            DataView dv2 = ConvertContext.Instance.GetDwInfo("select * from PingBiao_ZB_DanWeiGC", strDanWeiGuid, strDanWeiName);
-            foreach (DataRowView drv in dv2)
+            DataView dvUnit = ConvertContext.Instance.GetDwInfo("select * from PingBiao_ZB_DanWeiGC", strDanWeiGuid, strDanWeiName);
+            foreach (DataRowView drv in dvUnit)
             {
                 ProjectParent_No = drv["Parent_No"].ToString();
             }
@@ -104,11 +104,11 @@ namespace GalneNix
         #region 验证单位编码是否重复
         protected bool IsRepeat(string DanWeiGCNO, string DanWeiGCName, string Parent_No)
         {
-            DataView heDingGS = ConvertContext.Instance.GetDwInfo("select * from PingBiao_ZB_DanWeiGC", Parent_No);
-            if (heDingGS.Count > 0)
+            DataView dvSiblingUnits = ConvertContext.Instance.GetDwInfo("select * from PingBiao_ZB_DanWeiGC", Parent_No);
+            if (dvSiblingUnits.Count > 0)
             {
                 Hashtable rows = new Hashtable();
-                foreach (DataRowView row in heDingGS)
+                foreach (DataRowView row in dvSiblingUnits)
                 {
                     String strValue = row["DanWeiGCNO"].ToString().Trim();
                     rows.Add(row["DanWeiGCNO"].ToString().Trim(), strValue);
@@ -138,8 +138,8 @@ namespace GalneNix
                 if (rootNode.Text.IndexOf("(") != -1)
                 {
                     //路查询是否是招标获取短呗信息
-                    DataView dv3 = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
-                    foreach (DataRowView drv in dv3)
+                    DataView dvAllUnits = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
+                    foreach (DataRowView drv in dvAllUnits)
                     {
                         if (rootNode.Text.Contains(drv["DanWeiGCName"].ToString()) && rootNode.Text.Contains(drv["DanWeiGCNo"].ToString()))
                         {
@@ -148,14 +148,14 @@ namespace GalneNix
                     }
                 }
                 //查询单位信息
-                DataView dv2 = ConvertContext.Instance.GetDwInfo("select * from PingBiao_ZB_DanWeiGC", strDanWeiGuid, strDanWeiName);
-                foreach (DataRowView drv in dv2)
+                DataView dvUnit = ConvertContext.Instance.GetDwInfo("select * from PingBiao_ZB_DanWeiGC", strDanWeiGuid, strDanWeiName);
+                foreach (DataRowView drv in dvUnit)
                 {
                     ProjectParent_No = drv["Parent_No"].ToString();
                 }
                 ConvertContext.Instance.ProjectParent_No = ProjectParent_No;
-                DataView dv3_1 = ConvertContext.Instance.GetDwInfo("select * from PingBiao_ZB_DanWeiGC", ProjectParent_No);
-                if (dv3_1.Count == 1)
+                DataView dvSiblingUnits = ConvertContext.Instance.GetDwInfo("select * from PingBiao_ZB_DanWeiGC", ProjectParent_No);
+                if (dvSiblingUnits.Count == 1)
                 {
                     MsgBox.ShowInformation("仅有一个单位工程时，无法删除单位工程！");
                 }
@@ -183,8 +183,8 @@ namespace GalneNix
                 TreeNode _RootNode = this.treeView1.SelectedNode;
                 if (_RootNode.Text.Contains("("))
                 {
-                    DataView dv2 = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
-                    foreach (DataRowView drv in dv2)
+                    DataView dvAllUnits = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
+                    foreach (DataRowView drv in dvAllUnits)
                     {
                         if (_RootNode.Text.Contains(drv["DanWeiGCName"].ToString()) && _RootNode.Text.Contains(drv["DanWeiGCNo"].ToString()))
                         {
