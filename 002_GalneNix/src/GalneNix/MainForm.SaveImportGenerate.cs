@@ -468,11 +468,11 @@ namespace GalneNix
                 return;
             }
 
-            byte[] array = null;
+            byte[] billData = null;
             try
             {
                 // Any failure while building the list aborts before a file is written.
-                array = ConvertContext.Instance.ExortEco();
+                billData = ConvertContext.Instance.ExortEco();
             }
             catch (System.Exception ex)
             {
@@ -488,7 +488,7 @@ namespace GalneNix
                 // and print steps all read.
                 if (File.Exists(Application.StartupPath + "\\清单"))
                     File.Delete(Application.StartupPath + "\\清单");
-                File.WriteAllBytes(Application.StartupPath + "\\清单", array);
+                File.WriteAllBytes(Application.StartupPath + "\\清单", billData);
                 try
                 {
                     DelSole.DotZLibCompressor.DotZLib.Compress(Application.StartupPath + "\\清单", ConvertContext.Instance.SaveQDPath);
@@ -528,7 +528,7 @@ namespace GalneNix
                     // The path is recorded before validation and cleared if the XSD check fails,
                     // so printing only sees validated output.
                     ConvertContext.Instance.SaveQDPath = dlg.FileName;
-                    File.WriteAllBytes(Application.StartupPath + "\\清单", array);
+                    File.WriteAllBytes(Application.StartupPath + "\\清单", billData);
                     
                     // The schema check runs on the working copy before anything is written to the
                     // chosen path, and before a file already there is deleted.

@@ -306,33 +306,33 @@ namespace GalneNix
             if (tbg.Tag != null)
             {
                 TreeNode tn = treeView1.SelectedNode;
-                string shebeiid = tn.Tag.ToString().Split('*')[1];
-                string shengshi = "";
+                string gcno = tn.Tag.ToString().Split('*')[1];
+                string gcname = "";
                 // Node text with a bracket is matched against the unit-project rows by both name
-                // and number. The last matching row wins. If none match, shengshi stays empty.
+                // and number. The last matching row wins. If none match, gcname stays empty.
                 if (tn.Text.Contains("("))
                 {
-                    DataView tempshengshi = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
-                    foreach (DataRowView drv in tempshengshi)
+                    DataView dvgcno = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
+                    foreach (DataRowView drv in dvgcno)
                     {
                         if (tn.Text.Contains(drv["DanWeiGCName"].ToString())&&tn.Text.Contains(drv["DanWeiGCNo"].ToString()))
                         {
-                            shengshi = drv["DanWeiGCName"].ToString();
+                            gcname = drv["DanWeiGCName"].ToString();
                         }
                     }
                 }
                 else
                 {
-                    shengshi = tn.Text;
+                    gcname = tn.Text;
                 }
                 btnSave.Text = "保存";
                 // A non-empty QuFeiLB on the first returned row hides import and clear, except
                 // when ProjectType is "3". If rows exist but QuFeiLB is empty, the buttons keep
                 // whatever visibility they had before.
-                DataView isEpectable = ConvertContext.Instance.IsEpointexcel(shengshi, shebeiid, "select");
-                if (isEpectable.Count > 0)
+                DataView exceldv = ConvertContext.Instance.IsEpointexcel(gcname, gcno, "select");
+                if (exceldv.Count > 0)
                 {
-                    if (isEpectable.Table.Rows[0]["QuFeiLB"].ToString() != "" && ConvertContext.Instance.ProjectType != "3")
+                    if (exceldv.Table.Rows[0]["QuFeiLB"].ToString() != "" && ConvertContext.Instance.ProjectType != "3")
                     {
                         btnClear.Visible = false;
                         btnImportExcel.Visible = false;

@@ -17,35 +17,35 @@ namespace GalneNix
         {
             TreeNode selectedNode = this.treeView1.SelectedNode;
             // Only tree nodes whose Tag contains "DW*" are unit projects. The Tag's text after the
-            // first '*' becomes Attribute1.
+            // first '*' becomes danWeiGCNo.
             if ((selectedNode == null) || !selectedNode.Tag.ToString().Contains("DW*"))
             {
                 MsgBox.ShowWarning("请先在左侧树节点中选择需要导入得单位工程节点，再进行批量导入！");
             }
             else
             {
-                string str7 = "";
-                string Attribute1 = selectedNode.Tag.ToString().Split(new char[] { '*' })[1];
-                string Attribute2 = "";
+                string missingTables = "";
+                string danWeiGCNo = selectedNode.Tag.ToString().Split(new char[] { '*' })[1];
+                string danWeiGCName = "";
                 TreeNode selectNode = this.treeView1.SelectedNode;
                 if (selectNode.Text.Contains("("))
                 {
                     // A node text with "(" shows both name and number, so the bare name is looked
                     // up. A row matches only if the text contains both its DanWeiGCName and its
-                    // DanWeiGCNo. The last match wins, and if nothing matches, Attribute2 stays
+                    // DanWeiGCNo. The last match wins, and if nothing matches, danWeiGCName stays
                     // empty.
                     DataView dv = GalneNix.Bizlogic.ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
                     foreach (DataRowView item in dv)
                     {
                         if (selectNode.Text.Contains(item["DanWeiGCName"].ToString()) && selectNode.Text.Contains(item["DanWeiGCNo"].ToString()))
                         {
-                            Attribute2 = item["DanWeiGCName"].ToString();
+                            danWeiGCName = item["DanWeiGCName"].ToString();
                         }
                     }
                 }
                 else
                 {
-                    Attribute2 = selectNode.Text;
+                    danWeiGCName = selectNode.Text;
                 }
                 OpenFileDialog openFileDialog1 = new OpenFileDialog();
                 openFileDialog1.Multiselect = true;
@@ -63,8 +63,8 @@ namespace GalneNix
                         }
                         // Old data for this unit project is cleared before anything is read. The
                         // catch block clears it again, so a failed import leaves no partial data.
-                        this.clearTab(Attribute1, Attribute2);
-                        clearZBInfoMx(Attribute1, Attribute2);
+                        this.clearTab(danWeiGCNo, danWeiGCName);
+                        clearZBInfoMx(danWeiGCNo, danWeiGCName);
                         DataTable dtMxTable = new DataTable();
                         dtMxTable.Columns.Add("TableName");
                         dtMxTable.Columns.Add("TableGuid");
@@ -85,10 +85,10 @@ namespace GalneNix
                         foreach (string filePath in openFileDialog1.FileNames)
                         {
                             DataTable tableNameList = new ReadExcel().GetAllSheets(filePath);
-                            DataTable dt1 = new DataTable();
-                            dt1.Columns.Add("TableName");
-                            dt1.Columns.Add("TableGuid");
-                            dt1.Columns.Add("ExcelPath");
+                            DataTable dtSheets = new DataTable();
+                            dtSheets.Columns.Add("TableName");
+                            dtSheets.Columns.Add("TableGuid");
+                            dtSheets.Columns.Add("ExcelPath");
                             foreach (DataRow item in tableNameList.Rows)
                             {
                                 // OleDb sheet names may be wrapped in apostrophes. Only names
@@ -100,12 +100,12 @@ namespace GalneNix
                                     continue;
                                 }
                                 tblName = tblName.Replace("#", ".").TrimEnd('$');
-                                DataRow NewRow = dt1.NewRow();
+                                DataRow NewRow = dtSheets.NewRow();
                                 NewRow.ItemArray = new string[] { tblName, "", filePath };
-                                dt1.Rows.Add(NewRow);
+                                dtSheets.Rows.Add(NewRow);
                             }
 
-                            foreach (DataRow item in dt1.Rows)
+                            foreach (DataRow item in dtSheets.Rows)
                             {
                                 string tn1 = item["TableName"].ToString();
                                 foreach (DataRow item2 in dtMxTable.Rows)
@@ -128,17 +128,17 @@ namespace GalneNix
                             // sheet in any file read so far, anew for each file, so the list
                             // recorded after the last file names each such tab once.
                             dtMxTable.DefaultView.RowFilter = "ExcelPath =''";
-                            str7 = "";
+                            missingTables = "";
                             int k = 1;
                             foreach (DataRowView dataRowItem in dtMxTable.DefaultView)
                             {
                                 if (k == dtMxTable.DefaultView.Count)
                                 {
-                                    str7 += dataRowItem["TableName"].ToString();
+                                    missingTables += dataRowItem["TableName"].ToString();
                                 }
                                 else
                                 {
-                                    str7 = str7 + dataRowItem["TableName"].ToString() + "\n";
+                                    missingTables = missingTables + dataRowItem["TableName"].ToString() + "\n";
                                 }
                                 k++;
                             }
@@ -201,12 +201,12 @@ namespace GalneNix
                                 string errorInfo = "";
                                 int successCount = 0;
                             // errorInfo and successCount are not used after this call.
-                            GalneNix.Bizlogic.ConvertContext.Instance.ImportTable(dt, TableHeaderInfo.Table, ToTableName, GalneNix.Bizlogic.ConvertContext.Instance.BiaoDuanGuid, GalneNix.Bizlogic.ConvertContext.Instance.DanWeiGuid, Attribute1, Attribute2,  out errorInfo, out successCount);
+                            GalneNix.Bizlogic.ConvertContext.Instance.ImportTable(dt, TableHeaderInfo.Table, ToTableName, GalneNix.Bizlogic.ConvertContext.Instance.BiaoDuanGuid, GalneNix.Bizlogic.ConvertContext.Instance.DanWeiGuid, danWeiGCNo, danWeiGCName,  out errorInfo, out successCount);
                                 #endregion
                             }
                             foreach (TabPage tab in this.tabControl1.TabPages)
                             {
-                                if (tab.Controls[0] is DataGridView) this.RefreshGridData(tab.Controls[0] as DataGridView, tab, Attribute1);
+                                if (tab.Controls[0] is DataGridView) this.RefreshGridData(tab.Controls[0] as DataGridView, tab, danWeiGCNo);
                                 // path is the last file that matched any tab, so every tab's bin
                                 // file is saved against that one path.
                                 GalneNix.Bizlogic.ConvertContext.Instance.SaveBinFile(tab.Tag.ToString(), path, this.treeView1.SelectedNode.Tag.ToString());
@@ -219,17 +219,17 @@ namespace GalneNix
                         GalneNix.Bizlogic.DB MyAccess2007 = new DB(GalneNix.Bizlogic.Common.GetConnStr(GalneNix.Bizlogic.ConvertContext.Instance.CurrentProjectFilePath, ""), DB.ProviderType.Access2007);
                         string cmdStr = " insert into PingBiao_ZBInfoMx (BookMarkName,BiaoDuanGuid,Attribute1,Attribute2,MarkValue) values (?,?,?,?,'1.0')";
                         OleDbCommand insCmd = new OleDbCommand(cmdStr, MyAccess2007.connection_oledb);
-                        insCmd.Parameters.AddWithValue("@BookMarkName", str7);
+                        insCmd.Parameters.AddWithValue("@BookMarkName", missingTables);
                         // A null BiaoDuanGuid is sent as DBNull, because OleDb rejects a null
                         // parameter value.
                         insCmd.Parameters.AddWithValue("@BiaoDuanGuid", (object)GalneNix.Bizlogic.ConvertContext.Instance.BiaoDuanGuid ?? DBNull.Value);
-                        insCmd.Parameters.AddWithValue("@Attribute1", Attribute1);
-                        insCmd.Parameters.AddWithValue("@Attribute2", Attribute2);
+                        insCmd.Parameters.AddWithValue("@Attribute1", danWeiGCNo);
+                        insCmd.Parameters.AddWithValue("@Attribute2", danWeiGCName);
                         insCmd.ExecuteNonQuery();
                         MyAccess2007.CloseConn();
 
-                        this.dockPanelSideBottom.DanWeiGCNo = Attribute1;
-                        this.dockPanelSideBottom2.DanWeiGCNo = Attribute1;
+                        this.dockPanelSideBottom.DanWeiGCNo = danWeiGCNo;
+                        this.dockPanelSideBottom2.DanWeiGCNo = danWeiGCNo;
                         // This needs a selected tab. Without one, SelectedTab is null and the
                         // catch reports a failed import.
                         this.dockPanelSideBottom2.TableGuid = this.tabControl1.SelectedTab.Tag.ToString();
@@ -239,7 +239,7 @@ namespace GalneNix
                     }
                     catch (Exception)
                     {
-                        this.clearTab(Attribute1, Attribute2);
+                        this.clearTab(danWeiGCNo, danWeiGCName);
                         MsgBox.ShowError("导入失败！");
                     }
                 }
