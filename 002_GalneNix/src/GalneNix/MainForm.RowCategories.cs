@@ -323,7 +323,7 @@ namespace GalneNix
                     if (HeadName == 0) { HeadName = GetColIndex("项目名称", dt, HeaderTbl); }
                     // Holds the code of the most recent group heading, so the item rows that
                     // follow inherit it. Rows before any heading default to 1.
-                    int Get = 1;
+                    int groupCode = 1;
                     if (xh > 0 && HeadName > 0)
                     {
                         for (int i = 1; i < dt.Rows.Count; i++)
@@ -335,10 +335,10 @@ namespace GalneNix
                                 // The headings 人工, 材料 and 机械 have to match the whole cell exactly.
                                 // Each one both switches the current group (1, 2 or 3) and tags
                                 // its own row 7, 8 or 9.
-                                if (Name == "人工") { Get = 1; dt.Rows[i]["FF"] = 7; }
-                                else if (Name == "材料") { Get = 2; dt.Rows[i]["FF"] = 8; }
-                                else if (Name == "机械") { Get = 3; dt.Rows[i]["FF"] = 9; }
-                                else if (!string.IsNullOrEmpty(XH) && !string.IsNullOrEmpty(Name)) dt.Rows[i]["FF"] = Get;
+                                if (Name == "人工") { groupCode = 1; dt.Rows[i]["FF"] = 7; }
+                                else if (Name == "材料") { groupCode = 2; dt.Rows[i]["FF"] = 8; }
+                                else if (Name == "机械") { groupCode = 3; dt.Rows[i]["FF"] = 9; }
+                                else if (!string.IsNullOrEmpty(XH) && !string.IsNullOrEmpty(Name)) dt.Rows[i]["FF"] = groupCode;
                                 else if (string.IsNullOrEmpty(XH) && Name.Contains("人工小计")) dt.Rows[i]["FF"] = 4;
                                 else if (string.IsNullOrEmpty(XH) && Name.Contains("材料小计")) dt.Rows[i]["FF"] = 5;
                                 else if (string.IsNullOrEmpty(XH) && Name.Contains("机械小计")) dt.Rows[i]["FF"] = 6;
