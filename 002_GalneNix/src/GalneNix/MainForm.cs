@@ -581,11 +581,11 @@ namespace GalneNix
         {
             if (e.Node == null) return;
             // Every node built by showDataTree/showDwDataTree carries a tag with one '*', so
-            // Tag[1] is always present for those nodes, even if it is empty.
-            string[] Tag = e.Node.Tag.ToString().Split('*');
-            string noType = Tag[0];
+            // tagParts[1] is always present for those nodes, even if it is empty.
+            string[] tagParts = e.Node.Tag.ToString().Split('*');
+            string noType = tagParts[0];
 
-            string DanWeiGCNo = Tag[1];
+            string DanWeiGCNo = tagParts[1];
             if (noType == "BD")
             {
                 setBiaoDuanGrid();
