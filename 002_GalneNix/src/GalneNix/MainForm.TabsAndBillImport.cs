@@ -184,7 +184,6 @@ namespace GalneNix
             FileShowCtl fsc = new FileShowCtl();
             fsc.Dock = DockStyle.Fill;
             tbg.Controls.Add(fsc);
-            string tbguid = tbg.Tag.ToString();
             string filepath = "";
             filepath = ConvertContext.Instance.GetPDFData("QingDan_ZTB_Pdffile", "单项工程汇总表", "");
             fsc.ShowFile(filepath, "1", false);
@@ -307,33 +306,33 @@ namespace GalneNix
             if (tbg.Tag != null)
             {
                 TreeNode tn = treeView1.SelectedNode;
-                string shebeiid = tn.Tag.ToString().Split('*')[1];
-                string shengshi = "";
+                string gcno = tn.Tag.ToString().Split('*')[1];
+                string gcname = "";
                 // Node text with a bracket is matched against the unit-project rows by both name
-                // and number. The last matching row wins. If none match, shengshi stays empty.
+                // and number. The last matching row wins. If none match, gcname stays empty.
                 if (tn.Text.Contains("("))
                 {
-                    DataView tempshengshi = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
-                    foreach (DataRowView drv in tempshengshi)
+                    DataView dvgcno = ConvertContext.Instance.GetData("select * from PingBiao_ZB_DanWeiGC where BiaoDuanGuid='BiaoDuanGuid' and DanWeiGuid='ZB001' order by Row_ID");
+                    foreach (DataRowView drv in dvgcno)
                     {
                         if (tn.Text.Contains(drv["DanWeiGCName"].ToString())&&tn.Text.Contains(drv["DanWeiGCNo"].ToString()))
                         {
-                            shengshi = drv["DanWeiGCName"].ToString();
+                            gcname = drv["DanWeiGCName"].ToString();
                         }
                     }
                 }
                 else
                 {
-                    shengshi = tn.Text;
+                    gcname = tn.Text;
                 }
                 btnSave.Text = "保存";
                 // A non-empty QuFeiLB on the first returned row hides import and clear, except
                 // when ProjectType is "3". If rows exist but QuFeiLB is empty, the buttons keep
                 // whatever visibility they had before.
-                DataView isEpectable = ConvertContext.Instance.IsEpointexcel(shengshi, shebeiid, "select");
-                if (isEpectable.Count > 0)
+                DataView exceldv = ConvertContext.Instance.IsEpointexcel(gcname, gcno, "select");
+                if (exceldv.Count > 0)
                 {
-                    if (isEpectable.Table.Rows[0]["QuFeiLB"].ToString() != "" && ConvertContext.Instance.ProjectType != "3")
+                    if (exceldv.Table.Rows[0]["QuFeiLB"].ToString() != "" && ConvertContext.Instance.ProjectType != "3")
                     {
                         btnClear.Visible = false;
                         btnImportExcel.Visible = false;
@@ -575,12 +574,12 @@ namespace GalneNix
                 string myBiaoduanguid = ConvertContext.Instance.BiaoDuanGuid;
                 // The section's existing data is deleted before ImportEco reads the file.
                 // Reversing this order would have the delete remove freshly imported rows.
-                object result = dynMethod.Invoke(obj, new object[] { myBiaoduanguid, db, conn });
+                dynMethod.Invoke(obj, new object[] { myBiaoduanguid, db, conn });
                 dynMethod = myType.GetMethod(
                        "ImportEco",
                        new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string),typeof(string) });
 
-                result = dynMethod.Invoke(obj, new object[] { myBiaoduanguid, File.ReadAllBytes(filePathXml), db, conn, ConvertContext.Instance.ProjectType, ConvertContext.Instance.BiaoDuanType });
+                dynMethod.Invoke(obj, new object[] { myBiaoduanguid, File.ReadAllBytes(filePathXml), db, conn, ConvertContext.Instance.ProjectType, ConvertContext.Instance.BiaoDuanType });
                 conn.Close();
             }
             catch (Exception)
@@ -643,12 +642,12 @@ namespace GalneNix
                 "DelInfo",
                 new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
             string myBiaoduanguid = ConvertContext.Instance.BiaoDuanGuid;
-            object result = dynMethod.Invoke(obj, new object[] { myBiaoduanguid, db, conn });
+            dynMethod.Invoke(obj, new object[] { myBiaoduanguid, db, conn });
             dynMethod = myType.GetMethod(
                    "ImportEco",
                    new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
 
-            result = dynMethod.Invoke(obj, new object[] { myBiaoduanguid, File.ReadAllBytes(filePathXml), db, conn, ConvertContext.Instance.ProjectType, ConvertContext.Instance.BiaoDuanType });
+            dynMethod.Invoke(obj, new object[] { myBiaoduanguid, File.ReadAllBytes(filePathXml), db, conn, ConvertContext.Instance.ProjectType, ConvertContext.Instance.BiaoDuanType });
 
             conn.Close();
 
@@ -684,7 +683,7 @@ namespace GalneNix
                     typeof(String)
                 });
                 // sthje is passed as an empty string to both calls.
-                object result = dynMethod.Invoke(myObject, new Object[] { ConvertContext.Instance.BiaoDuanGuid, db, conn, sthje, ConvertContext.Instance.ProjectType });
+                dynMethod.Invoke(myObject, new Object[] { ConvertContext.Instance.BiaoDuanGuid, db, conn, sthje, ConvertContext.Instance.ProjectType });
 
                 dynMethod = myType.GetMethod(
                     "CheckItem",
@@ -698,7 +697,7 @@ namespace GalneNix
                     typeof(string),
                 });
 
-                result = dynMethod.Invoke(myObject, new Object[] {  ConvertContext.Instance.BiaoDuanGuid,  ConvertContext.Instance.DanWeiGuid,  ConvertContext.Instance.DanWeiName, db, conn, sthje, ConvertContext.Instance.ProjectType});
+                dynMethod.Invoke(myObject, new Object[] {  ConvertContext.Instance.BiaoDuanGuid,  ConvertContext.Instance.DanWeiGuid,  ConvertContext.Instance.DanWeiName, db, conn, sthje, ConvertContext.Instance.ProjectType});
 
                 conn.Close();
             }
