@@ -52,7 +52,7 @@ namespace ObraVan
         /// <param name="BiaoDuanGuid">标段Guid</param>
         /// <param name="DanWeiGuid">单位工程Guid</param>
         /// <returns>更新记录数</returns>
-        public override int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int j)
+        public override int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int missingCount)
         {
             // i counts only rows written by the generic INSERT path. It is the return value, and
             // it also feeds the running number given to power-project detail rows.
@@ -61,9 +61,9 @@ namespace ObraVan
             // rows that follow a header row can reuse its code.
             string QingDanNO = "";
             ErrorInfo = "";
-            // j counts values whose source column was absent from dt; iError counts rows whose
-            // INSERT threw.
-            j = 0;
+            // missingCount counts values whose source column was absent from dt; iError counts rows
+            // whose INSERT threw.
+            missingCount = 0;
             int iError = 0;
             // One connection to the current project's Access file is opened per call and closed at
             // the end of the method.
@@ -472,14 +472,14 @@ namespace ObraVan
                                         {
                                             // Plain column read. A column name absent from dt
                                             // makes the DataRow indexer throw; the value then
-                                            // becomes empty and j is increased.
+                                            // becomes empty and missingCount is increased.
                                             dataObj = dr[Value.TrimStart('@')];
                                         }
                                         catch (Exception)
                                         {
                                             dataObj = "";
                                             //记录出错次数
-                                            j++;
+                                            missingCount++;
                                         }
                                     }
                                     // Numeric parameters get 0 when the text is not a decimal.
@@ -530,7 +530,7 @@ namespace ObraVan
         /// <param name="BiaoDuanGuid">标段Guid</param>
         /// <param name="DanWeiGuid">单位工程Guid</param>
         /// <returns>更新记录数</returns>
-        public override int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int j, out string imortXhname)
+        public override int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int missingCount, out string imortXhname)
         {
             // Same flow as the first overload, with one addition: in computer projects the serial
             // number in F1 is checked, and the outcome is reported through imortXhname.
@@ -541,7 +541,7 @@ namespace ObraVan
             ErrorInfo = "";
             // Stays empty unless at least one serial number was rejected.
             imortXhname = "";
-            j = 0;
+            missingCount = 0;
             int iError = 0;
             // One connection per call, closed at the end of the method.
             GalneNix.Bizlogic.DB db = new GalneNix.Bizlogic.DB(GalneNix.Bizlogic.Common.GetConnStr(GalneNix.Bizlogic.ConvertContext.Instance.CurrentProjectFilePath, ""), GalneNix.Bizlogic.DB.ProviderType.Access2007);
@@ -888,14 +888,14 @@ namespace ObraVan
                                         try
                                         {
                                             // An absent column name throws; the value becomes
-                                            // empty and j is increased.
+                                            // empty and missingCount is increased.
                                             dataObj = dr[Value.TrimStart('@')];
                                         }
                                         catch (Exception)
                                         {
                                             dataObj = "";
                                             //记录出错次数
-                                            j++;
+                                            missingCount++;
                                         }
                                     }
                                     // Numeric parameters whose text is not a decimal are bound as

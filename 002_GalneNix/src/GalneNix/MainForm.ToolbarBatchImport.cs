@@ -199,9 +199,9 @@ namespace GalneNix
                                 dt.Columns.Add("FZ");
                                 CheckData(dt, TableHeaderInfo, TableInfo);
                                 string errorInfo = "";
-                                int successCount = 0;
-                            // errorInfo and successCount are not used after this call.
-                            GalneNix.Bizlogic.ConvertContext.Instance.ImportTable(dt, TableHeaderInfo.Table, ToTableName, GalneNix.Bizlogic.ConvertContext.Instance.BiaoDuanGuid, GalneNix.Bizlogic.ConvertContext.Instance.DanWeiGuid, danWeiGCNo, danWeiGCName,  out errorInfo, out successCount);
+                                int missingCount = 0;
+                            // errorInfo and missingCount are not used after this call.
+                            GalneNix.Bizlogic.ConvertContext.Instance.ImportTable(dt, TableHeaderInfo.Table, ToTableName, GalneNix.Bizlogic.ConvertContext.Instance.BiaoDuanGuid, GalneNix.Bizlogic.ConvertContext.Instance.DanWeiGuid, danWeiGCNo, danWeiGCName,  out errorInfo, out missingCount);
                                 #endregion
                             }
                             foreach (TabPage tab in this.tabControl1.TabPages)

@@ -2355,7 +2355,7 @@ namespace GalneNix.Bizlogic
         /// <param name="dt"></param>
         /// <param name="HeaderTbl"></param>
         /// <param name="TableName"></param>
-        public virtual int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int j)
+        public virtual int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int missingCount)
         {
 
             #region "入库"
@@ -2363,7 +2363,7 @@ namespace GalneNix.Bizlogic
 
             string qdNo = "";
             ErrorInfo = "";
-            j = 0;
+            missingCount = 0;
             int errorCount = 0;
             //根据第一行表头查询对应的列，导入数据
 
@@ -2564,7 +2564,7 @@ namespace GalneNix.Bizlogic
                                         catch (Exception)
                                         {
                                             obj = "";
-                                            j++;
+                                            missingCount++;
                                         }
                                     }
                                     //如果为数值类型则判断是否是数值，非数值转为0
@@ -2780,7 +2780,7 @@ namespace GalneNix.Bizlogic
         /// <param name="dt"></param>
         /// <param name="HeaderTbl"></param>
         /// <param name="TableName"></param>
-        public virtual int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int j, string SysType)
+        public virtual int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int missingCount, string SysType)
         {
 
             #region "入库"
@@ -2788,7 +2788,7 @@ namespace GalneNix.Bizlogic
 
             string qdNo = "";
             ErrorInfo = "";
-            j = 0;
+            missingCount = 0;
             int errorCount = 0;
             //根据第一行表头查询对应的列，导入数据
 
@@ -3062,7 +3062,7 @@ namespace GalneNix.Bizlogic
                                         catch (Exception)
                                         {
                                             obj = "";
-                                            j++;
+                                            missingCount++;
                                         }
                                     }
                                     //如果为数值类型则判断是否是数值，非数值转为0
@@ -3106,7 +3106,7 @@ namespace GalneNix.Bizlogic
         /// <param name="dt"></param>
         /// <param name="HeaderTbl"></param>
         /// <param name="TableName"></param>
-        public virtual int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int j, out string imortXhname)
+        public virtual int ImportTable(DataTable dt, DataTable HeaderTbl, string TableName, string BiaoDuanGuid, string DanWeiGuid, string DanWeiGCNo, string DanWeiGCName, out string ErrorInfo, out int missingCount, out string imortXhname)
         {
 
             #region "入库"
@@ -3115,7 +3115,7 @@ namespace GalneNix.Bizlogic
             string qdNo = "";
             ErrorInfo = "";
             imortXhname = "";
-            j = 0;
+            missingCount = 0;
             int errorCount = 0;
             //根据第一行表头查询对应的列，导入数据
 
@@ -3362,7 +3362,7 @@ namespace GalneNix.Bizlogic
                                         catch (Exception)
                                         {
                                             obj = "";
-                                            j++;
+                                            missingCount++;
                                         }
                                     }
                                     //如果为数值类型则判断是否是数值，非数值转为0
