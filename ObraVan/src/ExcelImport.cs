@@ -1899,11 +1899,11 @@ namespace ObraVan
                 else if (tbname == "PingBiao_TB_LxgzMx" || tbname == "PingBiao_ZB_LxgzMx")
                 {
 
-                    // Sporadic-work list: flag remembers the last category heading, so numbered
+                    // Sporadic-work list: category remembers the last category heading, so numbered
                     // rows below it inherit its category.
                     int XHIndex = GetColIndex("序号", dt);
                     int GCDLIndex = GetColIndex("名称", dt);
-                    int flag = 1;
+                    int category = 1;
                     if (XHIndex > 0 && GCDLIndex > 0)
                     {
                         for (int i = 1; i < dt.Rows.Count; i++)
@@ -1911,24 +1911,24 @@ namespace ObraVan
                             string XH = dt.Rows[i]["F" + XHIndex.ToString()].ToString();
                             string GCDL = dt.Rows[i]["F" + GCDLIndex.ToString()].ToString();
                             // Exact headings set the category and get 7, 8 or 9. Numbered rows get
-                            // the current flag (1 labour, 2 material, 3 machinery), and unnumbered
+                            // the current category (1 labour, 2 material, 3 machinery), and unnumbered
                             // subtotals get 4, 5 or 6. Example: 人工 then "1 Worker" gives 7 then 1.
                             if (GCDL == "人工")
                             {
-                                flag = 1;
+                                category = 1;
                                 dt.Rows[i]["FF"] = 7;
                             }
                             else if (GCDL == "材料")
                             {
-                                flag = 2;
+                                category = 2;
                                 dt.Rows[i]["FF"] = 8;
                             }
                             else if (GCDL == "施工机械")
                             {
-                                flag = 3;
+                                category = 3;
                                 dt.Rows[i]["FF"] = 9;
                             }
-                            else if (!string.IsNullOrEmpty(XH) && !string.IsNullOrEmpty(GCDL)) dt.Rows[i]["FF"] = flag;
+                            else if (!string.IsNullOrEmpty(XH) && !string.IsNullOrEmpty(GCDL)) dt.Rows[i]["FF"] = category;
                             else if (string.IsNullOrEmpty(XH) && GCDL.Contains("人工小计")) dt.Rows[i]["FF"] = "4";
                             else if (string.IsNullOrEmpty(XH) && GCDL.Contains("材料小计")) dt.Rows[i]["FF"] = "5";
                             else if (string.IsNullOrEmpty(XH) && GCDL.Contains("施工机械小计")) dt.Rows[i]["FF"] = "6";
@@ -2191,7 +2191,7 @@ namespace ObraVan
                     // Same running-category rule as the ProjectType "3" sporadic-work list.
                     int XHIndex = GetColIndex("序号", dt);
                     int GCDLIndex = GetColIndex("名称", dt);
-                    int flag = 1;
+                    int category = 1;
                     if (XHIndex > 0 && GCDLIndex > 0)
                     {
                         for (int i = 1; i < dt.Rows.Count; i++)
@@ -2200,20 +2200,20 @@ namespace ObraVan
                             string GCDL = dt.Rows[i]["F" + GCDLIndex.ToString()].ToString();
                             if (GCDL == "人工")
                             {
-                                flag = 1;
+                                category = 1;
                                 dt.Rows[i]["FF"] = 7;
                             }
                             else if (GCDL == "材料")
                             {
-                                flag = 2;
+                                category = 2;
                                 dt.Rows[i]["FF"] = 8;
                             }
                             else if (GCDL == "施工机械")
                             {
-                                flag = 3;
+                                category = 3;
                                 dt.Rows[i]["FF"] = 9;
                             }
-                            else if (!string.IsNullOrEmpty(XH) && !string.IsNullOrEmpty(GCDL)) dt.Rows[i]["FF"] = flag;
+                            else if (!string.IsNullOrEmpty(XH) && !string.IsNullOrEmpty(GCDL)) dt.Rows[i]["FF"] = category;
                             else if (string.IsNullOrEmpty(XH) && GCDL.Contains("人工小计")) dt.Rows[i]["FF"] = "4";
                             else if (string.IsNullOrEmpty(XH) && GCDL.Contains("材料小计")) dt.Rows[i]["FF"] = "5";
                             else if (string.IsNullOrEmpty(XH) && GCDL.Contains("施工机械小计")) dt.Rows[i]["FF"] = "6";
