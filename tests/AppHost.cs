@@ -56,14 +56,21 @@ namespace Tests
             };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             psi.EnvironmentVariables["PATH"] = Folder + ":" + Environment.GetEnvironmentVariable("PATH");
+            // Mono's file dialogs rewrite ~/.recently-used and ~/.mono/mwf_config unlocked; children running at
+            // once left it half-written, and then every later Open button failed and its dialog never closed.
+            psi.EnvironmentVariables["HOME"] = Directory.CreateDirectory(Path.Combine(Folder, "home", Guid.NewGuid().ToString("N"))).FullName;
             using (Process p = Process.Start(psi))
             {
                 var output = p.StandardOutput.ReadToEndAsync();
                 var error = p.StandardError.ReadToEndAsync();
                 if (!p.WaitForExit(180000))
                 {
+                    // Mono prints every thread's stack on SIGQUIT, so the failure shows where it hung.
+                    Process.Start("kill", "-QUIT " + p.Id).WaitForExit();
+                    p.WaitForExit(5000);
                     p.Kill();
-                    Assert.True(false, type.Name + "." + method + " did not end within 3 minutes");
+                    p.WaitForExit();
+                    Assert.True(false, type.Name + "." + method + " did not end within 3 minutes:\n" + error.Result + output.Result);
                 }
                 Assert.True(p.ExitCode == 0, type.Name + "." + method + " failed:\n" + error.Result + output.Result);
             }
